@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Numerics;
 
-namespace MCAnalysis
+namespace SelvaVel
 {
     public class MCExpressionSimplify : MCExpression
     {

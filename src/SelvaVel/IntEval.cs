@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using MCUtilI;
 
 
 namespace SelvaVel
@@ -542,7 +541,7 @@ namespace SelvaVel
          // function object; cp and cp.mcFct must not be null.
          mcFct = new MCFct (cp.mcFct);    
       } // MCIntTableSymbol ()
-      public MCIntTableSymbol (string n, string fcStr, bool appSymbols)
+      public MCIntTableSymbol (string n, string fcStr, bool appSymbols = false)
       {
          isOfAppTableSymbols = appSymbols;
          mcFct = new MCFct (n, fcStr);

@@ -3248,7 +3248,7 @@ namespace SelvaVel
         /// bracketed only when the operator would otherwise bind wrongly. str_b is ignored for
         /// PRECEDING_MINUS and SQUARED.
         /// </summary>
-        static public MCExprOpError doOperation(out string result_str, MCExprSymbolicOp op, String str_a, String str_b)
+        static public MCExprOpError doOperation(out string result_str, MCExprSymbolicOp op, String str_a, String str_b = null)
         {
             MCExprOpError err = MCExprOpError.NOERROR;
             String str = String.Empty;

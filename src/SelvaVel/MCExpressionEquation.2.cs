@@ -7,7 +7,6 @@ using System.Linq;
 namespace SelvaVel {
     public partial class MCExpressionEquation : MCExpression {
 
-        private const int Const_MaxRecursiveLoopsForSolving = 20;
 
         /// <summary>
         /// Lösung der (eine) Gleichung.
@@ -209,7 +208,7 @@ namespace SelvaVel {
 
                             // The result of 1/denominator=0 is merged as an addition, whereas the
                             // single denominators below are merged with addition false.
-                            worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, addition: true);
+                            worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, sec_isInNumerator: true);
                             worklist.mcEquProductOrFraction.denOpInfo.state = MCEquProductOrFraction.MCPrFrOpInfo.MCPrFrState.READY_DONE;
                         }
                         // This pass handles only denominators still left over after the
@@ -235,7 +234,7 @@ namespace SelvaVel {
                                 // With addition false the roots of a denominator are handed to the
                                 // main equation by a path other than the factor roots, since a
                                 // zero denominator cannot yield a valid solution.
-                                worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, addition: false);
+                                worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, sec_isInNumerator: false);
                                 mcPrFr.state = MCEquProductOrFraction.MCPrFrOpInfo.MCPrFrState.READY_DONE;
                             }
                         }
@@ -288,7 +287,7 @@ namespace SelvaVel {
                 mcEqu.rc = MCEquation.MCEquError.IS_FCT_DEPENDENT;
                 // When the functions look solvable, inversion or sorting is tried; otherwise log
                 // or trig merging and trivial solutions are tried.
-                if (hasChanceToBeSolved(mcEqu, mcFctDependencies)) {
+                if (hasChanceToBeSolved(mcEqu, mcFctDependencies, null)) {
                     mcEqu.rc = MCEquation.MCEquError.IS_FCT_DEPENDENT_AND_HAS_CHANCE;
                     // hier wird getTermType auf Funktion geprüft und eine xn-abhängige Funktion auf der linken Seite invertiert, wenn die rechte Seite keine xn-abhängige Funktion enthält
                     fL = mcEqu.getLatestLeftInfo();
@@ -303,7 +302,7 @@ namespace SelvaVel {
                                 if (((MCEquTermFunction)fL.term).fct.isPowerFunction()) {
                                     var tmpResult = mcTEE.eval(fR.fctStr, 0);
                                     var mcPoly = new MCPolynom(this, fL.fctStr, xn);
-                                    bool isPoly = mcPoly.isPolynom(applyDeepAnalysation: true);
+                                    bool isPoly = mcPoly.isPolynom(true);
 
                                     // sqrt(x)=3 - wird nach der Schleife als Polynom behandelt
                                     if (tmpResult.isScalar() & isPoly && ((MCEquTermFunction)fL.term).fct.mcTrigFunction == MCSymTab.MCTrigFct.MCsqr) {
@@ -725,7 +724,7 @@ namespace SelvaVel {
         }
 
 
-        public class MCEquTermProduct : MCEquTerm {
+        public partial class MCEquTermProduct : MCEquTerm {
             public string num;
             public List<MCEquSumOperand> productOrFractionList;
             public MCEquTermProduct(MCExpressionEquation mcTEE, MCEquation mcEquation, MCEquSumOperand sum, List<MCEquSumOperand> pOFList) : base(mcTEE, mcEquation, false) {

@@ -177,7 +177,7 @@ namespace SelvaVel
       public string den;
       public List<MCEquSumOperand> productOrFractionList;
       #region Public methods
-      public MCEquTermFraction(MCExpressionEquation mcTEE, MCEquation mcEquation, MCEquSumOperand sum, List<MCEquSumOperand> pOFList) : base(mcTEE, mcEquation)
+      public MCEquTermFraction(MCExpressionEquation mcTEE, MCEquation mcEquation, MCEquSumOperand sum, List<MCEquSumOperand> pOFList) : base(mcTEE, mcEquation, false)
       {
         num = sum.numerator;
         den = sum.denominator;
@@ -388,7 +388,7 @@ namespace SelvaVel
     public class MCEquTermSum : MCEquTerm
     {
       public List<MCEquSumDetailOperand> sumList = null;
-      public MCEquTermSum(MCExpressionEquation mcTEE, MCEquation mcEquation, List<MCEquSumDetailOperand> sList) : base(mcTEE, mcEquation)
+      public MCEquTermSum(MCExpressionEquation mcTEE, MCEquation mcEquation, List<MCEquSumDetailOperand> sList) : base(mcTEE, mcEquation, false)
       {
         sumList = sList;
       }

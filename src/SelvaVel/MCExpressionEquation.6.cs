@@ -82,8 +82,8 @@ namespace SelvaVel
 
             #region Methods
 
-            public override MCExpressionEquation.MCEquLRInfo doStepOnOneSide(
-                MCExpressionEquation.MCEquLRInfo f,
+            public override MCEquLRInfo doStepOnOneSide(
+                MCEquLRInfo f,
                 MCEquSideId mcSideId)
             {
                 // This step needs both sides at once, so the one-sided entry point is not
@@ -91,9 +91,9 @@ namespace SelvaVel
                 throw new Exception("Fehlerhafter call der Methode doStepOnOneSide() in StepType [" + getEquationStepType().ToString() + "]! Es sollte die virtual overridden doStep()-Methode benutzt werden!");
             } // doStepOnOneSide(MCEquLRInfo f, MCEquSideId mcSideId)
 
-            public override MCExpressionEquation.MCEquStepDescription doStep(
-                MCExpressionEquation.MCEquLRInfo fL,
-                MCExpressionEquation.MCEquLRInfo fR)
+            public override MCEquStepDescription doStep(
+                MCEquLRInfo fL,
+                MCEquLRInfo fR)
             {
                 int nrOfLoopsSolved = 0;
 
@@ -105,9 +105,9 @@ namespace SelvaVel
                 //    Diese werden hier eingesetzt
                 foreach (MCEquation xnTempEqu in mcEquSubstituted.mcEquationList)
                 {
-                    foreach (MCEquStepDescription sd in xnTempEqu.mcEquStepDescrList)
+                    foreach (MCEquStepDescription stepDescr in xnTempEqu.mcEquStepDescrList)
                     {
-                        mcEqu.AddStep(sd);
+                        mcEqu.AddStep(stepDescr);
                     }
                 }
                 // The result stays NO_SOLUTION until at least one back-substituted solution is
@@ -284,17 +284,17 @@ namespace SelvaVel
 
             #region Methods
 
-            public override MCExpressionEquation.MCEquLRInfo doStepOnOneSide(
-                MCExpressionEquation.MCEquLRInfo f,
+            public override MCEquLRInfo doStepOnOneSide(
+                MCEquLRInfo f,
                 MCEquSideId mcSideId)
             {
                 // The exchange works on both sides together, so the one-sided call is rejected.
                 throw new Exception("Fehlerhafter call der Methode doStepOnOneSide() in StepType [" + getEquationStepType().ToString() + "]! Es sollte die virtual overridden doStep()-Methode benutzt werden!");
             } // doStepOnOneSide(MCEquLRInfo f, MCEquSideId mcSideId)
 
-            public override MCExpressionEquation.MCEquStepDescription doStep(
-                MCExpressionEquation.MCEquLRInfo fL,
-                MCExpressionEquation.MCEquLRInfo fR)
+            public override MCEquStepDescription doStep(
+                MCEquLRInfo fL,
+                MCEquLRInfo fR)
             {
                 int nrOfLoops = 0;
                 string manageSecCosecFctStrL;

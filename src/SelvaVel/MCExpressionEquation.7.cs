@@ -21,10 +21,6 @@ namespace SelvaVel
         }
         public partial class MCEquStep_ForInformation : MCEquStep
         {
-            public enum MCInfoCode
-            {
-                UNDEF = 0, INTERMEDIATE_INFO, END_WITH_NO_SOLUTION
-            }
 
             public void copyTo(MCEquStep_ForInformation cp)
             {
@@ -33,20 +29,20 @@ namespace SelvaVel
                 cp.mcInfoCode = mcInfoCode;
                 cp.sideIdForFct = sideIdForFct;
             }
-            public override MCEquation.MCEquLRInfo doStepOnOneSide(MCEquation.MCEquLRInfo f, MCEquSideId mcSideId)
+            public override MCEquLRInfo doStepOnOneSide(MCEquLRInfo f, MCEquSideId mcSideId)
             {
                 throw new Exception("Fehlerhafter call der Methode doStepOnOneSide() in StepType [" +
                                 getEquationStepType().ToString() + "]! " + "Es sollte die virtual overridden doStep()-Methode benutzt werden!");
             }
-            public override MCExpressionEquation.MCEquStepDescription doStep(MCEquation.MCEquLRInfo fL, MCEquation.MCEquLRInfo fR)
+            public override MCEquStepDescription doStep(MCEquLRInfo fL, MCEquLRInfo fR)
             {
                 return new MCEquStepDescription(this) 
                 { 
-                    fL = new MCEquation.MCEquLRInfo(fL), 
-                    fR = new MCEquation.MCEquLRInfo(fR) 
+                    fL = new MCEquLRInfo(fL), 
+                    fR = new MCEquLRInfo(fR) 
                 }; 
             }
-            public MCEquStepDescription doInformationStep(MCEquation.MCEquLRInfo fL, MCEquation.MCEquLRInfo fR, string iStr)
+            public MCEquStepDescription doInformationStep(MCEquLRInfo fL, MCEquLRInfo fR, string iStr)
             {
                 MCEquStepDescription mcEqnStep = doStep(fL, fR);
                 infoStr = iStr;
@@ -96,7 +92,7 @@ namespace SelvaVel
                 cp.outNumStr = outNumStr;
                 cp.denMainStr = denMainStr;
             }
-            public override MCEquation.MCEquLRInfo doStepOnOneSide(MCEquation.MCEquLRInfo f, MCEquSideId mcSideId)
+            public override MCEquLRInfo doStepOnOneSide(MCEquLRInfo f, MCEquSideId mcSideId)
             {
                 throw new Exception("Fehlerhafter call der Methode doStepOnOneSide() in StepType [" +
                                 getEquationStepType().ToString() + "]! " + "Es sollte die virtual overridden doStep()-Methode benutzt werden!");
@@ -281,7 +277,7 @@ namespace SelvaVel
             /// Moves everything onto the chosen side as (side - other side) = 0 and joins it into
             /// one fraction. Returns null when nothing was changed, so the step adds no entry.
             /// </summary>
-            public override MCEquStepDescription doStep(MCEquation.MCEquLRInfo fL, MCEquation.MCEquLRInfo fR)
+            public override MCEquStepDescription doStep(MCEquLRInfo fL, MCEquLRInfo fR)
             {
                 MCEquStepDescription mcEqnStep = new MCEquStepDescription(this);
                 string fctStr;
@@ -313,8 +309,8 @@ namespace SelvaVel
                     // mcEqu is only assigned by the first constructor. Objects from the
                     // parameterless constructor hold null here.
                     mcEqu.rc = MCEquation.MCEquError.NO_ERROR;
-                    mcEqnStep.fL = new MCEquation.MCEquLRInfo(outDenStr);
-                    mcEqnStep.fR = new MCEquation.MCEquLRInfo("0");
+                    mcEqnStep.fL = new MCEquLRInfo(outDenStr);
+                    mcEqnStep.fR = new MCEquLRInfo("0");
                     // Built as expression = 0 for the left side. Swapped for RIGHT so that the
                     // zero stands on the left.
                     if (sideIdForFct == MCEquSideId.RIGHT)

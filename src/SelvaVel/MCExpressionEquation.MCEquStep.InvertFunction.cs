@@ -27,7 +27,7 @@ namespace SelvaVel
                 if (mcEqu.initial_mcEqu != null)
                 { //then we are a child already, we have to merge this equation into the parent, before we can parallelly substitute
                     MCEquation mcNewParExtraSideValueEqu = mcEqu.initial_mcEqu.getCopy(); //a child of its parent
-                    mcNewParExtraSideValueEqu.mergeSecondaryEquationToMainEquation(equCp);    //the new parallel equ holds now the merge result of parent and extra side value [k] solution.
+                    mcNewParExtraSideValueEqu.mergeSecondaryEquationToMainEquation(equCp, null);    //the new parallel equ holds now the merge result of parent and extra side value [k] solution.
                     // The new entry goes directly after this list position, so repeated calls file
                     // their branches in the order they are made.
                     int childPosInList = mcEqu.initial_mcEqu.mcEquationList.IndexOf(mcEqu.initial_mcEqu);

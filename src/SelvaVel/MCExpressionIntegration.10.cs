@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using MCStringArrayClass;
 using static SelvaVel.MCExpression;
 using static SelvaVel.MCExpressionIntegration;
 using static SelvaVel.MCPolynomialElement;
-using static SelvaVel.MCPolynomial;
 using System.Windows.Controls;
 using System.Runtime.InteropServices.ComTypes;
 using System.CodeDom;

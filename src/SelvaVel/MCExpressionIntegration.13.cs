@@ -42,7 +42,7 @@ namespace SelvaVel
     
                     // Each operand is classified by its group id. Tan, cos and sin are handled
                     // alike: a single element sets an exponent, and two elements form a sum.
-                    if (operand.groupId == MCExpressionIntegration.MCIntPattern.MCIntGroupId.MCTanAx)
+                    if (operand.groupId == MCIntPattern.MCIntGroupId.MCTanAx)
                     {
                         MCFctPolynom mcFP = new MCFctPolynom(T, operand.X_Str, "tan", t);
                         if (mcFP.isFctPolynom(true))
@@ -147,7 +147,7 @@ namespace SelvaVel
                         // final rejection.
                         continue;
                     }
-                    if (operand.groupId == MCExpressionIntegration.MCIntPattern.MCIntGroupId.MCCosAx)
+                    if (operand.groupId == MCIntPattern.MCIntGroupId.MCCosAx)
                     {
                         MCFctPolynom mcFP = new MCFctPolynom(T, operand.X_Str, "cos", t);
                         if (mcFP.isFctPolynom(true))
@@ -257,7 +257,7 @@ namespace SelvaVel
                         return null;
                     }
     
-                    if (operand.groupId == MCExpressionIntegration.MCIntPattern.MCIntGroupId.MCSinAx)
+                    if (operand.groupId == MCIntPattern.MCIntGroupId.MCSinAx)
                     {
                         MCFctPolynom mcFP = new MCFctPolynom(T, operand.X_Str, "sin", t);
                         if (mcFP.isFctPolynom(true))
@@ -426,8 +426,8 @@ namespace SelvaVel
                     // validity checks wins. The first argument is fixed at "0". A checkValidFcts
                     // failure may leave its message in errorText even when a later pattern is
                     // accepted.
-                    if (mcItmPattern.getIntPatternType() != MCExpressionIntegration.MCIntPattern.MCIntPatternType.MCTANCOT ||
-                        (mcItmPattern as MCExpressionIntegration.MCIntPattern_TanCot).isHit("0", n_Str, b_Str, cs_Str) == false ||
+                    if (mcItmPattern.getIntPatternType() != MCIntPattern.MCIntPatternType.MCTANCOT ||
+                        (mcItmPattern as MCIntPattern_TanCot).isHit("0", n_Str, b_Str, cs_Str) == false ||
                         checkValidFcts(mcItmPattern, ref errorText) == false)
                         continue;
 
@@ -448,7 +448,7 @@ namespace SelvaVel
 
             public override MCIntPattern.MCIntGroupId getIntGroupType()
             {
-                return MCExpressionIntegration.MCIntPattern.MCIntGroupId.MCTanAx;
+                return MCIntPattern.MCIntGroupId.MCTanAx;
             }
         }
 
@@ -463,7 +463,7 @@ namespace SelvaVel
                 mcIntPatternList = new List<MCIntPattern>();
                 foreach (MCIntPattern itm in MCExpressionIntegration.mcIntegrationTable)
                 {
-                    if (itm.mcGroupId != MCExpressionIntegration.MCIntPattern.MCIntGroupId.MCCotAx)
+                    if (itm.mcGroupId != MCIntPattern.MCIntGroupId.MCCotAx)
                     {
                         continue;
                     }

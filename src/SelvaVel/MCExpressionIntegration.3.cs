@@ -12,8 +12,6 @@ namespace SelvaVel
 {
 	public partial class MCExpressionIntegration : MCExpression
     {
-        private static MCIntSymTab[] mcIntegrationSymTabStartArray;
-        private static MCIntPattern[] mcIntegrationTable;
 
         public MCExpressionIntegration() : base()
         {

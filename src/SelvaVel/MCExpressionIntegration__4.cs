@@ -4,17 +4,8 @@ using System.Xml.Serialization;
 using System.Numerics;
 using static System.Numerics.Complex;
 
-using static SelvaVel.MCSData;
-using static SelvaVel.MCMPMatrix;
 using static SelvaVel.MCScalar;
-using static SelvaVel.MCPolynomial;
 using static SelvaVel.MCExpression;
-using static SelvaVel.MCIndicator;
-using static SelvaVel.MCMF;
-using static SelvaVel.MCMF.MCFct;
-using static SelvaVel.MCMF.MCExpr;
-using static SelvaVel.MCMF.MCPlotData;
-using static SelvaVel.MCSymbolicMatrix;
 
 namespace SelvaVel
 {

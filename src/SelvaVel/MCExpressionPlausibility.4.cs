@@ -10,7 +10,7 @@ namespace SelvaVel
     /// </summary>
     public partial class MCExpressionPlausibility : MCExpression
     {
-        class MCPlbFeatureData  // noch nicht verwendet !!!
+        public class MCPlbFeatureData  // noch nicht verwendet !!!
         {
             public enum MCFeature
             {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using static SelvaVel.MCExpressionHyperbolic;
-using static SelvaVel.MCExpressionIntegralPlausibility;
-using static SelvaVel.MCExpressionMatrix;
-using static SelvaVel.MCExpressionTrigonometric;
 using static SelvaVel.MCOptions;
 using static SelvaVel.MCScalar;
 using static SelvaVel.MCSymTab;

@@ -11,7 +11,7 @@ namespace SelvaVel
     /// and -1. It also holds per-instance feature switches, and it tests whether two expressions
     /// are equal or negatives of each other.
     /// </summary>
-    public class MCExpressionPlausibility : MCExpression
+    public partial class MCExpressionPlausibility : MCExpression
     {
         private List<MCPlbFeatureData> mcPlbFeatureList;
 
@@ -22,7 +22,6 @@ namespace SelvaVel
         /// </summary>
         private const int Const_MaxRecursiveLoopsForEqualFactor = 50;
 
-        private const double Const_deltaEqualWithFactor_Tolerance = 0.000001;
 
         private static MCPlbSymTab[] mcPlbSymTabStartArray;
         public static MCPlbSymTab[] getPlbSymTabStartArray()

@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SelvaVel;
-using MCFormatLib;
 using static SelvaVel.MCExpressionPlausibility;
-using static SelvaVel.MCSymTabFunctionExtendMathTret;
-using static MCFormatLib.MCFormatManager;
-using static MCWPFLib.MCWPFFactorManager;
-using static RalneMex.RalneMexFormat;
 
 namespace SelvaVel
 {

@@ -1,6 +1,5 @@
 using static SelvaVel.MCExpression;
 using static SelvaVel.MCExpressionPlausibility;
-using static SelvaVel.MCFunctionPlausibility;
 
 namespace SelvaVel
 {
