@@ -213,17 +213,17 @@ namespace SelvaVel
                                         else if ((ts.mcTrigFunction == MCSymTab.MCTrigFct.MCsqrt) && (function_arg.mcScalar.d_value < 0)) // Sonderbehandlung bei negativem Argument
                                         {
                                             result.id = MCSymTab.MCExprId.MCScalar;
-                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", (ts.funcC1_ptr)(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
+                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", ts.funcC1_ptr(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
                                         }
                                         else if (ts.isLogFunction() && (function_arg.mcScalar.d_value < 0))             // Sonderbehandlung bei negativem Argument
                                         {
                                             result.id = MCSymTab.MCExprId.MCScalar;
-                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", (ts.funcC1_ptr)(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
+                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", ts.funcC1_ptr(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
                                         }
                                         else if (ts.func1_ptr != null) // Normalfall mit rellem Argument
                                         {
                                             result.id = MCSymTab.MCExprId.MCScalar;
-                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", (ts.func1_ptr)(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
+                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", ts.func1_ptr(function_arg.mcScalar.d_value), MCScalar.MCScalarType.INTERMEDIATE);
                                         }
                                         else
                                         {
@@ -242,7 +242,7 @@ namespace SelvaVel
                                         else if (ts.funcC1_ptr != null) // Normalfall mit komplexem Argument
                                         {
                                             result.id = MCSymTab.MCExprId.MCScalar;
-                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", (ts.funcC1_ptr)(function_arg.mcScalar.z_value), MCScalar.MCScalarType.INTERMEDIATE);
+                                            result.mcScalar = new MCScalar(match.Value + "(" + first + ")", ts.funcC1_ptr(function_arg.mcScalar.z_value), MCScalar.MCScalarType.INTERMEDIATE);
                                         }
                                         else
                                         {
@@ -642,7 +642,7 @@ namespace SelvaVel
                                         prodP.k = ts_prod_k.mcScalar;
                                         prodP.level = level + 1;
                                         MCProduct.MCProductError rc = MCProduct.productSymbolic(this, prodP);
-                                        if (rc == MCProduct.MCProductError.NOERROR)
+                                        if (rc == MCProduct.MCProductError.NO_ERROR)
                                         {
                                             // The null-conditional also covers a missing result
                                             // and sends it to the "ohne Ergebnis" exception.
@@ -726,7 +726,7 @@ namespace SelvaVel
                                         sigmaP.k = ts_sum_k.mcScalar;
                                         sigmaP.level = level + 1;
                                         MCSigma.MCSigmaError rc = MCSigma.sigmaSumSymbolic(this, sigmaP);
-                                        if (rc == MCSigma.MCSigmaError.NOERROR)
+                                        if (rc == MCSigma.MCSigmaError.NO_ERROR)
                                         {
                                             if (sigmaP.result?.isScalar() ?? false) // Rohe Skalarprüfung, ohne auf Dimension zu achten.
                                             {
@@ -758,8 +758,8 @@ namespace SelvaVel
                                     result.simplified_Str = match.Value + "(";
                                     // An argument containing a comma gets its own brackets, so the
                                     // rebuilt call is still parsed as exactly two arguments.
-                                    result.simplified_Str += (function_arg1.simplified_Str.Contains(',')) ? "(" + function_arg1.simplified_Str + ")," : function_arg1.simplified_Str + ",";
-                                    result.simplified_Str += (function_arg2.simplified_Str.Contains(',')) ? "(" + function_arg2.simplified_Str + "))" : function_arg2.simplified_Str + ")";
+                                    result.simplified_Str += (function_arg1.simplified_Str.Contains(",")) ? "(" + function_arg1.simplified_Str + ")," : function_arg1.simplified_Str + ",";
+                                    result.simplified_Str += (function_arg2.simplified_Str.Contains(",")) ? "(" + function_arg2.simplified_Str + "))" : function_arg2.simplified_Str + ")";
 
                                     if (function_arg1.isScalar() && function_arg2.isScalar())
                                     {
@@ -808,8 +808,8 @@ namespace SelvaVel
 
                                     result.name = match.Value + "(" + first + ")";
                                     result.simplified_Str = match.Value + "(";
-                                    result.simplified_Str += (function_arg1.simplified_Str.Contains(',')) ? "(" + function_arg1.simplified_Str + ")," : function_arg1.simplified_Str + ",";
-                                    result.simplified_Str += (function_arg2.simplified_Str.Contains(',')) ? "(" + function_arg2.simplified_Str + "))" : function_arg2.simplified_Str + ")";
+                                    result.simplified_Str += (function_arg1.simplified_Str.Contains(",")) ? "(" + function_arg1.simplified_Str + ")," : function_arg1.simplified_Str + ",";
+                                    result.simplified_Str += (function_arg2.simplified_Str.Contains(",")) ? "(" + function_arg2.simplified_Str + "))" : function_arg2.simplified_Str + ")";
 
                                     if (function_arg1.isScalar() && function_arg2.isScalar())
                                     {
@@ -818,14 +818,14 @@ namespace SelvaVel
                                         // and complex mix at once.
                                         if (ts.mcTrigFunction == MCSymTab.MCTrigFct.MCpow) result.mcScalar = MCScalar.pow(function_arg1.mcScalar, function_arg2.mcScalar);
                                         else if (function_arg1.mcScalar.valueType == MCScalar.MCScalarValueType.REAL
-                                            && function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.REAL) result.mcScalar = new MCScalar((ts.func2_ptr)(function_arg1.mcScalar.d_value, function_arg2.mcScalar.d_value));
+                                            && function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.REAL) result.mcScalar = new MCScalar(ts.func2_ptr(function_arg1.mcScalar.d_value, function_arg2.mcScalar.d_value));
                                         else if (ts.funcC2_ptr == null) throw new Exception("Die Berechnung der Funktion [" + ts.name +
                                             "(,)] ist mit komplexen Argumenten nicht möglich:\r\n[" + limitedOnEPSL(result.name, 64) + "] !\r\n");
                                         else if (function_arg1.mcScalar.valueType == MCScalar.MCScalarValueType.COMPLEX &&
-                                                 function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.REAL) result.mcScalar = new MCScalar((ts.funcC2_ptr)(function_arg1.mcScalar.z_value, function_arg2.mcScalar.d_value));
+                                                 function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.REAL) result.mcScalar = new MCScalar(ts.funcC2_ptr(function_arg1.mcScalar.z_value, function_arg2.mcScalar.d_value));
                                         else if (function_arg1.mcScalar.valueType == MCScalar.MCScalarValueType.REAL &&
-                                                 function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.COMPLEX) result.mcScalar = new MCScalar((ts.funcC2_ptr)(function_arg1.mcScalar.d_value, function_arg2.mcScalar.z_value));
-                                        else result.mcScalar = new MCScalar((ts.funcC2_ptr)(function_arg1.mcScalar.z_value, function_arg2.mcScalar.z_value));
+                                                 function_arg2.mcScalar.valueType == MCScalar.MCScalarValueType.COMPLEX) result.mcScalar = new MCScalar(ts.funcC2_ptr(function_arg1.mcScalar.d_value, function_arg2.mcScalar.z_value));
+                                        else result.mcScalar = new MCScalar(ts.funcC2_ptr(function_arg1.mcScalar.z_value, function_arg2.mcScalar.z_value));
 
                                         // The result becomes a numeric string only when both
                                         // arguments are fixed; otherwise name(a,b) is kept.
@@ -1182,7 +1182,7 @@ namespace SelvaVel
             }
             // If none of the branches above set an id, the start of the formula was not
             // understood.
-            if (result.id == MCSymTab.MCExprId.MCIDAN) throw new Exception("Unerwarteter Start in Formel!:\r\n" + limitedOnEPSL(str, 64));
+            if (result.id == MCSymTab.MCExprId.MCUndef) throw new Exception("Unerwarteter Start in Formel!:\r\n" + limitedOnEPSL(str, 64));
             // Zweites Matching: Zerlegung in Matrix[,] Elemente und Ersatz dieser Funktion mit einem "result-Wert vom Typ Skalar"
             if ((result.isMatrix()) && (result.name.Length < str.Length) && (str[result.name.Length] == '['))
             {

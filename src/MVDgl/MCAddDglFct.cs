@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
 using SelvaVel;
-using MCUtilitiesWPF;
 
-using static MCUtilities.MCMath;
 
 namespace MVDgl
 {

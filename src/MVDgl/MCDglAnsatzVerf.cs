@@ -4,6 +4,7 @@ using System.Diagnostics.Eventing.Reader;
 using System.Dynamic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using SelvaVel;
 using static SelvaVel.MCExpressionPlausibility;
 using static MVDgl.MCDglAnsatzVerf;
 using static SelvaVel.MCExpression;
@@ -150,7 +151,7 @@ namespace MVDgl
       String preFctStr, fctStr;
       SelvaVel.MCPolynom mcPoly;
 
-      mcExpression.isSinglePowerFunction (inStr, out preFctStr, out fctStr);
+      mcExpression.isSinglePowerFunction (inStr, out preFctStr, out fctStr, true);
 
       mcPoly = new SelvaVel.MCPolynom (mcExpression, inStr, t);
       // A single power-0 element is a constant, which is left to the constant branch below.
@@ -177,10 +178,10 @@ namespace MVDgl
         {
           MCDglAnsatzTermSinCos.MCSINCOSType sinCosType = (string.Compare ("sin(", inStr.Substring(0, 4)) == 0) ? MCSINCOSType.SIN : MCSINCOSType.COS;
           if ((mcPoly.elements.Count == 2) && (mcPoly.elements[0].isOfPower(1.0)) && (mcPoly.elements[1].isOfPower(0.0)))
-            mcDglAnsatzTerm = new MCDglAnsatzTermSinCos (sinCosType, omegaStr: mcPoly.elements[0].coeffStr, phiStr: mcPoly.elements[1].coeffStr);
+            mcDglAnsatzTerm = new MCDglAnsatzTermSinCos (sinCosType, mcPoly.elements[0].coeffStr, mcPoly.elements[1].coeffStr);
           else
           if ((mcPoly.elements.Count == 1) && (mcPoly.elements[0].isOfPower(1.0))) 
-            mcDglAnsatzTerm = new MCDglAnsatzTermSinCos (sinCosType, omegaStr: mcPoly.elements[0].coeffStr, phiStr: "0");
+            mcDglAnsatzTerm = new MCDglAnsatzTermSinCos (sinCosType, mcPoly.elements[0].coeffStr, "0");
         }
       }
       else if (isForEuler () && (! mcExpression.isReallyIndependentOf (inStr, t)))
@@ -689,7 +690,7 @@ namespace MVDgl
               scl.Add (Ci[i]);
             }
 
-            SelvaVel.MCExpressionEval mcExpressionEvalTmp = new SelvaVel.MCExpressionEval (scl);
+            SelvaVel.MCExpressionEval mcExpressionEvalTmp = new SelvaVel.MCExpressionEval (scl, null, null);
             SelvaVel.MCExpressionDerivative mcExpressionDerivative = new SelvaVel.MCExpressionDerivative (mcExpressionEvalTmp);
             SelvaVel.MCExpressionPlausibility mcExpressionPlausibility = new SelvaVel.MCExpressionPlausibility (mcExpressionEvalTmp, SelvaVel.MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
             SelvaVel.MCExpressionSimplify mcExpressionSimplify = new SelvaVel.MCExpressionSimplify (mcExpressionEvalTmp);

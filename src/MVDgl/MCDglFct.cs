@@ -1,6 +1,5 @@
 using SelvaVel;
 
-using MCMathParser;
 
 
 namespace MVDgl

@@ -1,18 +1,12 @@
 using System.Collections.Generic;
 using System.Numerics;
 
-using LinearAlgebra;
 
-using static SelvaVel.MCAMath;
-using static MCUtilities.MCMath;
-using static MCUtilities.MCStringUtilities;
 using SelvaVel;
 
 using System.Windows;
 
-using static MVDgl.MCDglMatrix;
 
-using MCMathParser;
 
 namespace MVDgl
 {

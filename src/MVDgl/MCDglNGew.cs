@@ -243,7 +243,7 @@ namespace MVDgl
                 int Ci_beginIndex = T.mcDglFct.nth_order + 1;
                 List<MCScalar> yp_ScalarList = new List<MCScalar>(T.mcScalarList);
                 List<MCScalar> Ci_scalarList = new List<MCScalar>();
-                MCExpressionEval mcExprEval = new MCExpressionEval(yp_ScalarList, null);
+                MCExpressionEval mcExprEval = new MCExpressionEval(yp_ScalarList, null, null);
                 MCExpressionDerivative mcExprDeriv = new MCExpressionDerivative(mcExprEval);
                 MCExpressionPlausibility mcPlbCheck = new MCExpressionPlausibility(mcExprEval, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
                 MCExpressionSimplify mcExprSimplify = new MCExpressionSimplify(mcExprEval);
@@ -411,7 +411,7 @@ namespace MVDgl
                 MCFct _yh = new MCFct("yh", mcAddFct_yh.mcFct.fctStr);
                 // Replaces the outer object's evaluator with one over w_ScalarList. The
                 // replacement stays in effect after this method returns.
-                T.mcExpressionEval = new MCExpressionEval(w_ScalarList, null);
+                T.mcExpressionEval = new MCExpressionEval(w_ScalarList, null, null);
                 MCExpressionDerivative mcExprDer = new MCExpressionDerivative(T.mcExpressionEval);
                 MCExpressionSimplify mcExprSimp = new MCExpressionSimplify(T.mcExpressionEval);
 
@@ -451,7 +451,7 @@ namespace MVDgl
                 }
                 MCScalar mcSc_detW = new MCScalar("detW", MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL);
                 MCMat.MCMatError mcRcMat = MCMat.determinant(mcMatW, ref mcSc_detW, MCMat.MCMatDetAlg.DET_TYPE_SYMBOLIC, mcOpts.toleranceForDeterminant, mcExprSimp);
-                if (mcRcMat != MCMat.MCMatError.NO_ERROR) throw new Exception("Fehler [" + mcRcMat.ToString() + "] in Determinantenberechnung von W, der Wronski-Matrix!");
+                if (mcRcMat != MCMat.MCMatError.NOERROR) throw new Exception("Fehler [" + mcRcMat.ToString() + "] in Determinantenberechnung von W, der Wronski-Matrix!");
 
                 //
                 // Erstelle nun die Unterdeterminanten-Matrizen Wi aus W, berechne deren Determinanten und setze diese
@@ -478,7 +478,7 @@ namespace MVDgl
                     }
                     mcSc_detWs[i] = new MCScalar("detW" + i.ToString(), MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL);
                     mcRcMat = MCMat.determinant(mcMat_x, ref mcSc_detWs[i], MCMat.MCMatDetAlg.DET_TYPE_SYMBOLIC, mcOpts.toleranceForDeterminant, mcExprSimp);
-                    if (mcRcMat != MCMat.MCMatError.NO_ERROR) throw new Exception("Fehler [" + mcRcMat.ToString() + "] in Determinantenberechnung von W" + i.ToString() + ", der Unterdeterminante Nr. [" + i.ToString() + "] der Wronski-Matrix!");
+                    if (mcRcMat != MCMat.MCMatError.NOERROR) throw new Exception("Fehler [" + mcRcMat.ToString() + "] in Determinantenberechnung von W" + i.ToString() + ", der Unterdeterminante Nr. [" + i.ToString() + "] der Wronski-Matrix!");
                     for (int u = 0; u < mcMat_x.rows; u++) mcMat_x.m[u, i] = orgVec.m[u, 0];
                 }
 
@@ -598,7 +598,7 @@ namespace MVDgl
                 // current scalar values. In the constructor t holds x0, so this is the 2×2 system
                 // at the initial point.
                 mcRcMat = MCMatSymbolic.evalMat(T.mcExpressionEval, mcSolMat);
-                if (mcRcMat != MCMat.MCMatError.NO_ERROR) throw new Exception("Matrix-Fehler [" + mcRcMat.ToString() + "] beim Berechnen der Matrixwerte zur Konstantenbestimmung!");
+                if (mcRcMat != MCMat.MCMatError.NOERROR) throw new Exception("Matrix-Fehler [" + mcRcMat.ToString() + "] beim Berechnen der Matrixwerte zur Konstantenbestimmung!");
 
                 // Exactly two initial values are required (y and y'). The result is returned
                 // directly as the full solution yF; no separate yH or yP is produced.
@@ -609,7 +609,7 @@ namespace MVDgl
 
                 MCMat xSol = new MCMat("xSol");
                 mcRcMat = MCMat.solve(mcSolMat, xSol, anfBed);
-                if (mcRcMat != MCMat.MCMatError.NO_ERROR) throw new Exception("Matrix-Fehler [" + mcRcMat.ToString() + "] beim Lösen des Gleichungssystems für die Konstantenbestimmung aus den Anfangswerten!");
+                if (mcRcMat != MCMat.MCMatError.NOERROR) throw new Exception("Matrix-Fehler [" + mcRcMat.ToString() + "] beim Lösen des Gleichungssystems für die Konstantenbestimmung aus den Anfangswerten!");
 
                 mcAddFct_yhp = new MCAddDglFct("yF");
                 mcAddFct_yhp.mcAddFctType = MCAddDglFct.MCAddFctType.COMPUTED_FULL_SOL;
@@ -662,7 +662,7 @@ namespace MVDgl
             mcScalarList.Add(new MCScalar(mcDglFct.getDiff_N_name(mvDgl.nth_order), 0.0, MCScalar.MCScalarType.INTERMEDIATE));
             foreach (MCScalar mcSc in scList)
                 if (!mcScalarList.Contains(mcSc)) mcScalarList.Add(mcSc.getCopy());
-            mcExpressionEval = new MCExpressionEval(mcScalarList, null);
+            mcExpressionEval = new MCExpressionEval(mcScalarList, null, null);
         }
         public override MCDglGewType getDglGewType() { return MCDglGewType.DGLNGEW; }
         bool makeLinear()
@@ -757,7 +757,7 @@ namespace MVDgl
             MCPolynom.MCZeroDetectionParameters mcZDP = new MCPolynom.MCZeroDetectionParameters();
             mcZDP.getParamsForZeroDetection(MCOptions.getMainOptionElement());
             // True only when root finding reports no error and at least one root exists.
-            return ((mcPolynom.getNullstellen(out solutions,mcZDP)==MCPolynom.MCPolynomError.NO_ERROR)&&solutions!=null&&solutions.Count>0);
+            return ((mcPolynom.getNullstellen(out solutions,mcZDP)==MCPolynom.MCPolynomZeroDetectionError.NO_ERROR)&&solutions!=null&&solutions.Count>0);
         }
         MCAddDglFct buildHomogeneousSolution(List<MCScalar> lambdaSolutions, out List<MCScalar> Ci)
         {
@@ -878,7 +878,7 @@ namespace MVDgl
             MCExpression.doOperation(out string tmpStr, MCExpression.MCExprSymbolicOp.MCOP_PLUS, mcAddFct_yh.mcFct.fctStr, mcAddFct_yp.mcFct.fctStr);
 
             MCFct _yhp = new MCFct("yhp", tmpStr);
-            mcExpressionEval = new MCExpressionEval(fullAddDgl_YPS, null);
+            mcExpressionEval = new MCExpressionEval(fullAddDgl_YPS, null, null);
             MCExpressionDerivative mcExprDer = new MCExpressionDerivative(mcExpressionEval);
 
             MCFct[] fctDeriv = new MCFct[mcDglFct.nth_order];
@@ -935,7 +935,7 @@ namespace MVDgl
             }
 
             MCMat.MCMatError mcRcMat = MCMat.solve(mcMatWys, mcMatC, mcMatRightSide);
-            if (mcRcMat != MCMat.MCMatError.NO_ERROR)
+            if (mcRcMat != MCMat.MCMatError.NOERROR)
             {
                 throw new Exception("Matrix-Fehler [" + mcRcMat.ToString() + "] beim Lösen des Gleichungssystems für den Koeffizientenvergleich bei der Berechnung der vollständigen Lösung!");
             }
@@ -1109,7 +1109,7 @@ namespace MVDgl
                         {
                             MCPolynom.MCZeroDetectionParameters mcZDP = new MCPolynom.MCZeroDetectionParameters();
                             mcZDP.getParamsForZeroDetection(MCOptions.getMainOptionElement());
-                            if (polY.getNullstellen(out List<MCScalar> rootScalarList, mcZDP) == MCPolynom.MCPolynomError.NO_ERROR
+                            if (polY.getNullstellen(out List<MCScalar> rootScalarList, mcZDP) == MCPolynom.MCPolynomZeroDetectionError.NO_ERROR
                                 && rootScalarList.Count == 1)
                             { mcScA.getNumericValueFrom(rootScalarList[0].alterGanzzahlWithTolerance(0.0)); }
                             else { mcSe = MCSolutionError.UNSOLVED_CONSTANTS_FOR_FULL_SOLUTION; }

@@ -40,7 +40,7 @@ namespace MVDgl {
             int a = 0;
             int fNr = 0;
             foreach (MVDglSysGew.MVDglSysFct mvFDgl in mvDgl.mvDglSysFctList) {
-                MCDglFct mcFDgl = new MCDglFct(mvFDgl.name, mvFDgl.nth_order);
+                MCDglFct mcFDgl = new MCDglFct(mvFDgl.name, mvFDgl.nth_order, null);
                 // Auch bereits die Anfangsbedingungen kopieren
                 for (int staat = 0; staat < mvFDgl.nth_order; staat++) {
                     // The initial values are copied per state, so y0 must hold at least nth_order
@@ -359,6 +359,7 @@ namespace MVDgl {
                 int haVeIndex = 0;
                 int haVeMaxIndex = 1;
                 dTempList = new List<MCMat>();
+                bool okToLinIndep;
                 do {
                     // haVeIndex picks which free unit vector the singular GJP solver inserts. Each
                     // pass tries another choice until one yields a vector of exact level k.
@@ -369,7 +370,7 @@ namespace MVDgl {
                     if (mErr != MCMat.MCMatError.NOERROR) {
                         throw new Exception("Fehler [" + mErr.ToString() + "] im Schritt ci=[" + haVeIndex.ToString() + "] der Matrixberechnungen zum" + "Eigenvektor der [" + k.ToString() + "]-ten Stufe der Dgl.-System-Matrix A!\r\n" + "Eigenwert λ=[" + lambda.getValueAsStringToShow(MCOptions.MCPrecision.DISPLAY, false) + "]\r\nkMax=[" + kMax.ToString() + "]");
                     }
-                    bool okToLinIndep = false;
+                    okToLinIndep = false;
                     if (!cVec.isNullVector(mcOptions.toleranceForEigenvectorsIsNullvector)) {
                         // Test auf linear unabhängig zwischen allen eigenvektoren nur, wenn der Hauptvektor nicht doch einmal ein null-vektor wäre
                         mErr = MCMat.isLinearIndependent(mcMatMainVectors, dk, mcOptions.toleranceForEigenvectorsLinearIndependence);
@@ -579,6 +580,7 @@ namespace MVDgl {
                 int haVeIndex = 0;
                 int haVeMaxIndex = 1;
                 dTempList = new List<MCMat>();
+                bool okToLinIndep;
                 do {
                     mErr = MCMat.solve_GJP_WithSingularityAndUnitVectors(mcMatEigenValuePow[k], dk, zeroVec, Const_GJP_SingularitySolverTolerance, new MCScalar(1), haVeIndex, out iterations);
                     if (mErr == MCMat.MCMatError.NOERROR) {
@@ -587,7 +589,7 @@ namespace MVDgl {
                     if (mErr != MCMat.MCMatError.NOERROR) {
                         throw new Exception("Fehler [" + mErr.ToString() + "] im Schritt ci=[" + haVeIndex.ToString() + "] der Matrixberechnungen zum" + "Eigenvektor der [" + k.ToString() + "]-ten Stufe der Dgl.-System-Matrix A!\r\n" + "Eigenwert λ=[" + lambda.getValueAsStringToShow(MCOptions.MCPrecision.DISPLAY, false) + "]\r\nkMax=[" + kMax.ToString() + "]");
                     }
-                    bool okToLinIndep = false;
+                    okToLinIndep = false;
                     if (!cVec.isNullVector(mcOptions.toleranceForEigenvectorsIsNullvector)) {
                         // Test auf linear unabhängig zwischen allen eigenvektoren nur, wenn der Hauptvektor nicht doch einmal ein null-vektor wäre
                         mErr = MCMat.isLinearIndependent(mcMatMainVectors, dk, mcOptions.toleranceForEigenvectorsLinearIndependence);

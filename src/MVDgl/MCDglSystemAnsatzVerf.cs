@@ -78,7 +78,7 @@ namespace MVDgl
 
 			// Runs before the sin/cos pairing, so pairing works on the merged list.
 			mcAnsatzError = checkAndMergeEqualAnsaetze(mcPlausibility, ref rc_str);
-			if (mcAnsatzError != MCAnsatzError.NOERROR)	return (mcAnsatzError);
+			if (mcAnsatzError != MCAnsatzError.NO_ERROR)	return (mcAnsatzError);
 
 			//---------------------------------------------------------------------------------------
 			// 2) Assign [Cos - Sin]-similarities to MCDglSingleAnsatz-instances
@@ -221,7 +221,7 @@ namespace MVDgl
 					mcDiff[i][0] = new MCFct(mcDglGew.mcDglFctList[i].getDiff_N_name(0), solStr[i]);
 					for (int j=1; j<mcDiff[i].Length; j++)	{
 						MCExpressionDerivative.MCDerResult	tmpResult	= mcDerive.derive(mcDiff[i][j-1], t,
-							expand:true, simplify:true);
+							true, true);
 
 						if (!tmpResult.isString())	{
 							throw (new Exception("Fehler beim [" + j + "]-ten Differenzieren der partikulären Lösung aufgetreten - das Ergebnis ist kein Skalar!"));
@@ -457,7 +457,7 @@ namespace MVDgl
 					for (int j=0; j<m; j++)	{
 						// Coefficients close enough to an integer are snapped to it before they
 						// are written into the result strings.
-						Cs[i, j].alterGanzzahlWithTolerance();
+						Cs[i, j].alterGanzzahlWithTolerance(MCOptions.getMainOptionElement().polynomCoefficient_Ganzzahl_Tolerance);
 					}
 				}
 				//----------------------------------------------------------------------------------------------
@@ -635,9 +635,9 @@ namespace MVDgl
 			MCPolynom []leftSidePoly, MCPolynom []rightSidePoly, MCScalar [,] Ci)
 		{
 			int			size				= Ci.GetLength(0) * Ci.GetLength(1);
-			MCMat		mcCoefficientMatrix	= new MCMat("Koeff.Glg.System", size, size, isIdentityMatrix:false);
-			MCMat		mcSolutionVector	= new MCMat("Koeff.Vector", size, 1, isIdentityMatrix:false);
-			MCMat		mcRightSideVector	= new MCMat("RightSideVector", size, 1, isIdentityMatrix:false);
+			MCMat		mcCoefficientMatrix	= new MCMat("Koeff.Glg.System", size, size);
+			MCMat		mcSolutionVector	= new MCMat("Koeff.Vector", size, 1);
+			MCMat		mcRightSideVector	= new MCMat("RightSideVector", size, 1);
 
 			MCMat.emptyFill(mcCoefficientMatrix);
 			MCMat.emptyFill(mcSolutionVector);
@@ -702,9 +702,9 @@ namespace MVDgl
             MCPolynom []rightSideCosPoly, MCScalar [,] Ci)
 		{
 			int			size				= Ci.GetLength(0) * Ci.GetLength(1);
-			MCMat		mcCoefficientMatrix	= new MCMat("Koeff.Glg.System", size, size, isIdentityMatrix:false);
-			MCMat		mcSolutionVector	= new MCMat("Koeff.Vector", size, 1, isIdentityMatrix:false);
-			MCMat		mcRightSideVector	= new MCMat("RightSideVector", size, 1, isIdentityMatrix:false);
+			MCMat		mcCoefficientMatrix	= new MCMat("Koeff.Glg.System", size, size);
+			MCMat		mcSolutionVector	= new MCMat("Koeff.Vector", size, 1);
+			MCMat		mcRightSideVector	= new MCMat("RightSideVector", size, 1);
 			
 			MCMat.emptyFill(mcCoefficientMatrix);
 			MCMat.emptyFill(mcSolutionVector);

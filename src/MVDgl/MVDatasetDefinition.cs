@@ -202,7 +202,7 @@ namespace MVDgl
         rc_str = "Exception: " + e.Message;
         // A cancellation from throwIfCancellationRequested is reported separately from other
         // failures.
-        return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.GENERAL_ERROR;
+        return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
       }
       // Reached only after every row has parsed, so a failed read leaves this flag untouched.
       hasDrawableData = true;

@@ -459,7 +459,7 @@ namespace MVDgl
                 // BASE_DEFINITION and TAYLOR can be selected but have no computation here, so they
                 // are reported rather than computed.
                 case MVDglMethod.MVMethodType.BASE_DEFINITION:
-                case MVDglMethod.MVMethodType.TAYLOR:
+                case MVDglMethod.MVMethodType.UNDEFINED:
                     rc_str = "Nicht bearbeitbares Verfahren zur Datenberechnung ausgewählt: [" + mvMethodType.ToString() + "]";
                     mvSinglePlotError = MVSinglePlotError.UNTREATABLE_METHOD;
                     break;
@@ -495,7 +495,7 @@ namespace MVDgl
                 rc_str = "Exception: " + e.Message;
                 // Cancellation is reported as OPERATION_CANCELED and all other exceptions as
                 // EXCEPTION, with the message in rc_str.
-                mvSinglePlotError = MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.EXCEPTION;
+                mvSinglePlotError = MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }
 
             return mvSinglePlotError;
@@ -588,7 +588,7 @@ namespace MVDgl
             catch (Exception e)
             {
                 rc_str = "Exception: " + e.Message;
-                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.EXCEPTION;
+                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }
 
 
@@ -1114,7 +1114,7 @@ namespace MVDgl
                 }
                 // Cancellation is reported separately from other exceptions so callers can tell an
                 // abort from a failure.
-                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.EXCEPTION;
+                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }
 
 
@@ -1810,7 +1810,7 @@ namespace MVDgl
                 {
                     rc_str = "Exception: " + e.Message;
                 }
-                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.EXCEPTION;
+                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }
 
 

@@ -752,7 +752,7 @@ namespace MVDgl
                 {
                 rc_str = "Exception: " + ex.Message;
                 // Cancellation is reported separately from other exceptions.
-                ret_mrCode = MCTask.isOperationCanceledException( ex ) ? MVSinglePlotError.PREPARE_CANCELED : MVSinglePlotError.PREPARE_ERROR;
+                ret_mrCode = MCTask.isOperationCanceledException( ex ) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
                 }
 
             return ret_mrCode;
@@ -816,7 +816,7 @@ namespace MVDgl
                         ( new MCScalar( variable, 0.0, MCScalar.MCScalarType.INTERMEDIATE ) ).copyTo( mcScalar_x );
                         }
 
-                    MCExpressionEval mcExpressionEval = new MCExpressionEval( mcScalarList );
+                    MCExpressionEval mcExpressionEval = new MCExpressionEval( mcScalarList, null, null );
 
                     if( this.symbolicSolution == null || this.symbolicSolution.fctStr.Length < 1 )
                         {
@@ -886,7 +886,7 @@ namespace MVDgl
             catch( Exception ex )
                 {
                 rc_str = "Exception: " + ex.Message;
-                return MCTask.isOperationCanceledException( ex ) ? MVSinglePlotError.PREPARE_CANCELED : MVSinglePlotError.PREPARE_ERROR;
+                return MCTask.isOperationCanceledException( ex ) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
                 }
 
             // hasDrawableData is set only when the method runs to the end. The early returns above

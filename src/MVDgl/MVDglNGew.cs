@@ -297,7 +297,7 @@ public override MVSinglePlotError prepareSinglePlot (MVSinglePlot.MVCalcParams m
     // Methodenspezifische Aufrufe der Kalkulation
     switch (this.mvMethodType) {
         case MVDglMethod.MVMethodType.UNDEFINED:
-        case MVDglMethod.MVMethodType.NONE:
+        case MVDglMethod.MVMethodType.BASE_DEFINITION:
           rc_str = "Nicht bearbeitbares Verfahren zur Datenberechnung ausgewählt: [" + this.mvMethodType.ToString () + "]";
           rc = MVSinglePlotError.UNTREATABLE_METHOD;
           break;
@@ -326,7 +326,7 @@ public override MVSinglePlotError prepareSinglePlot (MVSinglePlot.MVCalcParams m
   } catch (Exception ex) {
         rc_str = "Exception: " + ex.Message;
         // A cancellation is reported as CANCELED_BY_USER, not as a general exception.
-        rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELED_BY_USER : MVSinglePlotError.GENERAL_EXCEPTION;
+        rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
   }
   return rc;
 }
@@ -803,7 +803,7 @@ public MVSinglePlotError prepareSinglePlot_StepByStepMethod (MVSinglePlot.MVCalc
     // function being computed, if any, and the message points at it.
     if (refFct != null) { rc_str = "Exception in Zusatzfunktion [" + refFct.name + "]: " + ex.Message; } else { rc_str = "Exception: " + ex.Message; }
     // A cancellation is reported as such rather than as a general error.
-    rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELED_BY_USER : MVSinglePlotError.GENERAL_EXCEPTION;
+    rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
     return rc;
   }
   // all ok when reaching this line, because calculation to the end
@@ -1506,7 +1506,7 @@ public MVSinglePlotError prepareSinglePlot_MultistepMethod (MVSinglePlot.MVCalcP
         // As in the single-step routine, the message names the additional function being computed
         // when the exception occurred.
         if (refFct != null) { rc_str = "Exception in Zusatzfunktion [" + refFct.name + "]: " + ex.Message; } else { rc_str = "Exception: " + ex.Message; }
-        rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELED_BY_USER : MVSinglePlotError.GENERAL_EXCEPTION;
+        rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
         return rc;
       }
       // all ok when completing the calculation

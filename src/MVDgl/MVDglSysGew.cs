@@ -699,8 +699,8 @@ namespace MVDgl
 
                 switch (mvMethodType)
                 {
-                    case MVDglMethod.MVMethodType.NONE:
-                    case MVDglMethod.MVMethodType.EXTERNAL_DATA:
+                    case MVDglMethod.MVMethodType.UNDEFINED:
+                    case MVDglMethod.MVMethodType.BASE_DEFINITION:
                         rc_str = "Nicht bearbeitbares Verfahren zur Datenberechnung ausgewählt: [" + mvMethodType.ToString() + "]";
                         rc = MVSinglePlotError.UNTREATABLE_METHOD;
                         break;
@@ -724,7 +724,7 @@ namespace MVDgl
             catch (Exception e)
             {
                 rc_str = "Exception: " + e.Message;
-                rc = (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_WAS_CANCELED : MVSinglePlotError.EXCEPTION);
+                rc = (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION);
             }
 
             return rc;
@@ -1867,7 +1867,7 @@ namespace MVDgl
                 if (currMVAddFct != null) rc_str = "Exception in Zusatzfunktion [" + currMVAddFct.name + "]: " + e.Message;
                 else rc_str = "Exception: " + e.Message;
                 
-                return (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_WAS_CANCELED : MVSinglePlotError.EXCEPTION);
+                return (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION);
             }
 
 
@@ -3638,7 +3638,7 @@ namespace MVDgl
                 if (currMVAddFct != null) rc_str = "Exception in Zusatzfunktion [" + currMVAddFct.name + "]: " + e.Message;
                 else rc_str = "Exception: " + e.Message;
                 
-                return (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_WAS_CANCELED : MVSinglePlotError.EXCEPTION);
+                return (MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION);
             }
 
 

@@ -239,7 +239,7 @@ namespace MVDgl
             // message to rc_str; the length limit is mvMaxValidNameLength (16).
             bool bRetVal = true;
             string rcStr = string.Empty;
-            if(MCExpression.isValidName(n, ref rcStr, field, MVExpression.mvMaxValidNameLength) != MCExpression.IVNReturnCodes.NO_ERROR)
+            if(MCExpression.isValidName(n, ref rcStr, field, MVExpression.mvMaxValidNameLength) != MCExpression.MCExprNameError.NOERROR)
             {
                 rc_str+=rcStr;
                 return !bRetVal;

@@ -409,7 +409,7 @@ namespace MVDgl
                 rc_str = "Exception: " + e.Message;
                 // A cancellation is reported separately so the caller can tell a user abort from a
                 // real error; in both cases hasDrawableData is not set.
-                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.OPERATION_CANCELED : MVSinglePlotError.EXCEPTION;
+                return MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }
             // This is only reached on success, after dataPt has been completely filled.
             this.hasDrawableData = true;

@@ -32,7 +32,7 @@ namespace MVDgl
             this.pOrgScalarList = pOSL;
             // The value field may contain expressions, which are evaluated against the existing
             // constants, so a new constant can be defined in terms of others.
-            this.mcExpressionEval = new MCExpressionEval(this.pOrgScalarList);
+            this.mcExpressionEval = new MCExpressionEval(this.pOrgScalarList, null, null);
             textBoxNameGreek.fillGreek(MCExpression.MCGreekSymbolLetter.MCGreekLetterType.SMALL);
             textBoxNameGreek.fillGreek(MCExpression.MCGreekSymbolLetter.MCGreekLetterType.CAPITAL);
             // Names are limited to 16 characters, while the value field allows the full TextBox
@@ -77,7 +77,7 @@ namespace MVDgl
             MVExpression.RCDouble rcDoub;
             // A bad value only adds to rc_Str; rcDef is still returned, so callers must check
             // rc_Str before using it.
-            if ((rcDoub = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxValueGreek.Text, out rcDef.d_value, this.mcExpressionEval)) != MVExpression.RCDouble.DOUBLE_READ_OK)
+            if ((rcDoub = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxValueGreek.Text, out rcDef.d_value, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
             {
                 rc_Str += "- Wert nicht korrekt formuliert! \t- ErrorCode [" + rcDoub.ToString() + "]\r\n";
             }

@@ -79,7 +79,7 @@ namespace MVDgl {
       //
       separatorIndex=-1;      // separator, for grouping methods and additional-fcts
       // some common resources
-      mcExpressionEval=new SelvaVel.MCExpressionEval(pOrgModel.mcScalarList);
+      mcExpressionEval=new SelvaVel.MCExpressionEval(pOrgModel.mcScalarList, null, null);
       // indicator that dialog data were changed
       dialogDataChanged=false;
       // make a copy of the plot list to achieve undo functionality if the user cancels the dialog
@@ -403,7 +403,7 @@ namespace MVDgl {
       double d_val;
       // The width is parsed through the expression evaluator with the model's scalar list, so it
       // may be an expression rather than a literal.
-      if((rcD=MVExpression.getDoubleFromStringWithErrorCode(textBoxWidth.Text, out d_val, mcExpressionEval))!=MVExpression.RCDouble.MV_NUMBER) {
+      if((rcD=MVExpression.getDoubleFromStringWithErrorCode(textBoxWidth.Text, out d_val, mcExpressionEval))!=MVExpression.RCDouble.NO_ERROR) {
         rc_Str+="- Formatfehler bei der Breite! \t- ErrorCode ["+rcD.ToString()+"]\r\n";
       }
       float f_val=(float)d_val;

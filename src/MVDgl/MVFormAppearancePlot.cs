@@ -197,7 +197,7 @@ namespace MVDgl {
 			// Breite
 			float fval;
 			MVExpression.RCDouble valRC;
-			if ((valRC = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxWidth.Text, out double dval, this.mcExpressionEval)) != MVExpression.RCDouble.OK) {
+			if ((valRC = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxWidth.Text, out double dval, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) {
 				rc_Str += "- Formatfehler bei der Breite! \t- ErrorCode [" + valRC + "]\r\n";
 			}
 			// The check is done after the cast to float, so the range test sees the same value

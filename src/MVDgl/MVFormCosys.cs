@@ -112,25 +112,25 @@ namespace MVDgl {
             MVExpression.RCDouble status;
             // Each field is parsed independently, so one message can list several bad fields with
             // their error codes.
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxX0x.Text, out cp.x0[0], mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxX0x.Text, out cp.x0[0], mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- x0.x " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxX0y.Text, out cp.x0[1], mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxX0y.Text, out cp.x0[1], mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- x0.y " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXmin.Text, out cp.xmin, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXmin.Text, out cp.xmin, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- x_min " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXmax.Text, out cp.xmax, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXmax.Text, out cp.xmax, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- x_max " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYmin.Text, out cp.ymin, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYmin.Text, out cp.ymin, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- y_min " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYmax.Text, out cp.ymax, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYmax.Text, out cp.ymax, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- y_max " + "\t\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXstart.Text, out cp.grid_xstart, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXstart.Text, out cp.grid_xstart, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- Gitter x_start " + "\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXdelta.Text, out cp.grid_xdelta, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxXdelta.Text, out cp.grid_xdelta, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- Gitter x_delta " + "\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYstart.Text, out cp.grid_ystart, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYstart.Text, out cp.grid_ystart, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- Gitter y_start " + "\t- ErrorCode [" + status.ToString() + "]\r\n";
-            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYdelta.Text, out cp.grid_ydelta, mcExpressionEval)) != MVExpression.RCDouble.NOERROR)
+            if ((status = MVExpression.getDoubleFromStringWithErrorCode(textBoxYdelta.Text, out cp.grid_ydelta, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- Gitter y_delta " + "\t- ErrorCode [" + status.ToString() + "]\r\n"; 
 
             cp.grid_LinesVisible = checkBoxGridLines.Checked;

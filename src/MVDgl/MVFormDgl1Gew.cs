@@ -262,11 +262,11 @@ namespace MVDgl
             MVExpression.RCDouble rc;
             // Each number is evaluated as an expression. A failed field adds one line with its
             // error code.
-            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out localMVDef.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) rc_Str += "- xMin \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
-            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out localMVDef.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) rc_Str += "- xMax \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
-            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out localMVDef.h, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) rc_Str += "- Schrittweite h \t- ErrorCode [" + rc.ToString() + "]\r\n";
-            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out localMVDef.x0, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) rc_Str += "- x0 \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
-            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_y0.Text, out localMVDef.y0, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) rc_Str += "- y0 \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
+            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out localMVDef.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str += "- xMin \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
+            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out localMVDef.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str += "- xMax \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
+            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out localMVDef.h, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str += "- Schrittweite h \t- ErrorCode [" + rc.ToString() + "]\r\n";
+            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out localMVDef.x0, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str += "- x0 \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
+            if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_y0.Text, out localMVDef.y0, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str += "- y0 \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
 
             localMVDef.visible = this.checkBoxVisible.Checked;
 
@@ -473,10 +473,10 @@ namespace MVDgl
                 MVDgl1Gew tmpDgl1Gew = new MVDgl1Gew();
 
                 MVExpression.RCDouble rc;
-                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out tmpDgl1Gew.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) return;
-                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out tmpDgl1Gew.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) return;
-                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out tmpDgl1Gew.h, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) return;
-                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out tmpDgl1Gew.x0, this.mcExpressionEval)) != MVExpression.RCDouble.SUCCESS) return;
+                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out tmpDgl1Gew.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) return;
+                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out tmpDgl1Gew.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) return;
+                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out tmpDgl1Gew.h, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) return;
+                if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out tmpDgl1Gew.x0, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) return;
 
                 // The steps property is derived from the four values above.
                 this.textBoxSteps.Text = tmpDgl1Gew.steps.ToString();

@@ -223,19 +223,19 @@ namespace MVDgl
 			mvDglNDef.variable       = MVExpression.getPreparedNameString(this.textBoxVariableXGreek.Text);
 			mvDglNDef.mcDglFct_F.fctStr = MVExpression.prepareForProcessing(this.textBox_DglFctGreek.Text);
 
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglNDef.xmin, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglNDef.xmin, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- xMin \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
 
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglNDef.xmax, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglNDef.xmax, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- xMax \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
 
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglNDef.h, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglNDef.h, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- Schrittweite h \t- ErrorCode [" + rc.ToString() + "]\r\n";
 
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglNDef.x0, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglNDef.x0, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- x0 \t\t- ErrorCode [" + rc.ToString() + "]\r\n";
 
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxOrderN.Text, out Double dOrderN, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxOrderN.Text, out Double dOrderN, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- Ordnung n \t- ErrorCode [" + rc.ToString() + "]\r\n";
 			// The order is truncated, not rounded: an entry of 2.7 gives order 2.
 			mvDglNDef.nth_order = (Int32)dOrderN;
@@ -339,7 +339,7 @@ namespace MVDgl
 		    MVExpression.getPreparedNameString(this.textBoxFunctionYGreek.Text) : "y";
 
 			MVExpression.RCDouble rc;
-			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxOrderN.Text, out Double dOrderN, mcExpressionEval)) != MVExpression.RCDouble.OK)
+			if ((rc = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxOrderN.Text, out Double dOrderN, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
 				rc_Str += "- Ordnung n der Dgl. nicht lesbar! \t- ErrorCode [" + rc.ToString() + "]\r\n";
 			cp.nth_order = (Int32)dOrderN;
 
@@ -446,16 +446,16 @@ namespace MVDgl
 				this.textBoxSteps.Text = String.Empty;
 
 				MVDglNGew mvDglNDef = new MVDglNGew();
-				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglNDef.xmin, mcExpressionEval) != MVExpression.RCDouble.OK))
+				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglNDef.xmin, mcExpressionEval) != MVExpression.RCDouble.NO_ERROR))
 					return;
 
-				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglNDef.xmax, mcExpressionEval) != MVExpression.RCDouble.OK))
+				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglNDef.xmax, mcExpressionEval) != MVExpression.RCDouble.NO_ERROR))
 					return;
 
-				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglNDef.h, mcExpressionEval) != MVExpression.RCDouble.OK))
+				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglNDef.h, mcExpressionEval) != MVExpression.RCDouble.NO_ERROR))
 					return;
 
-				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglNDef.x0, mcExpressionEval) != MVExpression.RCDouble.OK))
+				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglNDef.x0, mcExpressionEval) != MVExpression.RCDouble.NO_ERROR))
 					return;
 
 				// The step count is computed by MVDglNGew from xmin, xmax, h and x0. Only the
@@ -603,7 +603,7 @@ namespace MVDgl
 				string xVarName = MVExpression.getPreparedNameString(this.textBoxVariableXGreek.Text);
 				string xx0Value = string.Empty;
 				if ((MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out Double x0, mcExpressionEval) ==
-					MVExpression.RCDouble.OK))
+					MVExpression.RCDouble.NO_ERROR))
 					xx0Value = MVExpression.getValueString(x0);
 
 				// Label for the initial point as shown in the dialog. For example, variable t and

@@ -260,7 +260,7 @@ namespace MVDgl {
                 string strName = (string)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctName].Value ?? string.Empty;
                 string strOrder = (string)r.Cells[e.ColumnIndex].Value ?? string.Empty;
                 MVExpression.RCDouble rc1 = MVExpression.getDoubleFromStringWithErrorCode(strOrder, out double result, this.mcExpressionEval);
-                if(rc1 != MVExpression.RCDouble.ERROR_NONE) {
+                if(rc1 != MVExpression.RCDouble.NO_ERROR) {
                     rc_Str += "- Die Ordnung der Dgl.-Funktion [" + strName + "] [" + strOrder + "] ist nicht lesbar! \t- ErrorCode [" + rc1.ToString() + "]\r\n";
                 }
                 else {
@@ -382,7 +382,7 @@ namespace MVDgl {
             // anything is built.
             foreach(DataGridViewRow r in this.dataGridViewOrdersN.Rows) {
                 string strName = (string)r.Cells[0].Value;
-                if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE)
+                if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                     rc_Str += "- Ordnung von " + strName + ". \t- ErrorCode [" + rc1.ToString() + "]\r\n";
                 else {
                     // In this pass the check is made after truncation, so 10.9 counts as 10 and
@@ -399,7 +399,7 @@ namespace MVDgl {
                 int i = 0;
                 foreach(DataGridViewRow r in this.dataGridViewOrdersN.Rows) {
                     MVDglSysGew.MVDglSysFct sysFct = new MVDglSysGew.MVDglSysFct((string)r.Cells[0].Value);
-                    if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE) {
+                    if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) {
                         rc_Str += "- Ordnung von " + sysFct.name + ". \t- ErrorCode [" + rc1.ToString() + "]\r\n";
                         break;
                     }
@@ -424,7 +424,7 @@ namespace MVDgl {
                     }
                     // Checkbox value true selects the RIGHT coordinate system and false selects
                     // LEFT.
-                    sysFct.visibleInCoordSys = (bool)r.Cells[2].Value ? MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.RIGHT : MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.LEFT;
+                    sysFct.visibleInCoordSys = (bool)r.Cells[2].Value ? MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.LEFT : MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE;
                     // A function keeps its earlier pen. Otherwise it gets the first pen not used
                     // by the functions already added in this pass, so the pens depend on the row
                     // order.
@@ -463,16 +463,16 @@ namespace MVDgl {
                 this.textBoxSteps.Text = string.Empty;
                 MVDglSysGew mvDglSysDef = new MVDglSysGew();
                 MVExpression.RCDouble rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglSysDef.xmin, this.mcExpressionEval);
-                if(rc1 != MVExpression.RCDouble.ERROR_NONE)
+                if(rc1 != MVExpression.RCDouble.NO_ERROR)
                     return;
                 rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglSysDef.xmax, this.mcExpressionEval);
-                if(rc1 != MVExpression.RCDouble.ERROR_NONE)
+                if(rc1 != MVExpression.RCDouble.NO_ERROR)
                     return;
                 rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglSysDef.h, this.mcExpressionEval);
-                if(rc1 != MVExpression.RCDouble.ERROR_NONE)
+                if(rc1 != MVExpression.RCDouble.NO_ERROR)
                     return;
                 rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglSysDef.x0, this.mcExpressionEval);
-                if(rc1 != MVExpression.RCDouble.ERROR_NONE)
+                if(rc1 != MVExpression.RCDouble.NO_ERROR)
                     return;
                 this.textBoxSteps.Text = mvDglSysDef.steps.ToString();
             }
@@ -664,7 +664,7 @@ namespace MVDgl {
                 string varName = MVExpression.getPreparedNameString(this.textBoxVariableTGreek.Text);
                 string x0Str = string.Empty;
                 MVExpression.RCDouble rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out double x0, this.mcExpressionEval);
-                if(rc1 == MVExpression.RCDouble.ERROR_NONE)
+                if(rc1 == MVExpression.RCDouble.NO_ERROR)
                     x0Str = MVExpression.getValueString(x0);
                 // The label passed to the dialog falls back in steps: "var=t0", then "t=t0", then
                 // "var0", then "t0".
@@ -734,13 +734,13 @@ namespace MVDgl {
             mvDglSysDef.name = MVExpression.getPreparedPlotNameString(this.comboBoxName.Text);
             mvDglSysDef.variable = MVExpression.getPreparedNameString(this.textBoxVariableTGreek.Text);
             MVExpression.RCDouble rc1;
-            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglSysDef.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE)
+            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmin.Text, out mvDglSysDef.xmin, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- t_min \t\t- ErrorCode [" + rc1.ToString() + "]\r\n";
-            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglSysDef.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE)
+            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_xmax.Text, out mvDglSysDef.xmax, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- t_max \t\t- ErrorCode [" + rc1.ToString() + "]\r\n";
-            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglSysDef.h, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE)
+            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_h.Text, out mvDglSysDef.h, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- Schrittweite h \t- ErrorCode [" + rc1.ToString() + "]\r\n";
-            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglSysDef.x0, this.mcExpressionEval)) != MVExpression.RCDouble.ERROR_NONE)
+            if((rc1 = MVExpression.getDoubleFromStringWithErrorCode(this.textBox_x0.Text, out mvDglSysDef.x0, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                 rc_Str += "- t0 \t\t- ErrorCode [" + rc1.ToString() + "]\r\n";
             // The initial values are rebuilt from the grid. If the grid is invalid, its messages
             // are appended and the function list stays empty.

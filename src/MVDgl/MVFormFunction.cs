@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using MVCode;
 using SelvaVel;
 using static SelvaVel.MCExpression.MCGreekSymbolLetter;
 
@@ -175,17 +174,17 @@ namespace MVDgl
             mvFctDef.mcFct.fctStr = MVExpression.prepareForProcessing(textBoxFctGreek.Text);    // Resultiert z.B. in "Exp²(x2² * PI) + 1" in "Exp^{2}(x2^{2} * PI) + 1"
             mvFctDef.variable = MVExpression.getPreparedNameString(textBoxVariableGreek.Text);
 
-            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxMin.Text, out mvFctDef.xmin, mcExpressionEval)) != MVExpression.RCDouble.SUCCESS))
+            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxMin.Text, out mvFctDef.xmin, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR))
             {
                 rc_Str += "- xMin \t\t- ErrorCode [" + retVal + "]\r\n";
             }
 
-            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxMax.Text, out mvFctDef.xmax, mcExpressionEval)) != MVExpression.RCDouble.SUCCESS))
+            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxMax.Text, out mvFctDef.xmax, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR))
             {
                 rc_Str += "- xMax \t\t- ErrorCode [" + retVal + "]\r\n";
             }
 
-            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxSteps.Text, out steps, mcExpressionEval)) != MVExpression.RCDouble.SUCCESS))
+            if (((retVal = MVExpression.getDoubleFromStringWithErrorCode(textBoxSteps.Text, out steps, mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR))
             {
                 rc_Str += "- Schritte \t- ErrorCode [" + retVal + "]\r\n";
             }

@@ -478,7 +478,7 @@ namespace MVDgl
                 // there are more functions than data columns.
                 if ((++k) >= mvPlot.dataPt.GetLength(1))
                     return;
-                if (fct.visibleInCoordSys == MVSinglePlot.MVCoordSysVisibleType.VISIBLE_IN_COORDSYS)
+                if (fct.visibleInCoordSys != MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE)
                 {
                     pt0[0] = mvPlot.dataPt[0, 0];
                     pt0[1] = mvPlot.dataPt[0, k];
@@ -612,7 +612,7 @@ namespace MVDgl
                 {
                     // Each visible function of a system gets its own legend element
                     foreach (var fct in ((MVDglSysGew)(pl)).mvDglSysFctList)
-                        if (fct.visibleInCoordSys == MVSinglePlot.MVCoordSysVisibleType.VISIBLE_IN_COORDSYS)
+                        if (fct.visibleInCoordSys != MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE)
                         {
                             var plot = new MVSinglePlot("DglSysLegendElement");
                             plot.mvPen = fct.mvPen.getCopy();

@@ -171,7 +171,7 @@ namespace MVDgl
             // On a parse error, position keeps whatever the call wrote into it, but the caller
             // throws the whole object away once rc_Str is not empty.
             MVExpression.RCDouble rcGetDouble = MVExpression.getDoubleFromStringWithErrorCode(this.textBoxPosition.Text, out position, mcExpressionEval);
-            if (rcGetDouble != MVExpression.RCDouble.VALUE_IS_OK) {
+            if (rcGetDouble != MVExpression.RCDouble.NO_ERROR) {
 
                 rc_Str = rc_Str + "- Position \t- ErrorCode [" + rcGetDouble.ToString() + "]\r\n";
             }

@@ -123,7 +123,7 @@ public class MVFormLegendPlot : System.Windows.Forms.Form
     private MVLegendData getDataItem(out string rc_Str)
     {
         MVLegendData item            = new MVLegendData();
-        MVExpression.RCDouble errorCode = MVExpression.RCDouble.Success;
+        MVExpression.RCDouble errorCode = MVExpression.RCDouble.NO_ERROR;
         double      doubleValue;
         string      errStr           = "Es konnten nicht alle Felder fehlerfrei eingelesen werden:\r\n\n";
         rc_Str = string.Empty;
@@ -132,7 +132,7 @@ public class MVFormLegendPlot : System.Windows.Forms.Form
         item.text    = this.textBoxTextGreek.Text.Trim();
         // The position is parsed through the expression evaluator, so scalars from the model can
         // be used in it. textBoxPosition allows at most 3 characters.
-        if ((errorCode=MVExpression.getDoubleFromStringWithErrorCode(this.textBoxPosition.Text, out doubleValue, this.mcExpressionEval)) != MVExpression.RCDouble.Success) rc_Str = rc_Str + "- Position \t- ErrorCode [" + errorCode.ToString() + "]\r\n";
+        if ((errorCode=MVExpression.getDoubleFromStringWithErrorCode(this.textBoxPosition.Text, out doubleValue, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) rc_Str = rc_Str + "- Position \t- ErrorCode [" + errorCode.ToString() + "]\r\n";
         // When the parse fails, doubleValue still gets assigned, but the error text makes
         // buttonSet_Click return before the item is used. The cast drops the fraction, so "2.7"
         // becomes 2.

@@ -595,7 +595,7 @@ namespace MVDgl
                         {
                             foreach (MVDglSysGew.MVDglSysFct fct in ((MVDglSysGew)mvSPList[i]).mvDglSysFctList)
                             {
-                                if (fct.visibleInCoordSys != MVSinglePlot.MVVisibleInCoordSysEnum.NOT_VISIBLE)
+                                if (fct.visibleInCoordSys != MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE)
                                 {
                                     dataGridView.Columns.Add("Col_" + (++iCol).ToString(), fct.name + " " + MVDglMethod.getMethodInfoString(((MVDglGew)mvSPList[i]).mvMethodType));
                                 }
@@ -656,7 +656,7 @@ namespace MVDgl
                                 foreach (MVDglSysGew.MVDglSysFct fct in ((MVDglSysGew)mvSPList[j]).mvDglSysFctList)
                                 {
                                     ++row;
-                                    if (fct.visibleInCoordSys != MVSinglePlot.MVVisibleInCoordSysEnum.NOT_VISIBLE)
+                                    if (fct.visibleInCoordSys != MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE)
                                     {
                                         tmpData[++iCol] = MVExpression.getValueString(mvSPList[j].dataPt[i, row], tmpOutputFormatString);
                                     }
@@ -707,7 +707,7 @@ namespace MVDgl
                                     foreach (MVDglSysGew.MVDglSysFct fct in ((MVDglSysGew)mvSPList[j]).mvDglSysFctList)
                                     {
                                         ++row;
-                                        if (fct.visibleInCoordSys != MVSinglePlot.MVVisibleInCoordSysEnum.NOT_VISIBLE)
+                                        if (fct.visibleInCoordSys != MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE)
                                         {
                                             rowString += "\t" + MVExpression.getValueStringForTextFile(mvSPList[j].dataPt[i, row], tmpSingleDataValueString);
                                         }
@@ -949,10 +949,10 @@ namespace MVDgl
 
                 // Only functions use a logarithmic x style; a parameter function stores the same
                 // check box in its own tStyle instead.
-                mvObjPassed.mvCalcParams.cs.xStyle = (mvObjPassed.mvSp.isFunction() && checkBoxLogScale.Checked) ? MVCoordSys.mvCSStyle.LOGARITHM : MVCoordSys.mvCSStyle.STANDARD;
+                mvObjPassed.mvCalcParams.cs.xStyle = (mvObjPassed.mvSp.isFunction() && checkBoxLogScale.Checked) ? MVCoordSys.mvCSStyle.LOGARITHM : MVCoordSys.mvCSStyle.LINEAR;
                 if (mvObjPassed.mvSp.isParameterFct())
                 {
-                    ((MVParameterFct)(mvObjPassed.mvSp)).tStyle = checkBoxLogScale.Checked ? MVParameterFct.MVtStyle.LOGARITHM : MVParameterFct.MVtStyle.STANDARD;
+                    ((MVParameterFct)(mvObjPassed.mvSp)).tStyle = checkBoxLogScale.Checked ? MVParameterFct.MVtStyle.LOGARITHM : MVParameterFct.MVtStyle.LINEAR;
                 }
                 else if (mvObjPassed.mvSp.isDglGew())
                 {

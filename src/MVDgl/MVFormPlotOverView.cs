@@ -1200,7 +1200,7 @@ namespace MVDgl
             { MessageBox.Show("Exception aufgetreten! rc = [" + rc.ToString() + "]" 
                     + Const_MessageSeparator + excStr, "Exception!", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
             }
-            else if (rc != MCDglGew.MCSolutionError.OK)
+            else if (rc != MCDglGew.MCSolutionError.NO_ERROR)
             { MessageBox.Show("Die Berechnung ist mit Fehlercode rc=["+rc.ToString()+"] zurückgekommen! Die Berechnung verlief nicht "+
                               "fehlerfrei!"
                               + Const_MessageSeparator + rcStr, "Information!", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);

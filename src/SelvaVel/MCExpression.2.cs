@@ -145,7 +145,7 @@ namespace SelvaVel
                                             // A linear polynomial must yield exactly one zero; any
                                             // other count falls through to the final failure
                                             // return.
-                                            if (pol.getNullstellenSymbolic(out nullstellen, false) == MCPolynom_getZeros_rc.GETZEROS_NO_ERROR && nullstellen.Count == 1)
+                                            if (pol.getNullstellenSymbolic(out nullstellen, false) == MCPolynom.MCPolynomZeroDetectionError.NO_ERROR && nullstellen.Count == 1)
                                             {
                                                 nullstelleOne = nullstellen[0];
 
@@ -273,7 +273,7 @@ namespace SelvaVel
                                                     mcDefinedOnePart.mcFct = new MCFct("Hvs1RekFct", mcplb.checkPlausibility(mcIntPart.reassemble_fx()));
                                                     mcintrc = T.integrate(mcDefinedOnePart, out mcDefinedOnePartIntegrationResult);
                                                     mcIntPart.mcIntResult = (mcintrc == MCIntegration.MCIntegrationReturnCode.NO_ERROR) ? new MCIntResult(mcDefinedOnePartIntegrationResult.bestimmtesIntegralResultStr) : null;
-                                                    mcIntPart.mergeResultToTotalResult(mcDefinedOnePart, mcTotalIntegrationResult, ref mcintrc);
+                                                    mcIntPart.mergeResultToTotalResult(mcDefinedOnePart, mcTotalIntegrationResult, ref mcintrc, true);
                                                 }
                                                 // The zero part is integrated even though its step
                                                 // factor is 0. Without a negative power the
@@ -295,7 +295,7 @@ namespace SelvaVel
                                                     mcDefinedZeroPart.mcFct = new MCFct("Hvs0RekFct", mcplb.checkPlausibility(mcIntPart.reassemble_fx()));
                                                     mcintrc2 = T.integrate(mcDefinedZeroPart, out mcDefinedZeroPartIntegrationResult);
                                                     mcIntPart.mcIntResult = (mcintrc2 == MCIntegration.MCIntegrationReturnCode.NO_ERROR) ? new MCIntResult(mcDefinedZeroPartIntegrationResult.bestimmtesIntegralResultStr) : null;
-                                                    mcIntPart.mergeResultToTotalResult(mcDefinedZeroPart, mcTotalIntegrationResult, ref mcintrc2);
+                                                    mcIntPart.mergeResultToTotalResult(mcDefinedZeroPart, mcTotalIntegrationResult, ref mcintrc2, true);
                                                 }
 
                                                 // The result is true only if every integrated part
@@ -339,7 +339,7 @@ namespace SelvaVel
                                                 mcintrc = T.integrate(mcintPartIntegrationParams, out mcintPartIntegrationResult);
 
                                                 mcIntPart.mcIntResult = (mcintrc == MCIntegration.MCIntegrationReturnCode.NO_ERROR) ? new MCIntResult(mcintPartIntegrationResult.bestimmtesIntegralResultStr) : null;
-                                                mcIntPart.mergeResultToTotalResult(mcintPartIntegrationParams, mcTotalIntegrationResult, ref mcintrc);
+                                                mcIntPart.mergeResultToTotalResult(mcintPartIntegrationParams, mcTotalIntegrationResult, ref mcintrc, true);
 
                                                 return mcintrc == MCIntegration.MCIntegrationReturnCode.NO_ERROR;
                                             }
@@ -373,7 +373,7 @@ namespace SelvaVel
                                                 mcintrc = T.integrate(mcintPartIntegrationParams, out mcintPartIntegrationResult);
 
                                                 mcIntPart.mcIntResult = (mcintrc == MCIntegration.MCIntegrationReturnCode.NO_ERROR) ? new MCIntResult(mcintPartIntegrationResult.bestimmtesIntegralResultStr) : null;
-                                                mcIntPart.mergeResultToTotalResult(mcintPartIntegrationParams, mcTotalIntegrationResult, ref mcintrc);
+                                                mcIntPart.mergeResultToTotalResult(mcintPartIntegrationParams, mcTotalIntegrationResult, ref mcintrc, true);
 
                                                 return mcintrc == MCIntegration.MCIntegrationReturnCode.NO_ERROR;
                                             }

@@ -834,7 +834,7 @@ namespace SelvaVel
                 MCMat mcMat;
 
                 MCIntegration.MCIntegrationReturnCode iRC = MCIntegration.doNumericIntegration(mcExprEval, iParams, out amat, out mcMat);
-                if (iRC == MCIntegration.MCIntegrationReturnCode.OK)
+                if (iRC == MCIntegration.MCIntegrationReturnCode.NO_ERROR)
                 {
                     if (mcMat.rows == 1)
                     {
@@ -939,7 +939,7 @@ namespace SelvaVel
                 MCMat mcMat;
 
                 MCIntegration.MCIntegrationReturnCode iRC = MCIntegration.doNumericIntegration(mcExprEval, iParams, out amat, out mcMat);
-                if (iRC == MCIntegration.MCIntegrationReturnCode.OK)
+                if (iRC == MCIntegration.MCIntegrationReturnCode.NO_ERROR)
                 {
                     if (mcMat.rows == 1)
                     {

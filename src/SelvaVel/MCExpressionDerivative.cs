@@ -1656,7 +1656,7 @@ namespace SelvaVel
             // always completes and the table stays usable even if it is inconsistent.
             if (errorStr.Length > 0)
             {
-                System.Windows.MessageBox.Show(errorStr, "Interner Programmfehler:", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
+                System.Windows.Forms.MessageBox.Show(errorStr, "Interner Programmfehler:", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
 

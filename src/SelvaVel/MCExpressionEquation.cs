@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-using System.Windows;
+using System.Windows.Forms;
 
 /*
  * Klasse zur Verarbeitung von Gleichungen
@@ -335,7 +335,7 @@ namespace SelvaVel
             // entries matched.
             if (cnt_str_result.Length > 0) // für Fehlerausgabe
             {
-                MessageBox.Show(cnt_str_result, "Interner Programmfehler:", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(cnt_str_result, "Interner Programmfehler:", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
         } // Ende des statischen Konstruktors

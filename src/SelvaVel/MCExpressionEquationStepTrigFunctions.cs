@@ -704,8 +704,8 @@ namespace SelvaVel
           mcEqu.AddSolution(new MCEquSolution(solutionVal, mcEqu.mcEquMainConditions));
         }
         // The result code reflects only this candidate test: an empty match list sets
-        // NO_ANALYTICAL_SOL_FOUND.
-        mcEqu.rc = quadrSolutions.Count > 0 ? MCEquation.MCEquError.ANALYTICAL_SOL_FOUND : MCEquation.MCEquError.NO_ANALYTICAL_SOL_FOUND;
+        // SOLUTION_NOT_FOUND.
+        mcEqu.rc = quadrSolutions.Count > 0 ? MCEquation.MCEquError.TRIVIAL_SOLUTIONS_FOUND : MCEquation.MCEquError.SOLUTION_NOT_FOUND;
 
         // infoStr is appended to, not replaced, so any text already held by this step comes first.
         infoStr = infoStr + "Insgesamt [" + quadrSolutions.Count.ToString() + "] Lösungen gefunden!";

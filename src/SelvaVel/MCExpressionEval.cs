@@ -519,11 +519,11 @@ namespace SelvaVel
                                                     #endregion
 
                                                     #region execute Derivative Calculation
-                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                     MCMat resMat;
 
                                                     numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out resMat);
-                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                     {
                                                         result.id = MCSymTab.MCExprId.MCMatrix;
                                                         result.mcMat = resMat;
@@ -550,11 +550,11 @@ namespace SelvaVel
                                                     #endregion
 
                                                     #region execute Derivative Calculation
-                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                     MCScalar res;
 
                                                     numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out res);
-                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                     {
                                                         result.id = MCSymTab.MCExprId.MCScalar;
                                                         result.mcScalar = res;
@@ -715,12 +715,12 @@ namespace SelvaVel
                                                 intPars.a = new MCScalar(undefinedVariable.mcScalar.d_value);
                                                 intPars.b = new MCScalar(otherVariable.mcScalar.d_value);
                                                 intPars.level = level + 1;
-                                                MCIntegration.MCIntegrationReturnCode rc = MCIntegration.MCIntegrationReturnCode.ERROR_UNSPECIFIC;
+                                                MCIntegration.MCIntegrationReturnCode rc = MCIntegration.MCIntegrationReturnCode.UNDEF;
                                                 double[][,] allIterationsValues;
                                                 MCMat resultingMat;
 
                                                 rc = MCIntegration.doNumericIntegration(this, intPars, out allIterationsValues, out resultingMat);
-                                                if (rc == MCIntegration.MCIntegrationReturnCode.SUCCESSFUL)
+                                                if (rc == MCIntegration.MCIntegrationReturnCode.NO_ERROR)
                                                 {
                                                     // An integral result with a single row is returned
                                                     // as a scalar, taken from m[0,0]. Any larger result
@@ -828,7 +828,7 @@ namespace SelvaVel
 
                                             #region perform Product
                                             MCProduct.MCProductError rc = MCProduct.product(this, prodPars);
-                                            if (rc == MCProduct.MCProductError.NOERROR)
+                                            if (rc == MCProduct.MCProductError.NO_ERROR)
                                             {   //  numeric product has been performed without error
                                                 // NOERROR with a null or non-scalar, non-matrix
                                                 // result is still treated as an error.
@@ -929,7 +929,7 @@ namespace SelvaVel
 
                                             #region perform Sum
                                             MCSigma.MCSigmaError rc = MCSigma.sigmaSum(this, sumPars);
-                                            if (rc == MCSigma.MCSigmaError.NOERROR)
+                                            if (rc == MCSigma.MCSigmaError.NO_ERROR)
                                             {   //  numeric summation has been performed without error
                                                 if (sumPars.result?.isScalar() == true)
                                                 {   //  sum was scalar
@@ -1250,11 +1250,11 @@ namespace SelvaVel
                                                     #endregion
 
                                                     #region execute Derivative Calculation
-                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                     MCMat resMat;
 
                                                     numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out resMat);
-                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                     {
                                                         result.id = MCSymTab.MCExprId.MCMatrix;
                                                         result.mcMat = resMat;
@@ -1283,11 +1283,11 @@ namespace SelvaVel
                                                     #endregion
 
                                                     #region execute Derivative Calculation
-                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                    MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                     MCScalar res;
 
                                                     numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out res);
-                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                    if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                     {
                                                         result.id = MCSymTab.MCExprId.MCScalar;
                                                         result.mcScalar = res;
@@ -1441,11 +1441,11 @@ namespace SelvaVel
                                                 #endregion
 
                                                 #region execute Derivative Calculation
-                                                MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                 MCMat resMat;
 
                                                 numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out resMat);
-                                                if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                 {
                                                     result.id = MCSymTab.MCExprId.MCMatrix;
                                                     result.mcMat = resMat;
@@ -1474,11 +1474,11 @@ namespace SelvaVel
                                                 #endregion
 
                                                 #region execute Derivative Calculation
-                                                MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.ERROR_UNSPECIFIC;
+                                                MCDerivative.MCDerivativeReturnCode numDerReturnCode = MCDerivative.MCDerivativeReturnCode.UNDEF;
                                                 MCScalar res;
 
                                                 numDerReturnCode = MCDerivative.doNumericDerivativeCalculation(this, numDerPars, out res);
-                                                if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.SUCCESSFUL)
+                                                if (numDerReturnCode == MCDerivative.MCDerivativeReturnCode.NO_ERROR)
                                                 {
                                                     result.id = MCSymTab.MCExprId.MCScalar;
                                                     result.mcScalar = res;
@@ -1593,8 +1593,8 @@ namespace SelvaVel
                             // formulas stored in the symbol table stay unchanged.
                             result.mcMat = tempSymTab.mcMat.getCopy();
 
-                            MCMatSymbolic.MCMatFormularError rc = MCMatSymbolic.evalMat(this, result.mcMat, level + 1);
-                            if (rc != MCMatSymbolic.MCMatFormularError.NOERROR)
+                            MCMat.MCMatError rc = MCMatSymbolic.evalMat(this, result.mcMat, level + 1);
+                            if (rc != MCMat.MCMatError.NOERROR)
                             {   //  error at least on cell of matrix
                                 errorStr = "Ein Wert oder mehrere Werte der Matrix [" + m.Value + "] kann nicht berechnet werden!\r\n\r\n[" + limitedOnEPSL(str, 64) + "]";
                                 throw new System.Exception(errorStr);
@@ -1724,7 +1724,7 @@ namespace SelvaVel
             #endregion
 
             #region if extra code to MCExprId.MCFct1, MCFct2 ---> also if [...] after round brackets
-            if (result.id == MCSymTab.MCExprId.MCNull)
+            if (result.id == MCSymTab.MCExprId.MCUndef)
             {   //  error: unexpected start of term
                 // MCNull here means that no branch above set the result. This covers a string that
                 // starts with an unsupported character, a function with a non-scalar, non-matrix

@@ -255,7 +255,7 @@ namespace SelvaVel
                 int trigFctCount = 0;
                 // A local evaluator bound to this expression instance, used to compare the
                 // arguments of the two exp terms numerically.
-                MCExpressionEval expEval = new MCExpressionEval(this.m_mcTE);
+                MCExpressionEval expEval = new MCExpressionEval(this.T);
                 // analyse integration function
                 foreach (MCIntFxOperand fxEntry in this.mcIntPart.fx)
                 {
@@ -272,7 +272,7 @@ namespace SelvaVel
                             bool classified = false;
                             // The factor is tried as a polynomial in exp(...); if that fails it is
                             // tried as a Gauss term exp(-a*x^2).
-                            MCFctPolynom mcFctPolynom = new MCFctPolynom(this.m_mcTE, fxEntry.X_Str, "exp", this.m_mcIntegrationVariable);
+                            MCFctPolynom mcFctPolynom = new MCFctPolynom(this.T, fxEntry.X_Str, "exp", this.t);
                             if (mcFctPolynom.isFctPolynom(true) == true)
                             {
                                 List<MCFctPolynomialElement> tmpList = mcFctPolynom.elements;
@@ -297,7 +297,7 @@ namespace SelvaVel
                                     }
                                     else
                                     {
-                                        if (new MCExpressionPlausibility(this.m_mcTE, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL).isEqualMathExpression(tmpExp, foundSymbol.mcFct.fctStr) == false)
+                                        if (new MCExpressionPlausibility(this.T, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL).isEqualMathExpression(tmpExp, foundSymbol.mcFct.fctStr) == false)
                                         {
                                             errorText = "In der Integrationsgruppe exp(ax) sind zwei verschiedene Funktions-Argumente (ax) aufgetreten!:\r\n"
                                                       + "1. a = [" + foundSymbol.mcFct.fctStr + "]\r\n"
@@ -395,7 +395,7 @@ namespace SelvaVel
                             }
                             else
                             {
-                                MCIntegrationTerm tmpTermType = this.m_mcTE.getTermTypeData(fxEntry.X_Str, this.m_mcIntegrationVariable);
+                                MCIntegrationTerm tmpTermType = this.T.getTermTypeData(fxEntry.X_Str, this.t);
                                 if (tmpTermType.getTermType() == MCIntegrationTermType.FUNCTION)
                                 {
                                     MCIntegrationTermFunction tmpTermTypeFkt = (MCIntegrationTermFunction)tmpTermType;
@@ -403,7 +403,7 @@ namespace SelvaVel
                                     {
                                         String firstArg;
                                         MCExpression.getFirstFctArg(tmpTermTypeFkt.fct, tmpTermTypeFkt.arg, out firstArg);
-                                        MCPolynom mcPolynom = new MCPolynom(this.m_mcTE, firstArg, this.m_mcIntegrationVariable);
+                                        MCPolynom mcPolynom = new MCPolynom(this.T, firstArg, this.t);
 
                                         // Gauss case exp(-a*x^2): the exp must be the only factor
                                         // and the x^2 coefficient a real negative number; a is
@@ -479,7 +479,7 @@ namespace SelvaVel
                         case MCIntPattern.MCIntGroupId.MCSinAx:
                         case MCIntPattern.MCIntGroupId.MCCosAx:
                             {
-                                if (this.m_mcTE.getTermTypeData(fxEntry.X_Str, this.m_mcIntegrationVariable).getTermType() != MCIntegrationTermType.FUNCTION)
+                                if (this.T.getTermTypeData(fxEntry.X_Str, this.t).getTermType() != MCIntegrationTermType.FUNCTION)
                                 {
                                     errorText = "Bei dem Integrieren der Exponential-Funktion ist ein unerwarteter Term [" + fxEntry.X_Str + "] aufgetreten!";
                                     return (null);
@@ -489,7 +489,7 @@ namespace SelvaVel
                                 // for each supported polynom function
                                 foreach (string currentPolynomFct in polynomFcts)
                                 {
-                                    MCFctPolynom trigFctPolynom = new MCFctPolynom(this.m_mcTE, fxEntry.X_Str, currentPolynomFct, this.m_mcIntegrationVariable);
+                                    MCFctPolynom trigFctPolynom = new MCFctPolynom(this.T, fxEntry.X_Str, currentPolynomFct, this.t);
                                     if (trigFctPolynom.isFctPolynom(true) == true)
                                     {
                                         List<MCFctPolynomialElement> tmpList = trigFctPolynom.elements;
@@ -537,7 +537,7 @@ namespace SelvaVel
                 {
                     this.symbolList.Add(new MCIntTableSymbol("n", exp, false));
                 }
-                this.symbolList.Add(new MCIntTableSymbol("x", this.m_mcIntegrationVariable, false));
+                this.symbolList.Add(new MCIntTableSymbol("x", this.t, false));
 
                 // The symbol list must be complete before rendering, because the patterns are
                 // matched and validated against the local symbols built here.

@@ -646,7 +646,7 @@ namespace SelvaVel
                                 // The root list must be computed, non-empty and real at its first
                                 // entry; otherwise looksOk stays false and the operand is reported
                                 // as unexpected.
-                                if (polyn.getNullstellenSymbolic(out nullStellen, false) == MCMatrix.MCMatrixResult.OK && nullStellen.Count > 0 && nullStellen[0].isReal())
+                                if (polyn.getNullstellenSymbolic(out nullStellen, false) == MCPolynom.MCPolynomZeroDetectionError.NO_ERROR && nullStellen.Count > 0 && nullStellen[0].isReal())
                                 {
                                     // The first dirac term seeds the root set; every later dirac
                                     // term shrinks it to the roots they share.

@@ -1,5 +1,5 @@
 using System;
-using System.Windows;
+using System.Windows.Forms;
 
 namespace SelvaVel {
 	public partial class MCExpressionIntegration : MCExpression {
@@ -892,10 +892,10 @@ namespace SelvaVel {
 			// continues with the tables as built, so a mismatch is shown to the user but does not
 			// stop the program.
 			if(errStr.Length > 0) {
-				// The dialog is a modal WPF MessageBox raised from inside the static constructor.
+				// The dialog is a modal Windows Forms MessageBox raised from inside the static constructor.
 				// The first use of MCExpressionIntegration therefore blocks until the user closes
 				// it, and it must run where a message box can be shown.
-				MessageBox.Show(errStr,"Interner Programmfehler:",MessageBoxButton.OK,MessageBoxImage.Error);
+				MessageBox.Show(errStr,"Interner Programmfehler:",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 		}
 	}

@@ -588,7 +588,7 @@ namespace SelvaVel
             mcTotalIntegrationResult.mcPoleList = new List<MCIntPole>();
 
             string t = mcIntParams.variable.name;
-            MCOptions.MCMainOption mcMainOption = MCOptions.getMainOptionElement();
+            MCOptions mcMainOption = MCOptions.getMainOptionElement();
 
             string total_integral_remaining = "0";
 

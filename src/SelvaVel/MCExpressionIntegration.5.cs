@@ -7,6 +7,8 @@ namespace SelvaVel
 {
     public partial class MCExpressionIntegration : MCExpression
     {
+        private static string NL() { return "\r\n"; }
+
         public partial class MCIntegrationTermFunction : MCIntegrationTerm
         {
             /// <summary>

@@ -5,6 +5,15 @@ namespace SelvaVel
 {
     public partial class MCExpressionIntegration : MCExpression
     {
+        private const string NewLine = "\r\n";
+        private const string ZERO = "0", ONE = "1", ZeroString = "0";
+        private const string CONST_SYM_a = "a", CONST_SYM_b = "b", CONST_SYM_c = "c", CONST_SYM_f = "f", CONST_SYM_n = "n", CONST_SYM_x = "x";
+        private const string CONST_SYM_bsc = "bsc", CONST_SYM_csc = "csc", CONST_SYM_ty = "ty";
+        private const string FCT_NAME_SIN = "sin", FCT_NAME_COS = "cos", FCT_NAME_COT = "cot";
+        private const string FCT_NAME_SINH = "sinh", FCT_NAME_COSH = "cosh", FCT_NAME_TANH = "tanh", FCT_NAME_COTH = "coth";
+
+        private enum MCIntFctIndex { POWERED_n = 0, AB_DIFF = 1 }
+
         /// <summary>
         /// Solves products of up to two of sinh, cosh, tanh, coth, sin and cos of a linear
         /// argument, optionally times a power of x, against the hyperbolic table patterns.
@@ -12,6 +21,8 @@ namespace SelvaVel
         private class MCIntGroupMCHypAx : MCIntGroup
         {
             static private List<MCIntPattern> mcIntPatternList;
+
+            private enum MCIntTableHyp { CONST_BR_INT_NR_SINH = 430, CONST_BR_INT_NR_COSH = 431, CONST_BR_INT_NR_TANH = 440, CONST_BR_INT_NR_COTH = 441, CONST_BR_INT_NR_1p_EXP = 442 }
 
             /// <summary>
             /// Runs once per type. It filters the shared table down to the hyperbolic patterns and

@@ -150,7 +150,7 @@ namespace SelvaVel
                     case MCPlausibilityTermType.MATRIX_ELEMENT:
                         // A single non-product term is wrapped as a one-element operand list, so
                         // it can be compared in the same way as a product.
-                        targetPOFL = new List<MCPlbSumOperand>() { new MCPlbSumOperand(abcExpr) };
+                        targetPOFL = new List<MCPlbSumOperand>() { new MCPlbSumOperand(abcExpr, string.Empty) };
                         break;
 
                     case MCPlausibilityTermType.MATRIX:
@@ -188,7 +188,7 @@ namespace SelvaVel
                     {
                         // nicht unters 0. element speichern, da anschliessend an die sorte an Multiplizierung, ohne den Rückgabe -Parameter zu
                         // beachten, der 1. Proddukt o. Quotient als 1. Faktor gehandhabt wird.
-                        targetPOFL.Add(new MCPlbSumOperand("-1"));
+                        targetPOFL.Add(new MCPlbSumOperand("-1", string.Empty));
                     }
                 }
 
@@ -795,7 +795,7 @@ namespace SelvaVel
                                             else
                                             {
                                                 holdRet5 = getPowerFunctionString(bk, holdRestAB);
-                                                localPOFL_ab[iab] = new MCPlbSumOperand(holdRet5);
+                                                localPOFL_ab[iab] = new MCPlbSumOperand(holdRet5, string.Empty);
                                             }
 
                                             MCPlausibilityTerm termTypeRet1 = getTermTypeData(holdRet1);
@@ -834,7 +834,7 @@ namespace SelvaVel
                                                 {
                                                     doOperation(out holdRet5, MCExprSymbolicOp.MCOP_PRECEDING_MINUS, holdRet5);
                                                 }
-                                                localPOFL_ab.Insert(++iab, new MCPlbSumOperand(holdRet5));
+                                                localPOFL_ab.Insert(++iab, new MCPlbSumOperand(holdRet5, string.Empty));
                                             }
 
                                             // Same split for the bc base. holdRet3 is the part of
@@ -866,7 +866,7 @@ namespace SelvaVel
                                             else
                                             {
                                                 holdRet4 = getPowerFunctionString(bk, holdRestBC);
-                                                localPOFL_bc[ibc] = new MCPlbSumOperand(holdRet4);
+                                                localPOFL_bc[ibc] = new MCPlbSumOperand(holdRet4, string.Empty);
                                             }
 
 
@@ -902,7 +902,7 @@ namespace SelvaVel
                                                 {
                                                     doOperation(out holdRet4, MCExprSymbolicOp.MCOP_PRECEDING_MINUS, holdRet4);
                                                 }
-                                                localPOFL_bc.Insert(++ibc, new MCPlbSumOperand(holdRet4));
+                                                localPOFL_bc.Insert(++ibc, new MCPlbSumOperand(holdRet4, string.Empty));
                                             }
 
                                             // b collects the shared power factor. The lists now

@@ -13,6 +13,8 @@ namespace SelvaVel
     /// </summary> 
     public partial class MCExpressionPlausibility : MCExpression
         {
+        private const string Const_0 = "0";
+        private const string Const_1 = "1";
 
         /// <summary>
         /// Klasse zur Plausibilitätserkennung und Erstellung eines der Operandenteile einer Summe

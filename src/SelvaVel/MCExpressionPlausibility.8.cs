@@ -358,7 +358,7 @@ namespace SelvaVel
                 }  
                 string exponent;  
                 doOperation(out exponent,  
-                    crossFlag ? MCExprSymbolicOp.MCOP_MUL : MCExprSymbolicOp.MCOP_ADD,  
+                    crossFlag ? MCExprSymbolicOp.MCOP_MUL : MCExprSymbolicOp.MCOP_PLUS,  
                     fExp, sExp);  
                 product.numerator = string.Empty;  
                 product.denominator = string.Empty;  

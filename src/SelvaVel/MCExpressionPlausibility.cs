@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using System.Windows;
+using System.Windows.Forms;
 using static SelvaVel.MCExpressionPlausibility.MCPlbFeatureData;
 
 namespace SelvaVel
@@ -42,7 +42,7 @@ namespace SelvaVel
               new MCPlbSymTab("j", MCPlbSymTab.MCPlbExprId.MCConst),
               new MCPlbSymTab("sin", MCPlbSymTab.MCPlbExprId.MCFct1, "asin", MCPlbSymTab.MCPlbSymmetry.MCODD,  MCPlbSymTab.mcScalar0, null,  null),
               new MCPlbSymTab("cos", MCPlbSymTab.MCPlbExprId.MCFct1, "acos", MCPlbSymTab.MCPlbSymmetry.MCEVEN, MCPlbSymTab.mcScalar1, null, null),
-              new MCPlbSymTab("pow", MCPlbSymTab.MCPlbExprId.MCFct2, "",  MCPlbSymTab.MCPlbSymmetry.MCNONE),
+              new MCPlbSymTab("pow", MCPlbSymTab.MCPlbExprId.MCFct2, "",  MCPlbSymTab.MCPlbSymmetry.MCNONE, null, null, null),
               new MCPlbSymTab("sqr", MCPlbSymTab.MCPlbExprId.MCFct1, "", MCPlbSymTab.MCPlbSymmetry.MCEVEN, MCPlbSymTab.mcScalar0, MCPlbSymTab.mcScalar1, MCPlbSymTab.mcScalar1),
               new MCPlbSymTab("sqrt", MCPlbSymTab.MCPlbExprId.MCFct1, "", MCPlbSymTab.MCPlbSymmetry.MCNONE, MCPlbSymTab.mcScalar0, MCPlbSymTab.mcScalar1, new MCScalar("i", System.Numerics.Complex.ImaginaryOne, MCScalar.MCScalarType.INTERMEDIATE)),
               new MCPlbSymTab("ln", MCPlbSymTab.MCPlbExprId.MCFct1, "exp", MCPlbSymTab.MCPlbSymmetry.MCUNDEF, null, MCPlbSymTab.mcScalar0, null),
@@ -172,7 +172,7 @@ namespace SelvaVel
             // class stays usable with an incomplete table.
             if ( excStr.Length > 0)
             {
-                MessageBox.Show(excStr, "Interner Programmfehler:", MessageBoxButton.OK, MessageBoxImage.Hand );
+                MessageBox.Show(excStr, "Interner Programmfehler:", MessageBoxButtons.OK, MessageBoxIcon.Hand );
             }
         }
         
@@ -303,9 +303,9 @@ namespace SelvaVel
             {
                 case MCPlbPurpose.NOT_SPECIAL:                                 
                     break;
-                case MCPlbPurpose.STANDARD_4_MCDECOMPOSITION:
-                case MCPlbPurpose.STANDARD_4_MCSIMPLIFY:
-                case MCPlbPurpose.STANDARD_4_MCEXPANDED_SIMPLIFIED:
+                case MCPlbPurpose.INTEGRATION:
+                case MCPlbPurpose.SOLVING_EQUATION:
+                case MCPlbPurpose.NO_TRIGCHECK:
                     actOrDeactivate(new MCPlbFeatureData(MCFeature.TRIGS_PRODUCT_TO_SUM_OF_ANGLES, MCActivation.OFF));
                     actOrDeactivate(new MCPlbFeatureData(MCFeature.TRIGS_SQR_TO_2A, MCActivation.OFF));
                     break;          

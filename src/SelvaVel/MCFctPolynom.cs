@@ -202,7 +202,7 @@ namespace SelvaVel
                             }
                             else
                             {
-                                MCExpression.doOperation(out k, ((partStr[0] == '*') ? MCExpression.MCExprSymbolicOp.MCOP_TIMES : MCExpression.MCExprSymbolicOp.MCOP_DIV), k, actual_pStr);
+                                MCExpression.doOperation(out k, ((partStr[0] == '*') ? MCExpression.MCExprSymbolicOp.MCOP_MUL : MCExpression.MCExprSymbolicOp.MCOP_DIV), k, actual_pStr);
                             }
                         }
                         else
@@ -214,7 +214,7 @@ namespace SelvaVel
                     else
                     {
                         MCExpression.doOperation(out k, ((n == 1) || (partStr[0] == '*')) ?
-                            MCExpression.MCExprSymbolicOp.MCOP_TIMES : MCExpression.MCExprSymbolicOp.MCOP_DIV,
+                            MCExpression.MCExprSymbolicOp.MCOP_MUL : MCExpression.MCExprSymbolicOp.MCOP_DIV,
                                                 k, actual_pStr);
                     }
                 }
@@ -399,7 +399,7 @@ namespace SelvaVel
             }
             else if (term.getTermType() == MCExpressionPlausibility.MCPlausibilityTermType.FUNCTION)
             {
-                MCFct fct = (term as MCExpressionPlausibility.MCPlausibilityTermFunction).fct;
+                MCPlbSymTab fct = (term as MCExpressionPlausibility.MCPlausibilityTermFunction).fct;
                 string fArg = (term as MCExpressionPlausibility.MCPlausibilityTermFunction).arg;
                 MCExpression.determineInnerRoundBrackets(fArg);
                 // Rejoins name and argument so getFctCoefficient can parse the call like any other

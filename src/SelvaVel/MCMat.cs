@@ -768,6 +768,53 @@ namespace SelvaVel
 		}
 
 		/// <summary>
+		/// Rank by elimination with partial pivoting on a copy: every column that still finds a
+		/// pivot above tolerance among the unused rows counts once.
+		/// </summary>
+		public static MCMatError rankOfMat(MCMat A, double tolerance, out int rank)
+		{
+			rank = 0;
+			int[] rowPivotColumn = new int[A.rows];
+			MCMat work = new MCMat(A);
+			for (int j = 0; j < A.rows; j++)
+			{
+				rowPivotColumn[j] = -1;
+			}
+			for (int k = 0; k < work.columns; k++)
+			{
+				double maxAbs = 0.0;
+				int pivotRow = -1;
+				for (int l = 0; l < work.rows; l++)
+				{
+					if (rowPivotColumn[l] == -1 && maxAbs < MCScalar.abs(work.m[l, k]))
+					{
+						maxAbs = MCScalar.abs(work.m[l, k]);
+						pivotRow = l;
+					}
+				}
+				if (pivotRow == -1 || maxAbs <= tolerance)
+				{
+					continue;
+				}
+				rowPivotColumn[pivotRow] = k;
+				rank++;
+				for (int l = 0; l < work.rows; l++)
+				{
+					if (rowPivotColumn[l] == -1)
+					{
+						MCScalar factor = work.m[l, k] / work.m[pivotRow, k];
+						work.m[l, k] = new MCScalar(0.0);
+						for (int c = k + 1; c < work.columns; c++)
+						{
+							work.m[l, c] = work.m[l, c] - factor * work.m[pivotRow, c];
+						}
+					}
+				}
+			}
+			return MCMatError.NOERROR;
+		}
+
+		/// <summary>
 		/// A non-null simplifier always takes the symbolic path; two 3D vectors are added
 		/// component-wise as xyz only.
 		/// </summary>
@@ -1770,6 +1817,59 @@ namespace SelvaVel
 			if (err == MCMatError.NOERROR)
 			{
 				matProduct(inv, B, x);
+			}
+			return err;
+		}
+
+		/// <summary>
+		/// Cramer's rule: x[i, col] = det(A_i) / det(A), where A_i is A with column i replaced by
+		/// column col of B. With a simplifier the determinants and quotients are built symbolically.
+		/// </summary>
+		private static MCMatError solve_Det(MCMat A, MCMat x, MCMat B, MCMatSolveAlg alg, double tolerance, MCExpressionSimplify mcExpressionSimplify, int level)
+		{
+			MCScalar detA = new MCScalar("detA");
+			MCMatError err = determinant(A, ref detA, MCMatDetAlg.DET_TYPE_SMART_NUMERIC, tolerance, mcExpressionSimplify, level);
+			if (err != MCMatError.NOERROR)
+			{
+				return err;
+			}
+			double d_val;
+			if ((mcExpressionSimplify == null) ? (MCScalar.abs(detA) <= tolerance) : (MCExpression.isSingleNumber(detA.getStringValue(MCOptions.MCPrecision.HIGH), out d_val) && Math.Abs(d_val) <= tolerance))
+			{
+				return MCMatError.ERROR_SINGULARITY;
+			}
+			MCMat Ai = new MCMat("A_i", A.rows, A.columns);
+			for (int col = 0; col < B.columns; col++)
+			{
+				for (int i = 0; i < A.columns; i++)
+				{
+					MCTask.throwIfCancellationRequested();
+					for (int r = 0; r < A.rows; r++)
+					{
+						for (int c = 0; c < A.columns; c++)
+						{
+							Ai.m[r, c] = (c == i) ? B.m[r, col] : A.m[r, c];
+						}
+					}
+					MCScalar detAi = new MCScalar("detA_i");
+					err = determinant(Ai, ref detAi, MCMatDetAlg.DET_TYPE_SMART_NUMERIC, tolerance, mcExpressionSimplify, level + 1);
+					if (err != MCMatError.NOERROR)
+					{
+						return err;
+					}
+					if (mcExpressionSimplify == null)
+					{
+						x.m[i, col] = detAi / detA;
+					}
+					else
+					{
+						MCExpressionSimplify.doOperation(out x.m[i, col], MCExpression.MCExprSymbolicOp.MCOP_DIV, detAi, detA);
+						if (MCScalar.simplifyScalar(mcExpressionSimplify, x.m[i, col], level + 1) != MCScalar.MCScalarError.NOERROR)
+						{
+							return MCMatError.ERROR_SIMPLIFIED_TYPE;
+						}
+					}
+				}
 			}
 			return err;
 		}

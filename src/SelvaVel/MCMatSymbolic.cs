@@ -1,6 +1,7 @@
 using System;
 using System.Numerics;
 using System.Threading.Tasks;
+using static SelvaVel.MCScalar;
 
 namespace SelvaVel
 {
@@ -469,12 +470,193 @@ namespace SelvaVel
             }
             catch (Exception ex)
             {
-                // A cancellation is recorded as ERROR_CANCELLED. Any other exception also cancels
+                // A cancellation is recorded as CANCELLED_BY_USER. Any other exception also cancels
                 // the shared token, which stops the remaining tasks.
-                mcObj.rc[i] = MCTask.isOperationCanceledException(ex) ? MCMatError.ERROR_CANCELLED : MCMatError.EXCEPTION;
+                mcObj.rc[i] = MCTask.isOperationCanceledException(ex) ? MCMatError.CANCELLED_BY_USER : MCMatError.EXCEPTION;
                 if (mcObj.rc[i] == MCMatError.EXCEPTION)
                     MCTask.callCtsCancel(MCTask.MCCancellationReason.EXCEPTION, ex.Message);
             }
+        }
+
+        public static MCMatError add(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            if (A.is3dVector && B.is3dVector)
+                return add3D(mcExpressionSimplify, A, B, C, level + 1);
+            if (B.rows != A.rows || B.columns != A.columns)
+                return MCMatError.ERROR_SIZE_ROWCOLUMN;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            for (int i = 0; i < A.rows; i++)
+                for (int j = 0; j < A.columns; j++)
+                    MCExpressionSimplify.doOperation(out C.m[i, j], MCExpression.MCExprSymbolicOp.MCOP_PLUS, A.m[i, j], B.m[i, j]);
+            // The entries are simplified in place, so each one takes over type, value and name
+            // of its simplified result.
+            return simplifyMat(mcExpressionSimplify, C, level);
+        }
+
+        public static MCMatError add3D(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            if (!A.is3dVector || !B.is3dVector)
+                return MCMatError.ERROR_3DVECTOR_CONFLICT;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            for (int i = 0; i < 3; i++)
+                MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_PLUS, A.m[i, 0], B.m[i, 0]);
+            // The homogeneous component stays 1.
+            if (C.rows == 4)
+                C.m[3, 0] = new MCScalar(1.0);
+            C.is3dVector = true;
+            return simplifyMat(mcExpressionSimplify, C, level);
+        }
+
+        public static MCMatError minus(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            if (A.is3dVector && B.is3dVector)
+                return minus3D(mcExpressionSimplify, A, B, C, level + 1);
+            if (B.rows != A.rows || B.columns != A.columns)
+                return MCMatError.ERROR_SIZE_ROWCOLUMN;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            // A - A is zero without any simplification.
+            if (A == B)
+            {
+                emptyFill(C);
+                return MCMatError.NOERROR;
+            }
+            for (int i = 0; i < A.rows; i++)
+                for (int j = 0; j < A.columns; j++)
+                    MCExpressionSimplify.doOperation(out C.m[i, j], MCExpression.MCExprSymbolicOp.MCOP_MINUS, A.m[i, j], B.m[i, j]);
+            return simplifyMat(mcExpressionSimplify, C, level);
+        }
+
+        public static MCMatError minus3D(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            MCMatError rc = MCMatError.NOERROR;
+
+            if (!A.is3dVector || !B.is3dVector)
+                return MCMatError.ERROR_3DVECTOR_CONFLICT;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            if (A == B)
+                emptyFill(C);
+            else
+            {
+                for (int i = 0; i < 3; i++)
+                    MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_MINUS, A.m[i, 0], B.m[i, 0]);
+                if (C.rows == 4)
+                    C.m[3, 0] = new MCScalar(1.0);
+                rc = simplifyMat(mcExpressionSimplify, C, level);
+            }
+            C.is3dVector = true;
+            return rc;
+        }
+
+        public static MCMatError scalarProduct(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCScalar lambda, MCMat C, int level)
+        {
+            if (A.is3dVector)
+                return scalarProduct3D(mcExpressionSimplify, A, lambda, C, level + 1);
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            for (int i = 0; i < A.rows; i++)
+                for (int j = 0; j < A.columns; j++)
+                    MCExpressionSimplify.doOperation(out C.m[i, j], MCExpression.MCExprSymbolicOp.MCOP_MUL, lambda, A.m[i, j]);
+            return simplifyMat(mcExpressionSimplify, C, level);
+        }
+
+        public static MCMatError scalarProduct3D(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCScalar lambda, MCMat C, int level)
+        {
+            if (!A.is3dVector)
+                return MCMatError.ERROR_3DVECTOR_CONFLICT;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            for (int i = 0; i < 3; i++)
+                MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_MUL, lambda, A.m[i, 0]);
+            if (C.rows == 4)
+                C.m[3, 0] = new MCScalar(1.0);
+            C.is3dVector = true;
+            return simplifyMat(mcExpressionSimplify, C, level);
+        }
+
+        public static MCMatError crossProduct3D(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            MCMatError rc = MCMatError.NOERROR;
+
+            if (!A.is3dVector || !B.is3dVector)
+                return MCMatError.ERROR_3DVECTOR_CONFLICT;
+            if (C.rows != A.rows || C.columns != A.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, A.columns);
+            }
+            // The cross product of a vector with itself is the null vector.
+            if (A == B)
+                emptyFill(C);
+            else
+            {
+                MCScalar mul1, mul2;
+                for (int i = 0; i < 3; i++)
+                {
+                    // component i = A[i+1]*B[i+2] - A[i+2]*B[i+1], the indexes taken cyclically
+                    int i1 = (i + 1) % 3, i2 = (i + 2) % 3;
+                    MCExpressionSimplify.doOperation(out mul1, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i1, 0], B.m[i2, 0]);
+                    MCExpressionSimplify.doOperation(out mul2, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i2, 0], B.m[i1, 0]);
+                    MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_MINUS, mul1, mul2);
+                }
+                if (C.rows == 4)
+                    C.m[3, 0] = new MCScalar(1.0);
+                rc = simplifyMat(mcExpressionSimplify, C, level);
+            }
+            C.is3dVector = true;
+            return rc;
+        }
+
+        public static MCMatError matProduct(MCExpressionSimplify mcExpressionSimplify, MCMat A, MCMat B, MCMat C, int level)
+        {
+            if (B.rows != A.columns)
+                return MCMatError.ERROR_SIZE_ROWCOLUMN;
+            // C is written while A and B are still read.
+            if (C == A || C == B)
+                return MCMatError.ERROR_IDENTICAL_MATRICES;
+            if (C.rows != A.rows || C.columns != B.columns)
+            {
+                C.clearAndDestroy();
+                C.allocate(A.rows, B.columns);
+            }
+            MCScalar mul;
+            for (int i = 0; i < A.rows; i++)
+            {
+                for (int j = 0; j < B.columns; j++)
+                {
+                    MCTask.throwIfCancellationRequested();
+                    C.m[i, j] = new MCScalar(0.0);
+                    for (int k = 0; k < A.columns; k++)
+                    {
+                        MCExpressionSimplify.doOperation(out mul, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i, k], B.m[k, j]);
+                        MCExpressionSimplify.doOperation(out C.m[i, j], MCExpression.MCExprSymbolicOp.MCOP_PLUS, C.m[i, j], mul);
+                    }
+                }
+            }
+            if (B.is3dVector && (C.rows == 3 || C.rows == 4))
+                C.is3dVector = true;
+            return simplifyMat(mcExpressionSimplify, C, level);
         }
 
         /// <summary>

@@ -144,6 +144,7 @@ namespace SelvaVel
         public double toleranceForEigenvectorsGJP;
         public double toleranceForEigenvectorsPseudoInv;
         public double toleranceForSymbolic;
+        public double toleranceForRank;
         public MCMat.MCMatSolveAlg algInverse;
         public MCMat.MCMatSolveAlg algSolver;
         //
@@ -332,6 +333,7 @@ namespace SelvaVel
             this.toleranceForEigenvectorsGJP = Const_EigenvectorGJP_Tolerance;
             this.toleranceForEigenvectorsPseudoInv = Const_EigenvectorPseudInv_Tolerance;
             this.toleranceForSymbolic = Const_Absolute_Zero;
+            this.toleranceForRank = Const_zero_tolerance;
             this.algInverse = MCMat.MCMatSolveAlg.SOLVE_TYPE_GJP;
             this.algSolver = MCMat.MCMatSolveAlg.SOLVE_TYPE_GJP;
             this.iterativeSteps = Const_iterativeSteps;
@@ -549,6 +551,7 @@ namespace SelvaVel
             cp.toleranceForEigenvectorsGJP = toleranceForEigenvectorsGJP;
             cp.toleranceForEigenvectorsPseudoInv = toleranceForEigenvectorsPseudoInv;
             cp.toleranceForSymbolic = toleranceForSymbolic;                // zero tolerance (sometimes minimum possible value is zero)
+            cp.toleranceForRank = toleranceForRank;
             cp.algInverse = algInverse;
             cp.algSolver = algSolver;
             //

@@ -1761,7 +1761,7 @@ namespace SelvaVel
             MCMat.emptyFill(solvMat);
 
             if (MCMat.solve(mcLeftMat, solvMat, mcRightMat, MCMat.MCMatSolveAlg.SOLVE_TYPE_GJP, 1e-15, null,
-                20, 1.0, 1.0) != MCMat.MatrixOperationError.NO_ERROR)
+                20, 1.0, 1.0) != MCMat.MCMatError.NOERROR)
             {
                 return MCPolynomOperationError.ERROR_SOLVING_MATRIXEQUATION;
             }

@@ -168,7 +168,7 @@ namespace SelvaVel {
                                 // MCMat.add writes into matAdd; a size mismatch or other add
                                 // failure comes back as cError and aborts the sum.
                                 MCMat.MCMatError cError = MCMat.add(result.mcMat, cResult.mcMat, matAdd);
-                                if (cError != MCMat.MCMatError.NO_ERROR) {
+                                if (cError != MCMat.MCMatError.NOERROR) {
                                     throw new System.Exception("Fehler bei Addition von Matrizen innerhalb der " +
                                         @"Sum()-Funktion!" + "\r\n[Sum(" + MCExpression.limitedOnEPSL(param.mcFct.fctStr, 64) +
                                         @")] :" + "\r\nrc = " + cError.ToString());
@@ -349,7 +349,7 @@ namespace SelvaVel {
                                     // The simplifier is passed so that the matrix entries can be
                                     // added symbolically.
                                     MCMat.MCMatError cError = MCMat.add(result.mcMat, cResult.mcMat, matAdd, mcExpressionSimplify);
-                                    if (cError != MCMat.MCMatError.NO_ERROR) {
+                                    if (cError != MCMat.MCMatError.NOERROR) {
                                         throw new System.Exception("Fehler bei symbolischer Addition von Matrizen innerhalb der " +
                                             @"Sum()-Funktion!" + "\r\n[Sum(" + MCExpression.limitedOnEPSL(param.mcFct.fctStr, 64) +
                                             @")] :" + "\r\nrc = " + cError.ToString());

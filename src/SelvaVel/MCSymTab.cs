@@ -40,7 +40,7 @@ namespace SelvaVel
             MCDiff = 401, MCDiff2 = 402, MCDiffN = 403, MCInt = 404,
             MCround = 501, MCfloor = 502, MCceiling = 503, MCtruncate = 504, MCmax = 505, MCmin = 506, MCsign = 507, MCfmod = 508,
             MCInv = 601, MCRightInv = 602, MCLeftInv = 603, MCPseudoInv = 604, MCDet = 605, MCTp = 606, MCConj = 607, MCTrace = 608,
-            MCLen = 609, MCcross = 610, MCUnitE=611,
+            MCLen = 609, MCcross = 610, MCUnitE=611, MCRank = 612,
             MCValue = 701,
             MCFact = 801, MCGamma = 802, MCNOverk = 803, MCProduct = 804, MCSum = 805,
             MCDirac = 901, MCHeaviside = 902, MCSi = 911, MCCi = 912, MCsi = 913,

@@ -1,5 +1,5 @@
 using System;
-using System.Windows;
+using System.Windows.Forms;
 using System.Threading.Tasks;
 
 namespace SelvaVel
@@ -107,7 +107,7 @@ namespace SelvaVel
                         errMsgStr = "Die Berechnung dauert auch nach einer Wartezeit noch an!" + "\r\n" + "\r\n" + "Unknown case [" + mcErrorMsg.ToString() + "] for errorMessage!";
                         break;
                 }
-                System.Windows.MessageBox.Show(errMsgStr, "Fehler", System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Warning);
+                MessageBox.Show(errMsgStr, "Fehler", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                 return false;
             }
             return true;
@@ -120,12 +120,12 @@ namespace SelvaVel
         {
             if (actionWorker_Task?.Status == TaskStatus.Running)
             {
-                MessageBoxResult rc;
+                DialogResult rc;
 
-                rc = System.Windows.MessageBox.Show(questionStr.Length > 0 ? questionStr :
+                rc = MessageBox.Show(questionStr.Length > 0 ? questionStr :
                                 "Angewählter Vorgang nicht möglich! Berechnung dauert noch an!" + "\r\n" + "\r\n" + "Soll die Berechnung abgebrochen werden?",
-                                "Hinweis", System.Windows.MessageBoxButton.YesNoCancel, System.Windows.MessageBoxImage.Question);
-                if (rc == MessageBoxResult.Yes)
+                                "Hinweis", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                if (rc == DialogResult.Yes)
                     if (actionWorker_Task?.Status == TaskStatus.Running)  // nochmal frage ob das Ende nicht schon eingetreten ist, während der Benutzer antwortete
                         callCtsCancel(MCCancellationReason.CANCELLED_BY_USER, string.Empty);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// SelvaVel
@@ -35,6 +36,44 @@ namespace SelvaVel {
         /// At least 1, even if the platform reports less.
         /// </summary>
         public static int nrOfProcessorCores = Math.Max(1, Environment.ProcessorCount);
+
+        private static List<VACoordSys> vaCoordSys_BuiltIn = null;
+        private static readonly object vaCoordSys_Lock = new object();
+
+        /// <summary>
+        /// The registered coordinate systems: one built-in system for every VACoordSys_Id above
+        /// zero, followed by the user-defined systems added while loading. It is built on first
+        /// use, because every system already runs symbolic calculations in its constructor.
+        /// </summary>
+        public static List<VACoordSys> vaCoordSys_List {
+            get {
+                lock (vaCoordSys_Lock) {
+                    if (vaCoordSys_BuiltIn == null) {
+                        vaCoordSys_BuiltIn = new List<VACoordSys> {
+                            new VACoordSys_Kartesian("Kartesisch", new string[] { "x", "y", "z" }, VACoordSys.VACoordSys_Id.KARTESIAN),
+                            new VACoordSys_Cylindrical("ZylindrischGriechisch", new string[] { "ρ", "φ", "z" }, VACoordSys.VACoordSys_Id.CYLINDER_GREEK),
+                            new VACoordSys_Cylindrical("Zylindrisch", new string[] { "rho", "phi", "z" }, VACoordSys.VACoordSys_Id.CYLINDER_WRITTEN),
+                            new VACoordSys_Spherical("SphaerischGriechisch", new string[] { "r", "θ", "φ" }, VACoordSys.VACoordSys_Id.SPHERICAL_GREEK),
+                            new VACoordSys_Spherical("Sphaerisch", new string[] { "r", "theta", "phi" }, VACoordSys.VACoordSys_Id.SPHERICAL_WRITTEN),
+                            new VACoordSys_Elliptic("Elliptisch", new string[] { "u", "v", "z" }, VACoordSys.VACoordSys_Id.ELLIPTIC),
+                            new VACoordSys_Torus("Torus", new string[] { "r", "theta", "phi" }, VACoordSys.VACoordSys_Id.TORUS),
+                            new VACoordSys_RotParabolisch("RotParabolisch", new string[] { "u", "v", "phi" }, VACoordSys.VACoordSys_Id.ROT_PARABOLISCH),
+                            new VACoordSys_Parabolisch("Parabolisch", new string[] { "u", "v", "z" }, VACoordSys.VACoordSys_Id.PARABOLISCH)
+                        };
+                    }
+                    return vaCoordSys_BuiltIn;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The registered Cartesian system, used for the Cartesian copies of vectors.
+        /// </summary>
+        public static VACoordSys vaCoordSys_Kartesian {
+            get {
+                return vaCoordSys_List.Find(x => x.id == VACoordSys.VACoordSys_Id.KARTESIAN);
+            }
+        }
 
         //
         // Functions

@@ -561,7 +561,7 @@ namespace SelvaVel
             var der = new MCExpressionDerivative(ee);
             // Function references inside the expression are substituted, so the derivative is
             // expressed in t alone.
-            var der1 = der.derive(param.mcFct, t.name, derive: true, substituteFunctions: true);
+            var der1 = der.derive(param.mcFct, t.name, plausibility: true, initialCheck: true);
             if (der1?.isString() != true)
                 return MCZeroDetectionError.ERROR_IN_DERIVATIVE;
 
@@ -658,7 +658,7 @@ namespace SelvaVel
             if (poly.hasComplexCoefficients)
                 return MCZeroDetectionError.HAS_COMPLEX_COEFFICIENTS;
 
-            if (poly.getDoubleArrayOfPolynom(out double[] a) != MCPolynom.MCPolynomZeroDetectionError.NO_ERROR)
+            if (poly.getDoubleArrayOfPolynom(out double[] a) != MCPolynom.MCPolynomOperationError.NO_ERROR)
                 return MCZeroDetectionError.ERROR_IN_CONVERSION_TO_ARRAY;
 
             // At most three coefficients means degree two or less, which would leave nothing for

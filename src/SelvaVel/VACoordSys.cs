@@ -515,8 +515,8 @@ namespace SelvaVel
                 getdSLen(out dSCh[k].dSLen, u[i], u[j]);
                 // The returned matrices are not used; the calls only run the plausibility check on
                 // the components.
-                m = pEPB.checkPlausibility(dSCh[k].dSVec.v_kart);
-                m = pEPB.checkPlausibility(dSCh[k].dSVec.v_uvw);
+                pEPB.checkPlausibility(dSCh[k].dSVec.v_kart);
+                pEPB.checkPlausibility(dSCh[k].dSVec.v_uvw);
                 dSCh[k].dSLen.str_value = pEPB.checkPlausibility(dSCh[k].dSLen.getStringValue());
 
                 k = dsch + 3;
@@ -529,8 +529,8 @@ namespace SelvaVel
                 dSCh[k].drdv = new VAFieldVector(e_uvw[j]);
                 getdSVec(out dSCh[k].dSVec, u[i], u[j]);
                 getdSLen(out dSCh[k].dSLen, u[i], u[j]);
-                m = pEPB.checkPlausibility(dSCh[k].dSVec.v_kart);
-                m = pEPB.checkPlausibility(dSCh[k].dSVec.v_uvw);
+                pEPB.checkPlausibility(dSCh[k].dSVec.v_kart);
+                pEPB.checkPlausibility(dSCh[k].dSVec.v_uvw);
                 dSCh[k].dSLen.str_value = pEPB.checkPlausibility(dSCh[k].dSLen.getStringValue());
             }
         }

@@ -37,9 +37,9 @@ namespace SelvaVel {
 
             // ---- Feldvektoren
             e_uvw = new VAFieldVector[3] { 
-                new VAFieldVector( "e" + u[0] ),
-                new VAFieldVector( "e" + u[1] ),
-                new VAFieldVector( "e" + u[2] ) };
+                new VAFieldVector( "e" + u[0], null ),
+                new VAFieldVector( "e" + u[1], null ),
+                new VAFieldVector( "e" + u[2], null ) };
 
             // e_xi
 

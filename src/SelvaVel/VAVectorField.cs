@@ -103,7 +103,7 @@ namespace SelvaVel
             VAVectorFieldError error = VAVectorFieldError.NO_ERROR;
 
             if (v_kart == null) assign_v_kart();
-            if (MCMat.matProduct(vaCoordSys.T_VuvwToKart, v_uvw, v_kart, mcExpressionSimplify, 0) != (int)MCMat.MCProductError.NO_ERROR)
+            if (MCMat.matProduct(vaCoordSys.T_VuvwToKart, v_uvw, v_kart, mcExpressionSimplify, 0) != MCMat.MCMatError.NOERROR)
                 return VAVectorFieldError.ERROR_VECTORFIELD_TRANSFORMATION_TO_KART;
 
             return error;
@@ -128,7 +128,7 @@ namespace SelvaVel
         /// </summary>
         public override int valueUpdate(MCExpressionEval mcExpressionEval)
         {
-            int error = (int)MCExpression.MCExpressionError.NO_ERROR;
+            int error = 0;
             if (this.isDraft) return error;
             error += base.valueUpdate(mcExpressionEval);
             if (v_uvw != null) error += v_uvw.valueUpdate(mcExpressionEval, "v_uvw des VAVectorField [" + name + "]");

@@ -65,7 +65,7 @@ namespace SelvaVel
 
             public int valueUpdate(MCExpressionEval mcExpressionEval)
             {
-                int error = (int)MCExpression.MCExpressionError.NO_ERROR;
+                int error = 0;
                 if (drdu != null) error += drdu.valueUpdate(mcExpressionEval);
                 if (drdv != null) error += drdv.valueUpdate(mcExpressionEval);
                 if (drdw != null) error += drdw.valueUpdate(mcExpressionEval);
@@ -241,7 +241,7 @@ namespace SelvaVel
         /// </summary>
         public override int valueUpdate(MCExpressionEval mcExpressionEval)
         {
-            int error = (int)MCExpression.MCExpressionError.NO_ERROR;
+            int error = 0;
             if (isDraft) return error;
             error += base.valueUpdate(mcExpressionEval);
             if (a != null) error += a.valueUpdate(mcExpressionEval);
@@ -442,7 +442,7 @@ namespace SelvaVel
 
             VAFieldVector tmpFieldVector = new VAFieldVector(a.getKartesianCopy());
             tmpFieldVector.assign_v_kart();
-            if (MCMat.crossProduct3D(vaVolumeCh.drdu.v_kart, vaVolumeCh.drdv.v_kart, tmpFieldVector.v_kart, mcExpressionSimplify) != (int)MCMat.MCProductError.NO_ERROR)
+            if (MCMat.crossProduct3D(vaVolumeCh.drdu.v_kart, vaVolumeCh.drdv.v_kart, tmpFieldVector.v_kart, mcExpressionSimplify) != MCMat.MCMatError.NOERROR)
                 return VAVolumeError.DV_CALCULATION_ERROR;
 
             MCSymTab symTab = mcExpressionEval.eval(tmpFieldVector.v_kart);
@@ -450,7 +450,7 @@ namespace SelvaVel
             tmpFieldVector.v_uvw = tmpFieldVector.v_kart.getCopy();
 
             vaVolumeCh.dV = new MCScalar("dV", 0.0, MCScalar.MCScalarType.INTERMEDIATE);
-            if (MCMat.dotProduct3D(tmpFieldVector.v_kart, vaVolumeCh.drdw.v_kart, ref vaVolumeCh.dV, mcExpressionSimplify) != (int)MCMat.MCProductError.NO_ERROR)
+            if (MCMat.dotProduct3D(tmpFieldVector.v_kart, vaVolumeCh.drdw.v_kart, ref vaVolumeCh.dV, mcExpressionSimplify) != MCMat.MCMatError.NOERROR)
                 return VAVolumeError.DV_CALCULATION_ERROR;
             // The high-precision string form is passed through the plausibility check before it is
             // stored as the symbolic value.
