@@ -290,7 +290,7 @@ namespace MVDgl
                         string VarStr  = string.Empty;
                         string oldVarName = mcScO.name;
 
-                        bool oldUsedInSomePlot = this.tmpModel.checkForUsedVariable(oldVarName, ref kostStr);
+                        bool oldUsedInSomePlot = !this.tmpModel.isUnusedConstant(mcScO);
 
                         // checkForUsedVariable returns false when the name is already taken by a
                         // variable, function or derivation; the rename then only goes ahead on an

@@ -422,8 +422,7 @@ namespace MVDgl {
                             break;
                         }
                     }
-                    // Checkbox value true selects the RIGHT coordinate system and false selects
-                    // LEFT.
+                    // Checkbox value true shows the function (LEFT coordinate system), false hides it.
                     sysFct.visibleInCoordSys = (bool)r.Cells[2].Value ? MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.LEFT : MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE;
                     // A function keeps its earlier pen. Otherwise it gets the first pen not used
                     // by the functions already added in this pass, so the pens depend on the row

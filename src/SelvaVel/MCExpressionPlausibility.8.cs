@@ -228,8 +228,8 @@ namespace SelvaVel
                         MCPlbSumExpOperand rightBase = right.mulList[indexR];  
                         if (leftBase.hasNumerator() && rightBase.hasNumerator())  
                         {  
-                            // crossFlag true multiplies the exponents. The rule is inverted
-                            // relative to uniteMultipliers: same-side pairs multiply and
+                            // crossFlag true subtracts the exponents. The rule is inverted
+                            // relative to uniteMultipliers: same-side pairs subtract and
                             // cross-side pairs add.
                             if (isMultiplied(T, product, leftBase.numerator, leftBase.exponent, rightBase.numerator, rightBase.exponent, true))  
                             {  
@@ -281,7 +281,7 @@ namespace SelvaVel
   
             /// <summary>
             /// Combines equal bases within this operand in place. Same-side pairs add exponents,
-            /// for example x^2*x^3 becomes x^5. A numerator and denominator pair multiplies them,
+            /// for example x^2*x^3 becomes x^5. A numerator and denominator pair subtracts them,
             /// as isMultiplied is called with crossFlag true there.
             /// </summary>
             public void uniteMultipliers()  
@@ -341,7 +341,7 @@ namespace SelvaVel
   
             /// <summary>
             /// On matching symbols, writes the base with the combined exponent into product and
-            /// returns true. With crossFlag set the exponents are multiplied, otherwise added.
+            /// returns true. With crossFlag set the exponents are subtracted, otherwise added.
             /// Empty bases never match.
             /// </summary>
             public static bool isMultiplied(MCExpressionPlausibility mcExprPlb, MCPlbSumExpOperand product, string fBase, string fExp, string sBase, string sExp, bool crossFlag)  
@@ -358,7 +358,7 @@ namespace SelvaVel
                 }  
                 string exponent;  
                 doOperation(out exponent,  
-                    crossFlag ? MCExprSymbolicOp.MCOP_MUL : MCExprSymbolicOp.MCOP_PLUS,  
+                    crossFlag ? MCExprSymbolicOp.MCOP_MINUS : MCExprSymbolicOp.MCOP_PLUS,  
                     fExp, sExp);  
                 product.numerator = string.Empty;  
                 product.denominator = string.Empty;  
@@ -633,8 +633,7 @@ namespace SelvaVel
                         MCPlbSumExpOperand caseOne = mulList[i];  
                         if (one.hasNumerator() && caseOne.hasNumerator())  
                         {  
-                            // crossFlag true means the exponents are multiplied here, not
-                            // subtracted.
+                            // crossFlag true means the exponents are subtracted here.
                             if (!MCPlbReducingOperand.isMultiplied(T, product, caseOne.numerator, caseOne.exponent, one.numerator, one.exponent, true))  
                             {  
                                 continue;  

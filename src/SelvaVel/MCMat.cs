@@ -1334,8 +1334,9 @@ namespace SelvaVel
 		}
 
 		/// <summary>
-		/// Weighted right inverse G⁻¹·Aᵀ·(A·G⁻¹·Aᵀ)⁻¹ for a wide matrix (rows &lt; columns). G must
-		/// be square with A.columns rows. With G = E it reduces to Aᵀ·(A·Aᵀ)⁻¹.
+		/// Weighted right inverse G⁻¹·Aᴴ·(A·G⁻¹·Aᴴ)⁻¹ for a wide matrix (rows &lt; columns), Aᴴ the
+		/// conjugate transpose (Aᵀ for a real A). G must be square with A.columns rows. With G = E
+		/// it reduces to Aᴴ·(A·Aᴴ)⁻¹.
 		/// </summary>
 		public static MCMatError rightInverse(MCMat A, MCMat G, MCMat pInv, MCMatSolveAlg alg = MCMatSolveAlg.SOLVE_TYPE_GJP, double tolerance = 1E-15, MCExpressionSimplify mcExpressionSimplify = null, int level = 0)
 		{
@@ -1361,6 +1362,10 @@ namespace SelvaVel
 			if (err == MCMatError.NOERROR)
 			{
 				err = transpose(A, AT);
+			}
+			if (err == MCMatError.NOERROR && A.getMatrixType() == MCMatValueType.COMPLEX)
+			{
+				err = conjugate(AT, AT);
 			}
 			if (err == MCMatError.NOERROR)
 			{

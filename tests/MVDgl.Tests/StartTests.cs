@@ -1,0 +1,226 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SelvaVel;
+using Xunit;
+
+namespace MVDgl.Tests
+{
+    public class StartTests
+    {
+        private const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Priv).GetValue(o);
+
+        // Runs the message loop for half a second, or until done (at most five seconds).
+        private static void Pump(Func<bool> done = null)
+        {
+            for (int i = 0; done == null ? i < 25 : i < 250 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+        }
+
+        private static int CountPixels(Bitmap bmp, Func<Color, bool> match)
+        {
+            int n = 0;
+            for (int x = 0; x < bmp.Width; x++) for (int y = 0; y < bmp.Height; y++) if (match(bmp.GetPixel(x, y))) n++;
+            return n;
+        }
+
+        private static bool Dark(Color c) => c.R < 80 && c.G < 80 && c.B < 80;
+
+        // Jobs 1 and 27: Program runs new MVFormMain(); it shows one page "Grafik_1", the menus, and paints its axes.
+        [Fact]
+        public void MainWindowStartsWithFirstPageMenusAndDrawnAxes()
+        {
+            using (MVFormMain f = new MVFormMain())
+            {
+                f.Show();
+                Pump();
+                TabControl tc = Field<TabControl>(f, "tabControlMain");
+                Assert.Equal(new[] { "Grafik_1" }, tc.TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.True(tc.Enabled);
+                Assert.Equal("MVDgl", f.Text);
+                Assert.Equal(new[] { "Datei", "Bearbeiten", "Definitionen", "Berechnungen", "Grafik", "Hilfe" },
+                             Field<MenuStrip>(f, "menuStrip1").Items.Cast<ToolStripItem>().Select(i => i.Text));
+
+                PictureBox pb = (PictureBox)tc.SelectedTab.Controls[0];
+                using (Bitmap bmp = new Bitmap(pb.Width, pb.Height))
+                {
+                    pb.DrawToBitmap(bmp, new Rectangle(Point.Empty, pb.Size));
+                    Assert.True(CountPixels(bmp, Dark) > 500, "axes drawn");
+                }
+            }
+        }
+
+        // Job 27: a click on the page computes its plots in the background and draws them on the page.
+        [Fact]
+        public void ClickOnPageComputesAndDrawsItsPlots()
+        {
+            using (MVFormMain f = new MVFormMain())
+            {
+                f.Show();
+                Pump();
+                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Priv).GetValue(f);
+                MVFctDefinition fd = new MVFctDefinition("f_1") { variable = "x", xmin = -1, xmax = 10, steps = 200 };
+                fd.mcFct.fctStr = "sin(x)";
+                fd.mvGraphicNamesList.Add("Grafik_1");
+                m.mvSinglePlotList.Add(fd);
+                m.adjustGraphicsPlotNames();
+
+                TabControl tc = Field<TabControl>(f, "tabControlMain");
+                PictureBox pb = (PictureBox)tc.SelectedTab.Controls[0];
+                typeof(Control).GetMethod("OnClick", Priv).Invoke(pb, new object[] { EventArgs.Empty });
+                Pump(() => tc.Enabled);
+
+                Assert.True(tc.Enabled);
+                Assert.True(fd.hasDrawableData);
+                using (Bitmap bmp = new Bitmap(pb.Width, pb.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(bmp)) g.CopyFromScreen(pb.PointToScreen(Point.Empty), Point.Empty, pb.Size);
+                    Assert.True(CountPixels(bmp, c => c.B > 150 && c.R < 100 && c.G < 100) > 100, "blue curve drawn");
+                }
+            }
+        }
+
+        // Job 7: with nothing changed the window closes without a question and removes the drag temp file.
+        [Fact]
+        public void UnchangedWindowClosesAndDeletesDragTempFile()
+        {
+            string tmp = Path.GetTempPath() + "gdf94rz84nksxa84trnf.tmp";
+            File.WriteAllText(tmp, "x");
+            MVFormMain f = new MVFormMain();
+            f.Show();
+            Pump();
+            f.Close();
+            Assert.True(f.IsDisposed);
+            Assert.False(File.Exists(tmp));
+        }
+
+        private static MVModel NewModel()
+        {
+            // As MVFormMain does when it takes a model: its options become the main options.
+            MVModel m = new MVModel();
+            m.initMVGraphics();
+            MCOptions.setMainOptionElement(m.mcOptions);
+            MVOptions.setMainOptionElement(m.mvOptions);
+            return m;
+        }
+
+        private static void Enter(Form dlg, params string[] fieldAndText)
+        {
+            for (int i = 0; i < fieldAndText.Length; i += 2) Field<Control>(dlg, fieldAndText[i]).Text = fieldAndText[i + 1];
+        }
+
+        // Job 15: s, p, q, r and the start values entered in the dialog end, after "setzen" and OK, as an MVDgl2Gew
+        // in the plot list, which computes (as MVFormMain.createLocalPlotList copies it per method) y''+4y=0 -> cos(2x).
+        [Fact]
+        public void Dgl2DialogPutsEnteredEquationIntoPlotList()
+        {
+            MVModel m = NewModel();
+            m.mcScalarList.Add(new MCScalar("w2", 4.0, MCScalar.MCScalarType.CONSTANT));
+            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList))
+            {
+                dlg.Show();
+                Enter(dlg, "comboBoxName", "schwingung", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "w2", "textBox_rx", "0",
+                      "textBox_xmin", "0", "textBox_xmax", "2", "textBox_h", "0.01", "textBox_x0", "0", "textBox_y0", "1", "textBox_yd0", "w2-4");
+                Field<Button>(dlg, "buttonAdd").PerformClick();
+                Field<Button>(dlg, "buttonOk").PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            }
+            MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
+            Assert.Equal("schwingung", d.name);
+            Assert.Equal(new[] { "1", "0", "w2", "0" }, new[] { d.mcDglFct_sx.fctStr, d.mcDglFct_px.fctStr, d.mcDglFct_qx.fctStr, d.mcDglFct_rx.fctStr });
+            Assert.Equal(new[] { "y", "yd1" }, d.y0.Select(s => s.name));
+            Assert.Equal(new[] { 1.0, 0.0 }, d.y0.Select(s => s.d_value));
+            Assert.Equal(new[] { "Grafik_1" }, d.mvGraphicNamesList);
+
+            MVDgl2Gew run = new MVDgl2Gew(d, Assert.Single(d.mvMethodList).mvMethodType);
+            Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, run.prepareSinglePlot(new MVSinglePlot.MVCalcParams(m, m.mvGraphics), out string rc_str));
+            Assert.Equal(1.0, run.dataPt[100, 0], 6);
+            Assert.Equal(Math.Cos(2.0), run.dataPt[100, 1], 4);
+        }
+
+        // An equation opened by name (as from the plot overview) shows its values; "setzen" updates it and keeps its pen.
+        [Fact]
+        public void Dgl2DialogUpdatesOpenedEquationKeepingItsPen()
+        {
+            MVModel m = NewModel();
+            MVDgl2Gew old = new MVDgl2Gew("d2");
+            old.mcYFct.name = "y";
+            old.mcDglFct_qx.fctStr = "4";
+            old.y0[0] = new MCScalar("y", 3.0);
+            old.y0[1] = new MCScalar("yd1", 0.0);
+            old.mvPen.color = "Red";
+            old.mvGraphicNamesList.Add("Grafik_1");
+            m.mvSinglePlotList.Add(old);
+            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList, "d2"))
+            {
+                dlg.Show();
+                Assert.Equal("4", Field<TextBox>(dlg, "textBox_qx").Text);
+                Assert.Equal("3", Field<TextBox>(dlg, "textBox_y0").Text);
+                Enter(dlg, "textBox_qx", "9");
+                Field<Button>(dlg, "buttonAdd").PerformClick();
+                Field<Button>(dlg, "buttonOk").PerformClick();
+            }
+            MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
+            Assert.Equal("9", d.mcDglFct_qx.fctStr);
+            Assert.Equal(3.0, d.y0[0].d_value);
+            Assert.Equal("Red", d.mvPen.color);
+        }
+
+        // Cancel discards every edit: the caller's list keeps its original plots.
+        [Fact]
+        public void Dgl2DialogCancelLeavesPlotListUnchanged()
+        {
+            MVModel m = NewModel();
+            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList))
+            {
+                dlg.Show();
+                Enter(dlg, "comboBoxName", "neu", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "1", "textBox_rx", "0", "textBox_xmin", "0", "textBox_xmax", "1", "textBox_h", "0.1", "textBox_x0", "0", "textBox_y0", "0", "textBox_yd0", "0");
+                Field<Button>(dlg, "buttonAdd").PerformClick();
+                Field<Button>(dlg, "buttonCancel").PerformClick();
+                Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
+            }
+            Assert.Empty(m.mvSinglePlotList);
+        }
+
+        private static MCScalar[] StartValues() => new[] { new MCScalar("y", 0.5), new MCScalar("yd1", 0.0), new MCScalar("yd2", MCScalar.MCScalarType.INTERMEDIATE) };
+
+        // Job 16: the initial-conditions dialog shows the given values; on OK the entered ones, also over model constants, replace them.
+        [Fact]
+        public void InitialConditionsDialogWritesEnteredValuesOnOk()
+        {
+            MVModel m = NewModel();
+            m.mcScalarList.Add(new MCScalar("g", 9.81, MCScalar.MCScalarType.CONSTANT));
+            MCScalar[] y0 = StartValues();
+            using (MVFormDglNGewInitialConditions dlg = new MVFormDglNGewInitialConditions(m, y0, "x=0"))
+            {
+                dlg.Show();
+                TextBox[] boxes = Field<TextBox[]>(dlg, "textBoxY0");
+                Assert.Equal("0.5", boxes[0].Text);
+                boxes[0].Text = "1"; boxes[1].Text = "g*2"; boxes[2].Text = "-0.5";
+                Field<Button>(dlg, "buttonOk").PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            }
+            Assert.Equal(new[] { "y", "yd1", "yd2" }, y0.Select(s => s.name));
+            Assert.Equal(new[] { 1.0, 19.62, -0.5 }, y0.Select(s => s.d_value));
+        }
+
+        // A value that does not evaluate is refused with its name in the message, and no start value changes.
+        [Fact]
+        public void InitialConditionsBadValueIsRefusedAndArrayUnchanged()
+        {
+            MCScalar[] y0 = StartValues();
+            MCScalar[] before = (MCScalar[])y0.Clone();
+            using (MVFormDglNGewInitialConditions dlg = new MVFormDglNGewInitialConditions(NewModel(), y0, "x=0"))
+            {
+                Assert.False(dlg.setInitialConditions(new[] { "2", "unbekannt*3", "1" }, out string rc_Str));
+                Assert.Contains("yd1", rc_Str);
+            }
+            Assert.Equal(before, y0);
+            Assert.Equal(0.5, y0[0].d_value);
+        }
+    }
+}
