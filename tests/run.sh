@@ -6,7 +6,7 @@ dotnet build MVDgl.sln -c Release -nologo -v q
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
 set +e
-xvfb-run -a mono "$runner" tests/MVDgl.Tests/bin/Release/net48/MVDgl.Tests.dll -noshadow -parallel none | tee /tmp/mvdgl-tests.log
+timeout 1800 xvfb-run -a mono "$runner" tests/MVDgl.Tests/bin/Release/net48/MVDgl.Tests.dll -noshadow -parallel none | tee /tmp/mvdgl-tests.log
 set -e
 total=$(grep -o 'Total: [0-9]*' /tmp/mvdgl-tests.log | tail -1 | grep -o '[0-9]*')
 failed=$(grep -o 'Failed: [0-9]*' /tmp/mvdgl-tests.log | tail -1 | grep -o '[0-9]*')
