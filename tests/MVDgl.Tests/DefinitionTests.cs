@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
 
+using static MVDgl.Tests.TestModel;
+
 namespace MVDgl.Tests
 {
     public class DefinitionTests
@@ -19,15 +21,6 @@ namespace MVDgl.Tests
         // What each page calculation calls per plot (MVCalcParams as MVFormMain.MVCalculationObjPassed builds them).
         private static MVSinglePlot.MVSinglePlotError Prepare(MVSinglePlot p, MVModel m, out string rc) => p.prepareSinglePlot(new MVSinglePlot.MVCalcParams(m, m.mvGraphics), out rc);
 
-        private static MVModel NewModel()
-        {
-            MVModel m = new MVModel();
-            m.initMVGraphics();
-            // As MVFormMain's mvModel setter does: the model's options become the main options the evaluator reads.
-            MCOptions.setMainOptionElement(m.mcOptions);
-            MVOptions.setMainOptionElement(m.mvOptions);
-            return m;
-        }
 
         // What MVFormFunction.getDataItem builds from its fields (min/max evaluated against the model's constants).
         private static MVFctDefinition Function(MVModel m, string name, string fct, string min, string max, int steps)

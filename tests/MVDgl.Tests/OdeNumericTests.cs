@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
 
+using static MVDgl.Tests.TestModel;
+
 namespace MVDgl.Tests
 {
     /// <summary>
@@ -17,15 +19,6 @@ namespace MVDgl.Tests
     {
         const double H = 0.1;
 
-        static MVModel NewModel()
-        {
-            MVModel m = new MVModel();
-            m.initMVGraphics();
-            // What MVFormMain's mvModel setter does with a new model.
-            MCOptions.setMainOptionElement(m.mcOptions);
-            MVOptions.setMainOptionElement(m.mvOptions);
-            return m;
-        }
 
         static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);

@@ -19,10 +19,7 @@ namespace MVDgl.Tests
         // As MVFormMain does when it takes a model: its options become the process-wide ones.
         public OdeSymbolicTests()
         {
-            model = new MVModel();
-            model.initMVGraphics();
-            MCOptions.setMainOptionElement(model.mcOptions);
-            MVOptions.setMainOptionElement(model.mvOptions);
+            model = TestModel.NewModel();
         }
 
         #region the program's path, without its message boxes

@@ -10,21 +10,14 @@ using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
 
+using static MVDgl.Tests.TestModel;
+
 namespace MVDgl.Tests
 {
     public class PlotTests
     {
         // ---------------------------------------------------------------- helpers
 
-        // What MVFormMain does on a new model: one page "Grafik_1", its options made the main ones.
-        private static MVModel NewModel()
-        {
-            MVModel m = new MVModel();
-            m.initMVGraphics();
-            MCOptions.setMainOptionElement(m.mcOptions);
-            MVOptions.setMainOptionElement(m.mvOptions);
-            return m;
-        }
 
         private static MVFctDefinition AddFct(MVModel m, string name, string fct, double xmin, double xmax, int steps, bool onPage = true)
         {

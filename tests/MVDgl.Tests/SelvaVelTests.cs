@@ -13,9 +13,7 @@ namespace MVDgl.Tests
         // As MVFormMain does when it takes a model: its options become the process-wide ones.
         public SelvaVelTests()
         {
-            MVModel m = new MVModel();
-            MCOptions.setMainOptionElement(m.mcOptions);
-            MVOptions.setMainOptionElement(m.mvOptions);
+            TestModel.NewModel();
         }
 
         // Value of a symbolic result f at x = v (with a = 2 as a constant).

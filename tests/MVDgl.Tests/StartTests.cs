@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
 
+using static MVDgl.Tests.TestModel;
+
 namespace MVDgl.Tests
 {
     public class StartTests
@@ -98,15 +100,6 @@ namespace MVDgl.Tests
             Assert.False(File.Exists(tmp));
         }
 
-        private static MVModel NewModel()
-        {
-            // As MVFormMain does when it takes a model: its options become the main options.
-            MVModel m = new MVModel();
-            m.initMVGraphics();
-            MCOptions.setMainOptionElement(m.mcOptions);
-            MVOptions.setMainOptionElement(m.mvOptions);
-            return m;
-        }
 
         private static void Enter(Form dlg, params string[] fieldAndText)
         {
