@@ -1394,7 +1394,7 @@ namespace MVDgl
                     // The merge can remove graphics. An empty list is refilled below, so tab
                     // building always has a page.
                     mvModel.AddMergeAndCheckForDragAndDrop(tmpModel, counter, true);
-                    mvModel.adjustGraphicsPlotNames();
+                    mvModel.adjustPlotsGraphicsNames();
                     if (mvModel.mvGraphicsList.Count == 0)
                     {
                         MessageBox.Show("Nach dem Drop-Vorgang liegt im Datenmodell keine Grafik mehr vor!\r\nEs wird automatisch eine neue Grafik generiert!",

@@ -197,7 +197,7 @@ namespace MVDgl.Tests
             target.mvGraphics = target.mvGraphicsList[1];
             Assert.True(MVFormMain.dragAndDrop_FileLoad(path, target.mvGraphics, out MVModel dropped, out int[] counter));
             Assert.True(target.AddMergeAndCheckForDragAndDrop(dropped, counter, true));
-            target.adjustGraphicsPlotNames();
+            target.adjustPlotsGraphicsNames();
             File.Delete(path);
 
             MVDgl1Gew plot = Assert.IsType<MVDgl1Gew>(Assert.Single(target.mvSinglePlotList));
@@ -205,6 +205,28 @@ namespace MVDgl.Tests
             Assert.Equal(new[] { "other" }, plot.mvGraphicNamesList);
             Assert.Equal(new[] { "y" }, target.mvGraphics.mvPlotNamesList);
             Assert.Empty(target.mvGraphicsList[0].mvPlotNamesList);
+        }
+
+        [Fact]
+        public void DropOfPageKeepsItsPlots()
+        {
+            // As MVFormGraphicsAdmin drags a page row: a fresh model holding a copy of that page.
+            MVModel target = TestModel.NewModel();
+            target.mvSinglePlotList.Add(new MVFctDefinition("f_1") { mvGraphicNamesList = { "Grafik_1" } });
+            target.mvGraphics.mvPlotNamesList.Add("f_1");
+            MVModel payload = new MVModel();
+            payload.mvGraphicsList.Add(target.mvGraphics.getCopy());
+            string path = Path.GetTempFileName();
+            Assert.True((bool)Call(typeof(MVFormMain), "dragAndDrop_FileSave", path, payload));
+
+            Assert.True(MVFormMain.dragAndDrop_FileLoad(path, target.mvGraphics, out MVModel dropped, out int[] counter));
+            File.Delete(path);
+            target.AddMergeAndCheckForDragAndDrop(dropped, counter, true);
+            target.adjustPlotsGraphicsNames();
+
+            Assert.Equal(new[] { "Grafik_1", "Grafik_1 (2)" }, target.mvGraphicsList.Select(x => x.name));
+            Assert.Equal(new[] { "f_1" }, target.mvGraphicsList[1].mvPlotNamesList);
+            Assert.Equal(new[] { "Grafik_1", "Grafik_1 (2)" }, target.mvSinglePlotList[0].mvGraphicNamesList);
         }
 
         // SelvaVel's drag stream: -3 drag-and-drop version (application id 9600-9799), 1 model, 999.
@@ -229,7 +251,7 @@ namespace MVDgl.Tests
             Assert.True(MVFormMain.dragAndDrop_FileLoad(path, target.mvGraphics, out MVModel dropped, out int[] counter));
             File.Delete(path);
             target.AddMergeAndCheckForDragAndDrop(dropped, counter, true);
-            target.adjustGraphicsPlotNames();
+            target.adjustPlotsGraphicsNames();
             return target;
         }
 
