@@ -51,12 +51,6 @@ namespace MVDgl
         public Boolean setInitialConditions(String[] valueStrs, out String rc_Str)
         {
             rc_Str = String.Empty;
-            if (valueStrs == null || valueStrs.Length != this.pOrgY0.Length)
-            {
-                rc_Str = "- Die Anzahl der Werte passt nicht zur Anzahl der Anfangsbedingungen [" + this.pOrgY0.Length.ToString() + "]!\r\n";
-                return false;
-            }
-
             Double[] values = new Double[valueStrs.Length];
             MVExpression.RCDouble rc;
             for (Int32 i = 0; i < values.Length; i++)

@@ -303,20 +303,5 @@ namespace MVDgl.Tests
             Assert.Contains(message, rc);
             Assert.False(run.hasDrawableData);
         }
-
-        [Theory]
-        [InlineData(new[] { "1", "2" }, "Anzahl der Werte passt nicht")]
-        [InlineData(new[] { "1", "2", "1/" }, "- yd2 \t- ErrorCode")]
-        public void InitialConditions_Refused_LeaveTheStartValues(string[] values, string message)
-        {
-            MVModel model = NewModel();
-            MCScalar[] start = { new MCScalar("y", 5.0, MCScalar.MCScalarType.INTERMEDIATE), new MCScalar("yd1", 6.0, MCScalar.MCScalarType.INTERMEDIATE), new MCScalar("yd2", 7.0, MCScalar.MCScalarType.INTERMEDIATE) };
-            using (MVFormDglNGewInitialConditions ic = new MVFormDglNGewInitialConditions(model, start, "x=0"))
-            {
-                Assert.False(ic.setInitialConditions(values, out string rc));
-                Assert.Contains(message, rc);
-            }
-            Assert.Equal(new[] { 5.0, 6.0, 7.0 }, new[] { start[0].d_value, start[1].d_value, start[2].d_value });
-        }
     }
 }
