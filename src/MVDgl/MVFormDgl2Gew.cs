@@ -64,7 +64,7 @@ namespace MVDgl
 
             // The default method comes from the options. If none matches, the list stays empty.
             this.mvMethodList = new List<MVDglMethod>();
-            MVDglMethod.MVMethodType defaultType = MVOptions.getMainOptionElement()?.mvDgl2MethodType ?? MVOptions.Const_mvDgl2MethodType;
+            MVDglMethod.MVMethodType defaultType = MVOptions.getMainOptionElement().mvDgl2MethodType;
             MVDglMethod tMethod = MVVarious.mvDglMethodList.Find(x => x.mvMethodType == defaultType);
             if (tMethod != null) this.mvMethodList.Add(tMethod.getCopy());
 
