@@ -456,7 +456,7 @@ namespace MVDgl
 
                 switch (mvMethodType)
                 {
-                // BASE_DEFINITION and TAYLOR can be selected but have no computation here, so they
+                // BASE_DEFINITION and UNDEFINED can be selected but have no computation here, so they
                 // are reported rather than computed.
                 case MVDglMethod.MVMethodType.BASE_DEFINITION:
                 case MVDglMethod.MVMethodType.UNDEFINED:

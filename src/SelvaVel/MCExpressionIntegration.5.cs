@@ -7,7 +7,7 @@ namespace SelvaVel
 {
     public partial class MCExpressionIntegration : MCExpression
     {
-        private static string NL() { return "\r\n"; }
+        private static string NL() { return NewLine; }
 
         public partial class MCIntegrationTermFunction : MCIntegrationTerm
         {

@@ -397,7 +397,7 @@ namespace SelvaVel
             }
             for (int rv = 0; rv < fctData.GetLength(0/*Rows*/); rv++)
             {
-                // No method set falls back to the left rectangle sum over points 0..n-1.
+                // The left rectangle sum over points 0..n-1.
                 if (mcIntPara.method == MCIntegrationParameters.MCIntegrationMethod.Rechteck_linksseitig)
                 {
                     double deltaTime = (mcIntPara.b.d_value - mcIntPara.a.d_value) / (double)mcIntPara.n;

@@ -13,11 +13,6 @@ namespace MVDgl.Tests
 {
     public class DefinitionTests
     {
-        private const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        private static object Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, Priv).Invoke(o, args);
-        private static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, Priv).GetValue(o);
-        private static void Set(object o, string field, object value) => o.GetType().GetField(field, Priv).SetValue(o, value);
         // What each page calculation calls per plot (MVCalcParams as MVFormMain.MVCalculationObjPassed builds them).
         private static MVSinglePlot.MVSinglePlotError Prepare(MVSinglePlot p, MVModel m, out string rc) => p.prepareSinglePlot(new MVSinglePlot.MVCalcParams(m, m.mvGraphics), out rc);
 
@@ -46,11 +41,11 @@ namespace MVDgl.Tests
             using (MVFormConstantsGlobal dlg = new MVFormConstantsGlobal(null, m, m.mvSinglePlotList, m.mcScalarList))
             {
                 // MVFormAddConstGlobal's OK handler on the dialog's list: the value is evaluated against the other constants.
-                List<MCScalar> local = Get<List<MCScalar>>(dlg, "localScalarList");
+                List<MCScalar> local = Field<List<MCScalar>>(dlg, "localScalarList");
                 MCScalar k = new MCScalar { name = MVExpression.getPreparedNameString(" k ") };
                 Assert.Equal(MVExpression.RCDouble.NO_ERROR, MVExpression.getDoubleFromStringWithErrorCode("2*a", out k.d_value, new MCExpressionEval(local, null, null)));
                 local.Add(k);
-                Set(dlg, "dialogDataChanged", true);
+                SetField(dlg, "dialogDataChanged", true);
                 Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
             }
@@ -70,7 +65,7 @@ namespace MVDgl.Tests
             using (MVFormConstantsGlobal dlg = new MVFormConstantsGlobal(null, m, m.mvSinglePlotList, m.mcScalarList))
             {
                 Call(dlg, "MVConstantsForm_Load", dlg, EventArgs.Empty);
-                DataGridView grid = Get<DataGridView>(dlg, "dataGridView");
+                DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
                 Assert.Equal(4, grid.Rows.Count);                       // pi, e, a, b
 
                 grid.Rows[0].Cells[0].Value = "q";                      // built-in row: name is put back
@@ -214,11 +209,11 @@ namespace MVDgl.Tests
             MVModel m = NewModel();
             using (MVFormDataset dlg = new MVFormDataset(null, m, m.mvSinglePlotList))
             {
-                Get<ComboBox>(dlg, "comboBoxName").Text = "d_1";
-                Get<TextBox>(dlg, "textBoxFilename").Text = path;
-                Get<TextBox>(dlg, "textBoxColumns").Text = "3";
-                Get<TextBox>(dlg, "textBoxXColumn").Text = xCol;
-                Get<TextBox>(dlg, "textBoxYColumn").Text = yCol;
+                Field<ComboBox>(dlg, "comboBoxName").Text = "d_1";
+                Field<TextBox>(dlg, "textBoxFilename").Text = path;
+                Field<TextBox>(dlg, "textBoxColumns").Text = "3";
+                Field<TextBox>(dlg, "textBoxXColumn").Text = xCol;
+                Field<TextBox>(dlg, "textBoxYColumn").Text = yCol;
                 Call(dlg, "buttonAdd_Click", null, EventArgs.Empty);
                 Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
@@ -273,7 +268,7 @@ namespace MVDgl.Tests
         {
             using (MVFormMain main = new MVFormMain())
             {
-                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Priv).GetValue(main);
+                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(main);
                 MVFctDefinition one = Function(m, "f_1", "1", "-2", "10", 12);
                 one.mvPen.color = "Red";
                 MVFctDefinition hidden = Function(m, "f_2", "2", "-2", "10", 12);
@@ -294,8 +289,8 @@ namespace MVDgl.Tests
                 Assert.StartsWith("Fehler [FILE_DOES_NOT_EXIST] in Plot [d_1]:", obj.excStr);
 
                 // pBoxMain_PaintOnClick_Continued's drawing, on a bitmap of the picture box's size
-                PictureBox pBox = Get<PictureBox>(main, "pBoxMain");
-                int menuH = Get<MenuStrip>(main, "menuStrip1").Height;
+                PictureBox pBox = Field<PictureBox>(main, "pBoxMain");
+                int menuH = Field<MenuStrip>(main, "menuStrip1").Height;
                 using (Bitmap bmp = new Bitmap(pBox.Width, pBox.Height))
                 using (Graphics g = Graphics.FromImage(bmp))
                 {

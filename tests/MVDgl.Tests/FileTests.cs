@@ -6,18 +6,13 @@ using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
 
+using static MVDgl.Tests.TestModel;
+
 namespace MVDgl.Tests
 {
     // Jobs 1-4, 6, 7, 30, 31: new, open, load, save, comment, exit, drag and drop.
     public class FileTests
     {
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-
-        static object Call(object target, string name, params object[] args)
-        {
-            Type t = target as Type ?? target.GetType();
-            return t.GetMethod(name, Any).Invoke(target is Type ? null : target, args);
-        }
 
         // A model with a constant, every kind of plot, two pages, the second current, and a comment.
         static MVModel SampleModel()

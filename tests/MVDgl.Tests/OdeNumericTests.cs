@@ -20,11 +20,7 @@ namespace MVDgl.Tests
         const double H = 0.1;
 
 
-        static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-
-        static void Click(object o, string handler) =>
-            o.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, EventArgs.Empty });
+        static void Click(object o, string handler) => Call(o, handler, null, EventArgs.Empty);
 
         static MVDglMethod Template(MVDglMethod.MVMethodType t) => MVVarious.mvDglMethodList.Find(x => x.mvMethodType == t).getCopy();
 

@@ -29,13 +29,6 @@ namespace MVDgl.Tests
             return f;
         }
 
-        private static object Call(object o, string method, params object[] args)
-        {
-            MethodInfo mi = o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            try { return mi.Invoke(o, args); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
-        }
-
         // The handle lets the worker post its continuation. The window is placed at 0,0: Mono
         // cascades every new default-placed window, moving later ones off the screen.
         private static void CreateHandleAtOrigin(Form f)
@@ -45,11 +38,6 @@ namespace MVDgl.Tests
             IntPtr h = f.Handle;
         }
 
-        private static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         // ---------------------------------------------------------------- data evaluation and export (job 21)
 
         // The dialog's own calculation as buttonUpdateOrExport_Click starts it and its continuation
@@ -57,10 +45,10 @@ namespace MVDgl.Tests
         private static string[] ExportLines(MVFormPlotDataAndExportTable dlg, MVModel m, bool header)
         {
             Type objType = dlg.GetType().GetNestedType("MVCalculationObjPassed", BindingFlags.NonPublic);
-            MVSinglePlot current = Get<MVSinglePlot>(dlg, "currentPlot");
+            MVSinglePlot current = Field<MVSinglePlot>(dlg, "currentPlot");
             object obj = Activator.CreateInstance(objType, m, current.getCopy(), MVFormGraphics.MVCalculationObjPassed_Base.MVCalcPurpose.EXPORT_TABLE);
             MVFormGraphics.MVCalculationObjPassed_Base b = (MVFormGraphics.MVCalculationObjPassed_Base)obj;
-            bool log = Get<CheckBox>(dlg, "checkBoxLogScale").Checked;
+            bool log = Field<CheckBox>(dlg, "checkBoxLogScale").Checked;
             b.mvCalcParams.cs.xStyle = (current.isFunction() && log) ? MVCoordSys.mvCSStyle.LOGARITHM : MVCoordSys.mvCSStyle.LINEAR;
             Call(dlg, "calcDataForPlots", obj);
             Assert.True(b.excStr.Length == 0, b.excStr);
@@ -87,11 +75,11 @@ namespace MVDgl.Tests
                 AddFct(m, "f_1", "x*x", 0, 2, 4);
                 using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, null))
                 {
-                    Assert.Equal("f_1", Get<ComboBox>(dlg, "comboBoxName").SelectedItem);
+                    Assert.Equal("f_1", Field<ComboBox>(dlg, "comboBoxName").SelectedItem);
                     // "aktualisieren": calculated in the background, shown in the grid
                     CreateHandleAtOrigin(dlg);
-                    Call(dlg, "buttonUpdateOrExport_Click", Get<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
-                    DataGridView grid = Get<DataGridView>(dlg, "dataGridView");
+                    Call(dlg, "buttonUpdateOrExport_Click", Field<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
+                    DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
                     for (int i = 0; i < 500 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
                     Assert.Equal(5, grid.Rows.Count);
                     Assert.Equal("2.25", grid.Rows[3].Cells[1].Value);
@@ -103,9 +91,9 @@ namespace MVDgl.Tests
                 f.xmin = 1; f.xmax = 100; f.steps = 2; f.mcFct.fctStr = "x/3";
                 using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
                 {
-                    Get<NumericUpDown>(dlg, "numericUpDownDigits").Value = 3;
-                    Get<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
-                    Get<CheckBox>(dlg, "checkBoxdB").Checked = true;
+                    Field<NumericUpDown>(dlg, "numericUpDownDigits").Value = 3;
+                    Field<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
+                    Field<CheckBox>(dlg, "checkBoxdB").Checked = true;
                     // 20*log10(1/3) = -9.54, 20*log10(10/3) = 10.5, 20*log10(100/3) = 30.5
                     Assert.Equal(new[] { "1\t-9.54", "10\t10.5", "100\t30.5" }, ExportLines(dlg, m, false));
                 }
@@ -125,11 +113,11 @@ namespace MVDgl.Tests
             m.mvSinglePlotList.Add(dgl);
             using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "dgl_1"))
             {
-                Assert.True(Get<CheckBox>(dlg, "checkBoxEuler").Checked);
-                Get<CheckBox>(dlg, "checkBoxRungeKutta").Checked = true;
+                Assert.True(Field<CheckBox>(dlg, "checkBoxEuler").Checked);
+                Field<CheckBox>(dlg, "checkBoxRungeKutta").Checked = true;
                 CreateHandleAtOrigin(dlg);
-                Call(dlg, "buttonUpdateOrExport_Click", Get<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
-                DataGridView grid = Get<DataGridView>(dlg, "dataGridView");
+                Call(dlg, "buttonUpdateOrExport_Click", Field<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
+                DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
                 for (int i = 0; i < 500 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
                 Assert.Equal(new[] { "x", "y Euler", "y Runge-Kutta" }, new[] { grid.Columns[0].HeaderText, grid.Columns[1].HeaderText, grid.Columns[2].HeaderText });
                 // y' = 2x, y(0) = 1: Euler 1, 1, 1.5; Runge-Kutta is exact for it: 1 + x*x
@@ -144,7 +132,7 @@ namespace MVDgl.Tests
         // The page's trafo as MVFormMain.drawingSetup builds it for a 600x400 box, no menu strip.
         private static float[] ToScreen(MVFormGraphics fg, double x, double y)
         {
-            object trafo = Get<object>(fg, "mvTrafo");
+            object trafo = Field<object>(fg, "mvTrafo");
             float[] sc = new float[2];
             Call(trafo, "realToScreen", new double[] { x, y }, sc);
             return sc;
@@ -170,7 +158,7 @@ namespace MVDgl.Tests
             List<string> checkedGraphics = new List<string> { m.mvGraphics.name };
             using (MVFormPlotGraphics pick = new MVFormPlotGraphics(m.mvGraphicsList, string.Empty, checkedGraphics))
             {
-                DataGridView grid = Get<DataGridView>(pick, "dataGridView");
+                DataGridView grid = Field<DataGridView>(pick, "dataGridView");
                 Assert.Equal(new object[] { true, false, false }, new[] { grid.Rows[0].Cells[0].Value, grid.Rows[1].Cells[0].Value, grid.Rows[2].Cells[0].Value });
                 grid.Rows[0].Cells[0].Value = false;
                 grid.Rows[2].Cells[0].Value = true;
@@ -251,12 +239,12 @@ namespace MVDgl.Tests
             AddFct(m, "f_2", "2", -2, 10, 12, onPage: false);
             using (MVFormAppearance dlg = new MVFormAppearance(null, m))
             {
-                ComboBox names = Get<ComboBox>(dlg, "comboBoxName");
+                ComboBox names = Field<ComboBox>(dlg, "comboBoxName");
                 // plots of the current page first, then the separator, then the others
                 Assert.Equal(new object[] { "f_1", "--------------------", "f_2" }, new[] { names.Items[0], names.Items[1], names.Items[2] });
-                Assert.Equal("Blue", Get<ComboBox>(dlg, "comboBoxColor").SelectedItem);
-                Get<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Red";
-                Get<TextBox>(dlg, "textBoxWidth").Text = "1+2";
+                Assert.Equal("Blue", Field<ComboBox>(dlg, "comboBoxColor").SelectedItem);
+                Field<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Red";
+                Field<TextBox>(dlg, "textBoxWidth").Text = "1+2";
                 Call(dlg, "buttonSet_Click", null, EventArgs.Empty);
                 Assert.Equal("Blue", m.mvSinglePlotList[0].mvPen.color);
                 Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
@@ -297,15 +285,15 @@ namespace MVDgl.Tests
             MVSinglePlot[] slot = { dgl };
             using (MVFormAppearancePlot dlg = new MVFormAppearancePlot(null, m, slot, "z"))
             {
-                ComboBox methods = Get<ComboBox>(dlg, "comboBoxMethod");
+                ComboBox methods = Field<ComboBox>(dlg, "comboBoxMethod");
                 // methods, separator, then only the drawable additional functions
                 Assert.Equal(new object[] { "Euler Polygonzug", "Runge-Kutta", "--------------------", "z" }, methods.Items.Cast<object>().ToArray());
                 Assert.Equal(3, methods.SelectedIndex);
-                Get<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Green";
+                Field<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Green";
                 Call(dlg, "buttonSet_Click", null, EventArgs.Empty);
                 methods.SelectedIndex = 1;
-                Get<ComboBox>(dlg, "comboBoxCurve").SelectedItem = "crosses";
-                Get<TextBox>(dlg, "textBoxWidth").Text = "2";
+                Field<ComboBox>(dlg, "comboBoxCurve").SelectedItem = "crosses";
+                Field<TextBox>(dlg, "textBoxWidth").Text = "2";
                 Call(dlg, "buttonSet_Click", null, EventArgs.Empty);
                 // the plot handed in stays as it is until OK
                 Assert.Equal(MVPen.MVCurveStyle.MVLINEAR, dgl.mvMethodList[1].mvPen.curveStyle);
@@ -364,7 +352,7 @@ namespace MVDgl.Tests
 
         private static void EditCell(Form dlg, string gridName, int row, int col, object value)
         {
-            DataGridView grid = Get<DataGridView>(dlg, gridName);
+            DataGridView grid = Field<DataGridView>(dlg, gridName);
             grid.Rows[row].Cells[col].Value = value;
             Call(dlg, gridName + "_CellEndEdit", grid, new DataGridViewCellEventArgs(col, row));
         }
@@ -386,7 +374,7 @@ namespace MVDgl.Tests
             List<MCScalar> orgScalars = m.mcScalarList;
             using (MVFormPlotOverview dlg = new MVFormPlotOverview(null, m, m.mvSinglePlotList))
             {
-                DataGridView grid = Get<DataGridView>(dlg, "dataGridViewPlots");
+                DataGridView grid = Field<DataGridView>(dlg, "dataGridViewPlots");
                 Assert.Equal(new[] { "f_1", "f_2" }, Column(grid, 0));
                 Assert.Equal(new[] { "f(x)=k*x", "f(x)=2" }, Column(grid, 3));
                 // sub-dialogs opened from here see the dialog's copy of the constants
@@ -395,7 +383,7 @@ namespace MVDgl.Tests
                 Call(dlg, "copyPlotInDataGridViewPlots", 0);
                 Assert.Equal(new[] { "f_1", "f_1 - Kopie", "f_2" }, Column(grid, 0));
                 Assert.Equal(1, grid.CurrentRow.Index);
-                Call(dlg, "buttonMovePlotUpOrDown_Click", Get<Button>(dlg, "buttonMoveDownPlot"), EventArgs.Empty);
+                Call(dlg, "buttonMovePlotUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownPlot"), EventArgs.Empty);
                 Assert.Equal(new[] { "f_1", "f_2", "f_1 - Kopie" }, Column(grid, 0));
                 EditCell(dlg, "dataGridViewPlots", 1, 0, "  g ");
                 EditCell(dlg, "dataGridViewPlots", 2, 1, false);
@@ -431,17 +419,17 @@ namespace MVDgl.Tests
             m.mvSinglePlotList.Add(dgl);
             using (MVFormPlotOverview dlg = new MVFormPlotOverview(null, m, m.mvSinglePlotList))
             {
-                DataGridView plots = Get<DataGridView>(dlg, "dataGridViewPlots");
-                DataGridView adds = Get<DataGridView>(dlg, "dataGridViewAddFcts");
+                DataGridView plots = Field<DataGridView>(dlg, "dataGridViewPlots");
+                DataGridView adds = Field<DataGridView>(dlg, "dataGridViewAddFcts");
                 SelectRow(plots, 1);
                 Assert.Equal(new[] { "u", "v" }, Column(adds, 0));
                 Assert.Equal(new[] { "True", "False" }, Column(adds, 1));
                 Assert.Equal("2*y", adds.Rows[0].Cells[3].Value);
 
                 SelectRow(adds, 0);
-                Call(dlg, "contextMenuItemAddFctOverview_Click", Get<ToolStripMenuItem>(dlg, "contextMenuItemAddFctCopy"), EventArgs.Empty);
+                Call(dlg, "contextMenuItemAddFctOverview_Click", Field<ToolStripMenuItem>(dlg, "contextMenuItemAddFctCopy"), EventArgs.Empty);
                 Assert.Equal(new[] { "u", "u - Kopie", "v" }, Column(adds, 0));
-                Call(dlg, "buttonMoveAddFctUpOrDown_Click", Get<Button>(dlg, "buttonMoveDownAddFct"), EventArgs.Empty);
+                Call(dlg, "buttonMoveAddFctUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownAddFct"), EventArgs.Empty);
                 Assert.Equal(new[] { "u", "v", "u - Kopie" }, Column(adds, 0));
                 EditCell(dlg, "dataGridViewAddFcts", 2, 0, "w");
                 EditCell(dlg, "dataGridViewAddFcts", 1, 1, true);
@@ -482,7 +470,7 @@ namespace MVDgl.Tests
             {
                 Assert.Equal("lokale Liste von z", dlg.Text);
                 Call(dlg, "MVConstantsForm_Load", null, EventArgs.Empty);
-                DataGridView grid = Get<DataGridView>(dlg, "dataGridView");
+                DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
                 Assert.Equal(new[] { "pi, π", "e", "a", "b", "x" }, Column(grid, 0));
                 Assert.Equal("3", grid.Rows[2].Cells[1].Value);
                 Assert.True(grid.Rows[0].ReadOnly);
@@ -533,8 +521,8 @@ namespace MVDgl.Tests
                 // Load fills both grids; called without showing the form, since Mono raises
                 // SelectionChanged for a new row before its values are set
                 Call(dlg, "MVFormGraphicsAdmin_Load", null, EventArgs.Empty);
-                DataGridView pages = Get<DataGridView>(dlg, "dataGridViewGraphics");
-                DataGridView plots = Get<DataGridView>(dlg, "dataGridViewPlots");
+                DataGridView pages = Field<DataGridView>(dlg, "dataGridViewGraphics");
+                DataGridView plots = Field<DataGridView>(dlg, "dataGridViewPlots");
                 Assert.Equal(new object[] { true, true }, new[] { plots.Rows[0].Cells[0].Value, plots.Rows[1].Cells[0].Value });
 
                 // insert "Grafik_2" below the current page, show f_2 there, insert "Grafik_3"
@@ -547,8 +535,8 @@ namespace MVDgl.Tests
                 plots.Rows[0].Cells[0].Value = true;
 
                 // move Grafik_3 to the top, then delete Grafik_1 (now second)
-                Call(dlg, "buttonMoveGraphicsUpOrDown_Click", Get<Button>(dlg, "buttonMoveUpGraphics"), EventArgs.Empty);
-                Call(dlg, "buttonMoveGraphicsUpOrDown_Click", Get<Button>(dlg, "buttonMoveUpGraphics"), EventArgs.Empty);
+                Call(dlg, "buttonMoveGraphicsUpOrDown_Click", Field<Button>(dlg, "buttonMoveUpGraphics"), EventArgs.Empty);
+                Call(dlg, "buttonMoveGraphicsUpOrDown_Click", Field<Button>(dlg, "buttonMoveUpGraphics"), EventArgs.Empty);
                 Assert.Equal(new object[] { "Grafik_3", "Grafik_1", "Grafik_2" }, new[] { pages.Rows[0].Cells[0].Value, pages.Rows[1].Cells[0].Value, pages.Rows[2].Cells[0].Value });
                 SelectRow(pages, 1);
                 // Mono raises SelectionChanged for a selected row before removing it, when the page
@@ -589,19 +577,19 @@ namespace MVDgl.Tests
             using (MVFormAppearance dlg = new MVFormAppearance(null, m))
             {
                 Assert.Equal(string.Empty, Validate(dlg));
-                Get<TextBox>(dlg, "textBoxWidth").Text = "26";
+                Field<TextBox>(dlg, "textBoxWidth").Text = "26";
                 Assert.Equal("- Breite nicht im gültigen Bereich [0, 25]!\r\n", Validate(dlg));
-                Get<TextBox>(dlg, "textBoxWidth").Text = "2*q";
+                Field<TextBox>(dlg, "textBoxWidth").Text = "2*q";
                 Assert.StartsWith("- Formatfehler bei der Breite! \t- ErrorCode [NOT_READABLE]", Validate(dlg));
-                Get<TextBox>(dlg, "textBoxWidth").Text = "1";
-                Get<ComboBox>(dlg, "comboBoxColor").SelectedIndex = -1;
+                Field<TextBox>(dlg, "textBoxWidth").Text = "1";
+                Field<ComboBox>(dlg, "comboBoxColor").SelectedIndex = -1;
                 Assert.Equal("- Keine gültige Farbe!\r\n", Validate(dlg));
             }
 
             // table: a log scale needs xmin > 0, and at most 5000 steps are calculated
             using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
             {
-                Get<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
+                Field<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
                 Exception e = Assert.ThrowsAny<Exception>(() => ExportLines(dlg, m, true));
                 Assert.Contains("Fehler [LOG_SCALE_BUT_NEGATIVE_DATA] in Plot [f_1]", e.Message);
             }
@@ -669,7 +657,7 @@ namespace MVDgl.Tests
             using (MVFormMain main = new MVFormMain())
             {
                 CreateHandleAtOrigin(main);
-                MVModel m = Get<MVModel>(main, "_mvModel");
+                MVModel m = Field<MVModel>(main, "_mvModel");
                 AddFct(m, "f_1", "x", -2, 10, 12);
                 // what EditExportEmfMenuItem_Click_Start hands to the worker once the file is chosen
                 Type objType = main.GetType().GetNestedType("MVCalculationObjPassed", BindingFlags.NonPublic);
@@ -706,7 +694,7 @@ namespace MVDgl.Tests
             using (MVFormAbout about = new MVFormAbout())
             {
                 Assert.NotNull(about.Icon);
-                string text = Get<TextBox>(about, "textBoxAbout").Text;
+                string text = Field<TextBox>(about, "textBoxAbout").Text;
                 Assert.Contains("Version " + MVUpwardPortables.mvVersionNumber_currentCode.getVersionString(), text);
                 Call(about, "buttonOk_Click", null, EventArgs.Empty);
                 Assert.True(about.IsDisposed);

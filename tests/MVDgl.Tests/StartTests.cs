@@ -13,9 +13,6 @@ namespace MVDgl.Tests
 {
     public class StartTests
     {
-        private const BindingFlags Priv = BindingFlags.NonPublic | BindingFlags.Instance;
-
-        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Priv).GetValue(o);
 
         // Runs the message loop for half a second, or until done (at most five seconds).
         private static void Pump(Func<bool> done = null)
@@ -64,7 +61,7 @@ namespace MVDgl.Tests
             {
                 f.Show();
                 Pump();
-                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Priv).GetValue(f);
+                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(f);
                 MVFctDefinition fd = new MVFctDefinition("f_1") { variable = "x", xmin = -1, xmax = 10, steps = 200 };
                 fd.mcFct.fctStr = "sin(x)";
                 fd.mvGraphicNamesList.Add("Grafik_1");
@@ -73,7 +70,7 @@ namespace MVDgl.Tests
 
                 TabControl tc = Field<TabControl>(f, "tabControlMain");
                 PictureBox pb = (PictureBox)tc.SelectedTab.Controls[0];
-                typeof(Control).GetMethod("OnClick", Priv).Invoke(pb, new object[] { EventArgs.Empty });
+                typeof(Control).GetMethod("OnClick", Any).Invoke(pb, new object[] { EventArgs.Empty });
                 Pump(() => tc.Enabled);
 
                 Assert.True(tc.Enabled);
