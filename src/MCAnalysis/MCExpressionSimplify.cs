@@ -343,7 +343,7 @@ namespace SelvaVel
                             }
                             // This break is reached when a one-parameter function gets an argument
                             // that is neither scalar nor matrix. result then has no id, and the
-                            // MCIDAN check further down throws.
+                            // MCUndef check further down throws.
                             break;
                         case MCSymTab.MCExprId.MCFct2:
                             {
@@ -1045,7 +1045,7 @@ namespace SelvaVel
                                         "Zweiter Parameter [" + secondStr + "] nicht als Skalar oder Funktion eingetragen!\r\n" + limitedOnEPSL(str, 64));
                                 }
                                 // Any other three-argument function leaves result without an id,
-                                // and the MCIDAN check below throws.
+                                // and the MCUndef check below throws.
                                 break;
                             }
                         case MCSymTab.MCExprId.MCMatrix:

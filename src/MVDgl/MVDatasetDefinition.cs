@@ -173,7 +173,7 @@ namespace MVDgl
         }
 
         // The first line fixes the expected field count for every row. An empty file has no
-        // lines[0], so this throws and ends as GENERAL_ERROR.
+        // lines[0], so this throws and ends as EXCEPTION.
         string[] values = lines[0].Split(separators);
         int columns = values.Length;
 
@@ -192,7 +192,7 @@ namespace MVDgl
           }
 
           // Columns are 1-based: x_column = 2 reads values[1]. A value of zero or beyond the field
-          // count throws, and the catch below turns that into GENERAL_ERROR.
+          // count throws, and the catch below turns that into EXCEPTION.
           dataPt[i, 0] = MVExpression.getDoubleFromStringOfTextFile(values[x_column - 1]);
           dataPt[i, 1] = MVExpression.getDoubleFromStringOfTextFile(values[y_column - 1]);
         }

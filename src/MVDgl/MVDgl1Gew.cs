@@ -493,7 +493,7 @@ namespace MVDgl
             catch (Exception e)
             {
                 rc_str = "Exception: " + e.Message;
-                // Cancellation is reported as OPERATION_CANCELED and all other exceptions as
+                // Cancellation is reported as CANCELLED_BY_USER and all other exceptions as
                 // EXCEPTION, with the message in rc_str.
                 mvSinglePlotError = MCTask.isOperationCanceledException(e) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
             }

@@ -325,7 +325,7 @@ public override MVSinglePlotError prepareSinglePlot (MVSinglePlot.MVCalcParams m
       }
   } catch (Exception ex) {
         rc_str = "Exception: " + ex.Message;
-        // A cancellation is reported as CANCELED_BY_USER, not as a general exception.
+        // A cancellation is reported as CANCELLED_BY_USER, not as a general exception.
         rc = SelvaVel.MCTask.isOperationCanceledException(ex) ? MVSinglePlotError.CANCELLED_BY_USER : MVSinglePlotError.EXCEPTION;
   }
   return rc;

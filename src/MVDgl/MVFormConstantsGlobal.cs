@@ -286,7 +286,6 @@ namespace MVDgl
 
 
                         // Is a variable used as a constant inside a function
-                        string kostStr = string.Empty;
                         string VarStr  = string.Empty;
                         string oldVarName = mcScO.name;
 

@@ -269,7 +269,7 @@ namespace MVDgl
         /// is replaced, otherwise it is added while fewer than 300 plots exist. Returns false only
         /// when the limit stops it.
         /// </summary>
-        public Boolean setDataItem(MVDgl2Gew localMVDef)
+        private Boolean setDataItem(MVDgl2Gew localMVDef)
         {
             MVSinglePlot tmpPlot = this.localPlotList.Find(x => String.Compare(x.name, localMVDef.name) == 0);
             if (tmpPlot?.isDgl2Gew() == true)
@@ -309,7 +309,7 @@ namespace MVDgl
         /// The work of OK: the caller's list object is kept but its contents are replaced by the
         /// working list. Returns true if anything was set or deleted, i.e. the caller must redraw.
         /// </summary>
-        public Boolean takeOverPlotList()
+        private Boolean takeOverPlotList()
         {
             this.pOrgPlotList.Clear();
             foreach (MVSinglePlot sp in this.localPlotList) this.pOrgPlotList.Add(sp);

@@ -33,12 +33,12 @@ namespace MVDgl
         public MVFormDglNGewInitialConditions(MVModel pOM, MCScalar[] pOY0, String xNameAndValue)
         {
             this.pOrgModel = pOM;
-            this.pOrgY0 = pOY0 ?? new MCScalar[0];
+            this.pOrgY0 = pOY0;
 
             // Values may be expressions over the model's constants, e.g. "g*sqrt(3)/2".
             this.mcExpressionEval = new MCExpressionEval(this.pOrgModel.mcScalarList, null, null);
 
-            InitializeComponent(xNameAndValue ?? "x0");
+            InitializeComponent(xNameAndValue);
 
             this.Icon = new System.Drawing.Icon(this.GetType(), "MVDgl_Icon17.ico");
         }
@@ -48,7 +48,7 @@ namespace MVDgl
         /// collected in rc_Str; then nothing is written. Otherwise the array's elements are
         /// replaced by scalars of the same names with the new values.
         /// </summary>
-        public Boolean setInitialConditions(String[] valueStrs, out String rc_Str)
+        private Boolean setInitialConditions(String[] valueStrs, out String rc_Str)
         {
             rc_Str = String.Empty;
             Double[] values = new Double[valueStrs.Length];
@@ -56,7 +56,7 @@ namespace MVDgl
             for (Int32 i = 0; i < values.Length; i++)
             {
                 if ((rc = MVExpression.getDoubleFromStringWithErrorCode(valueStrs[i], out values[i], this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
-                    rc_Str += "- " + (this.pOrgY0[i]?.name ?? String.Empty) + " \t- ErrorCode [" + rc.ToString() + "]\r\n";
+                    rc_Str += "- " + this.pOrgY0[i].name + " \t- ErrorCode [" + rc.ToString() + "]\r\n";
             }
             if (rc_Str.Length > 0)
             {
@@ -67,7 +67,7 @@ namespace MVDgl
             for (Int32 i = 0; i < values.Length; i++)
             {
                 MCScalar old = this.pOrgY0[i];
-                this.pOrgY0[i] = new MCScalar(old?.name ?? String.Empty, values[i], old?.scalarType ?? MCScalar.MCScalarType.INTERMEDIATE);
+                this.pOrgY0[i] = new MCScalar(old.name, values[i], old.scalarType);
             }
             return true;
         }
@@ -139,7 +139,7 @@ namespace MVDgl
                 this.labelY0[i] = new Label();
                 this.labelY0[i].AutoSize = true;
                 this.labelY0[i].Location = new System.Drawing.Point(0, i * rowHeight + 4);
-                this.labelY0[i].Text = (this.pOrgY0[i]?.name ?? String.Empty) + "(" + xNameAndValue + "):";
+                this.labelY0[i].Text = this.pOrgY0[i].name + "(" + xNameAndValue + "):";
 
                 this.textBoxY0[i] = new TextBox();
                 this.textBoxY0[i].Location = new System.Drawing.Point(150, i * rowHeight);

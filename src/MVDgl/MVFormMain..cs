@@ -1037,7 +1037,7 @@ namespace MVDgl
             try
             {
                 binWriter = new BinaryWriter(new FileStream(fPath_writeTo,
-                                                            FileMode.OpenOrCreate,
+                                                            FileMode.Create,
                                                             FileAccess.Write));
 
 
@@ -1693,7 +1693,7 @@ namespace MVDgl
                 if (fPath != null)
                 {
                     binWriter = new BinaryWriter(new FileStream(fPath,
-                                                                FileMode.OpenOrCreate,
+                                                                FileMode.Create,
                                                                 FileAccess.Write));
 
                     binWriter.Write((int)MVDglFileFid.FID_MVDGL_FILE_VERSION);
@@ -2117,8 +2117,7 @@ namespace MVDgl
                     return;
                 }
 
-                MVFormComment dlgComment = new MVFormComment(this,
-                                                             mvModel.mvComment);
+                Form dlgComment = newMVFormComment();
                 if (dlgComment.ShowDialog() == DialogResult.OK)
                 {
                     savedFlag = false;
@@ -2131,6 +2130,13 @@ namespace MVDgl
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Warning);
             }
+        }
+
+        // Dialogs that host WPF are built in methods of their own: Mono compiles a method as a whole,
+        // and a type it cannot load would fail the whole handler before its try.
+        private Form newMVFormComment()
+        {
+            return new MVFormComment(this, mvModel.mvComment);
         }
 
         /// <summary>
@@ -2415,17 +2421,11 @@ namespace MVDgl
                 Form dialog = null;
                 if (sender == defFunctionsMenuItem)
                 {
-                    dialog = new MVFormFunction(this,
-                                                mvModel,
-                                                mvModel.mvSinglePlotList,
-                                                null);
+                    dialog = newMVFormFunction();
                 }
                 else if (sender == defParameterFctMenuItem)
                 {
-                    dialog = new MVFormParameterFunction(this,
-                                                         mvModel,
-                                                         mvModel.mvSinglePlotList,
-                                                         null);
+                    dialog = newMVFormParameterFunction();
                 }
                 else if (sender == defDatasetsMenuItem)
                 {
@@ -2436,10 +2436,7 @@ namespace MVDgl
                 }
                 else if (sender == defOrdinaryDgl1OrderMenuItem)
                 {
-                    dialog = new MVFormDgl1Gew(this,
-                                               mvModel,
-                                               mvModel.mvSinglePlotList,
-                                               null);
+                    dialog = newMVFormDgl1Gew();
                 }
                 else if (sender == defOrdinaryDgl2OrderMenuItem)
                 {
@@ -2450,17 +2447,11 @@ namespace MVDgl
                 }
                 else if (sender == defOrdinaryDglnOrderMenuItem)
                 {
-                    dialog = new MVFormDglNGew(this,
-                                               mvModel,
-                                               mvModel.mvSinglePlotList,
-                                               null);
+                    dialog = newMVFormDglNGew();
                 }
                 else if (sender == defOrdinaryDglSystemMenuItem)
                 {
-                    dialog = new MVFormDglSystemGew(this,
-                                                    mvModel,
-                                                    mvModel.mvSinglePlotList,
-                                                    null);
+                    dialog = newMVFormDglSystemGew();
                 }
                 else if (sender == defPlotOverviewMenuItem || sender == contextMenuItemPlotOverview)
                 {
@@ -2483,6 +2474,31 @@ namespace MVDgl
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Warning);
             }
+        }
+
+        private Form newMVFormFunction()
+        {
+            return new MVFormFunction(this, mvModel, mvModel.mvSinglePlotList, null);
+        }
+
+        private Form newMVFormParameterFunction()
+        {
+            return new MVFormParameterFunction(this, mvModel, mvModel.mvSinglePlotList, null);
+        }
+
+        private Form newMVFormDgl1Gew()
+        {
+            return new MVFormDgl1Gew(this, mvModel, mvModel.mvSinglePlotList, null);
+        }
+
+        private Form newMVFormDglNGew()
+        {
+            return new MVFormDglNGew(this, mvModel, mvModel.mvSinglePlotList, null);
+        }
+
+        private Form newMVFormDglSystemGew()
+        {
+            return new MVFormDglSystemGew(this, mvModel, mvModel.mvSinglePlotList, null);
         }
 
         private void CalcDataAndExportMenuItem_Click(object sender, EventArgs e)
@@ -2520,10 +2536,7 @@ namespace MVDgl
                 {
                     return;
                 }
-                MVFormCalculator dlgMVCalc = new MVFormCalculator(this,
-                                                                  mvModel,
-                                                                  mvModel.mcScalarList,
-                                                                  mvModel.mvSinglePlotList);
+                Form dlgMVCalc = newMVFormCalculator();
                 dlgMVCalc.ShowDialog();
             }
             catch (Exception ex)
@@ -2533,6 +2546,11 @@ namespace MVDgl
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Warning);
             }
+        }
+
+        private Form newMVFormCalculator()
+        {
+            return new MVFormCalculator(this, mvModel, mvModel.mcScalarList, mvModel.mvSinglePlotList);
         }
 
         /// <summary>
@@ -2551,8 +2569,7 @@ namespace MVDgl
                 Form dialog = null;
                 if (sender == graphicsLegendMenuItem || sender == contextMenuItemLegend)
                 {
-                    dialog = new MVFormLegend(this,
-                                              mvModel);
+                    dialog = newMVFormLegend();
                 }
                 else if (sender == graphicsApperanceMenuItem || sender == contextMenuItemAppearance)
                 {
@@ -2561,8 +2578,7 @@ namespace MVDgl
                 }
                 else if (sender == graphicsCosysMenuItem || sender == contextMenuItemCoordSys)
                 {
-                    dialog = new MVFormCosys(this,
-                                             mvModel);
+                    dialog = newMVFormCosys();
                 }
 
                 if (dialog?.ShowDialog() == DialogResult.OK)
@@ -2578,6 +2594,16 @@ namespace MVDgl
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Warning);
             }
+        }
+
+        private Form newMVFormLegend()
+        {
+            return new MVFormLegend(this, mvModel);
+        }
+
+        private Form newMVFormCosys()
+        {
+            return new MVFormCosys(this, mvModel);
         }
 
 

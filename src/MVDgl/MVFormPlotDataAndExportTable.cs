@@ -874,22 +874,22 @@ namespace MVDgl
                         tmpMVFormDataView = new MVFormDataset(this, pOrgModel, localPlotList, currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.FUNCTION:
-                        tmpMVFormDataView = new MVFormFunction(this, pOrgModel, localPlotList, currentPlot.name);
+                        tmpMVFormDataView = newMVFormFunction(currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.PARAMFCT:
-                        tmpMVFormDataView = new MVFormParameterFunction(this, pOrgModel, localPlotList, currentPlot.name);
+                        tmpMVFormDataView = newMVFormParameterFunction(currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.DGL1GEW:
-                        tmpMVFormDataView = new MVFormDgl1Gew(this, pOrgModel, localPlotList, currentPlot.name);
+                        tmpMVFormDataView = newMVFormDgl1Gew(currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.DGL2GEW:
                         tmpMVFormDataView = new MVFormDgl2Gew(this, pOrgModel, localPlotList, currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.DGLNGEW:
-                        tmpMVFormDataView = new MVFormDglNGew(this, pOrgModel, localPlotList, currentPlot.name);
+                        tmpMVFormDataView = newMVFormDglNGew(currentPlot.name);
                         break;
                     case MVSinglePlot.MVSinglePlotType.DGLSYSGEW:
-                        tmpMVFormDataView = new MVFormDglSystemGew(this, pOrgModel, localPlotList, currentPlot.name);
+                        tmpMVFormDataView = newMVFormDglSystemGew(currentPlot.name);
                         break;
                 }
 
@@ -912,6 +912,33 @@ namespace MVDgl
                                 "\r\nMessage: [ " + ex.Message + " ]\r\n", "Exception!",
                                 MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
             }
+        }
+
+        // Dialogs that host WPF are built in methods of their own, so that Mono, which compiles a method
+        // as a whole, can still run the other branches of buttonDefView_Click.
+        private Form newMVFormFunction(string plotName)
+        {
+            return new MVFormFunction(this, pOrgModel, localPlotList, plotName);
+        }
+
+        private Form newMVFormParameterFunction(string plotName)
+        {
+            return new MVFormParameterFunction(this, pOrgModel, localPlotList, plotName);
+        }
+
+        private Form newMVFormDgl1Gew(string plotName)
+        {
+            return new MVFormDgl1Gew(this, pOrgModel, localPlotList, plotName);
+        }
+
+        private Form newMVFormDglNGew(string plotName)
+        {
+            return new MVFormDglNGew(this, pOrgModel, localPlotList, plotName);
+        }
+
+        private Form newMVFormDglSystemGew(string plotName)
+        {
+            return new MVFormDglSystemGew(this, pOrgModel, localPlotList, plotName);
         }
 
         /// <summary>

@@ -202,22 +202,22 @@ namespace MVDgl
             formPlotDef = new MVFormDataset(this, pOrgModel, localPlotList, mvSP.name);
             break;
           case MVSinglePlot.MVSinglePlotType.FUNCTION:
-            formPlotDef = new MVFormFunction(this, pOrgModel, localPlotList, mvSP.name);
+            formPlotDef = newMVFormFunction(mvSP.name);
             break;
           case MVSinglePlot.MVSinglePlotType.PARAMFCT:
-            formPlotDef = new MVFormParameterFunction(this, pOrgModel, localPlotList, mvSP.name);          
+            formPlotDef = newMVFormParameterFunction(mvSP.name);          
             break;
           case MVSinglePlot.MVSinglePlotType.DGL1GEW:
-            formPlotDef = new MVFormDgl1Gew(this, pOrgModel, localPlotList, mvSP.name);
+            formPlotDef = newMVFormDgl1Gew(mvSP.name);
             break;
           case MVSinglePlot.MVSinglePlotType.DGL2GEW:
             formPlotDef = new MVFormDgl2Gew(this, pOrgModel, localPlotList, mvSP.name);
             break;
           case MVSinglePlot.MVSinglePlotType.DGLNGEW:
-            formPlotDef = new MVFormDglNGew(this, pOrgModel, localPlotList, mvSP.name);
+            formPlotDef = newMVFormDglNGew(mvSP.name);
             break;
           case MVSinglePlot.MVSinglePlotType.DGLSYSGEW:
-            formPlotDef = new MVFormDglSystemGew(this, pOrgModel, localPlotList, mvSP.name);
+            formPlotDef = newMVFormDglSystemGew(mvSP.name);
             break;
         }
         // A cancelled editor leaves the grid and the change flag as they are. The editors work
@@ -226,6 +226,28 @@ namespace MVDgl
         { dialogDataChanged = true;
           updateDataGridViewPlots();
         }
+      }
+
+      // Dialogs that host WPF are built in methods of their own, so that Mono, which compiles a method
+      // as a whole, can still run the other branches above.
+      private Form newMVFormFunction(string plotName)
+      { return new MVFormFunction(this, pOrgModel, localPlotList, plotName);
+      }
+
+      private Form newMVFormParameterFunction(string plotName)
+      { return new MVFormParameterFunction(this, pOrgModel, localPlotList, plotName);
+      }
+
+      private Form newMVFormDgl1Gew(string plotName)
+      { return new MVFormDgl1Gew(this, pOrgModel, localPlotList, plotName);
+      }
+
+      private Form newMVFormDglNGew(string plotName)
+      { return new MVFormDglNGew(this, pOrgModel, localPlotList, plotName);
+      }
+
+      private Form newMVFormDglSystemGew(string plotName)
+      { return new MVFormDglSystemGew(this, pOrgModel, localPlotList, plotName);
       }
 
       private void callPlotsGraphicsInDialog(int rowIndex)

@@ -206,8 +206,8 @@ namespace SelvaVel {
                             worklist.mcEquProductOrFraction.denOpInfo.state = MCEquProductOrFraction.MCPrFrOpInfo.MCPrFrState.IN_PROGRESS;
                             solveEquationToZero(mcSecondaryEquation, nrOfLevel);
 
-                            // The result of 1/denominator=0 is merged as an addition, whereas the
-                            // single denominators below are merged with addition false.
+                            // The result of 1/denominator=0 is merged with sec_isInNumerator true, whereas
+                            // the single denominators below are merged with sec_isInNumerator false.
                             worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, sec_isInNumerator: true);
                             worklist.mcEquProductOrFraction.denOpInfo.state = MCEquProductOrFraction.MCPrFrOpInfo.MCPrFrState.READY_DONE;
                         }
@@ -231,7 +231,7 @@ namespace SelvaVel {
                                 mcPrFr.state = MCEquProductOrFraction.MCPrFrOpInfo.MCPrFrState.IN_PROGRESS;
                                 solveEquationToZero(mcSecondaryEquation, nrOfLevel);
 
-                                // With addition false the roots of a denominator are handed to the
+                                // With sec_isInNumerator false the roots of a denominator are handed to the
                                 // main equation by a path other than the factor roots, since a
                                 // zero denominator cannot yield a valid solution.
                                 worklist.mergeSecondaryEquationToMainEquation(mcSecondaryEquation, sec_isInNumerator: false);

@@ -428,7 +428,7 @@ namespace SelvaVel
                                 }   //  end of  only functions on matrices
                                 else
                                 {   //  no scalar - no matrix:
-                                    //  do nothing: if both conditions are not complied res_symtab.id will remain on MCSymTab.MCExprId.MCNULL
+                                    //  do nothing: if both conditions are not complied res_symtab.id will remain on MCSymTab.MCExprId.MCUndef
                                     //  and will cause an error afterwards ...
                                 }
                                 #endregion
@@ -1109,7 +1109,7 @@ namespace SelvaVel
                                 else if (param1Symtab.isMatrix() && param2Symtab.isMatrix())
                                 {   //  only functions on matrices ...
                                     // rc starts as NOERROR, so a two-matrix function other than
-                                    // cross or rightInv leaves result.id as MCNull, which is
+                                    // cross or rightInv leaves result.id as MCUndef, which is
                                     // reported as an unexpected start.
                                     MCMat.MCMatError rc = MCMat.MCMatError.NOERROR;
 
@@ -1726,12 +1726,12 @@ namespace SelvaVel
             #region if extra code to MCExprId.MCFct1, MCFct2 ---> also if [...] after round brackets
             if (result.id == MCSymTab.MCExprId.MCUndef)
             {   //  error: unexpected start of term
-                // MCNull here means that no branch above set the result. This covers a string that
+                // MCUndef here means that no branch above set the result. This covers a string that
                 // starts with an unsupported character, a function with a non-scalar, non-matrix
                 // argument, and a bracket that could not be parsed.
                 errorStr = "Unerwarteter Start in Formel!:\r\n" + limitedOnEPSL(str, 64);
                 throw new System.Exception(errorStr);
-            } //  end of if (result.symType == MCExprId.MCNULL)
+            } //  end of if (result.id == MCSymTab.MCExprId.MCUndef)
             else if (result.isMatrix() &&   //  it's a Matrix yet
                      (result.name.Length < str.Length) &&
                      (str[result.name.Length] == '['))

@@ -555,10 +555,10 @@ namespace SelvaVel
             {
                 for (int i = 0; i < 3; i++)
                     MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_MINUS, A.m[i, 0], B.m[i, 0]);
-                if (C.rows == 4)
-                    C.m[3, 0] = new MCScalar(1.0);
                 rc = simplifyMat(mcExpressionSimplify, C, level);
             }
+            if (C.rows == 4)
+                C.m[3, 0] = new MCScalar(1.0);
             C.is3dVector = true;
             return rc;
         }
@@ -620,10 +620,10 @@ namespace SelvaVel
                     MCExpressionSimplify.doOperation(out mul2, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i2, 0], B.m[i1, 0]);
                     MCExpressionSimplify.doOperation(out C.m[i, 0], MCExpression.MCExprSymbolicOp.MCOP_MINUS, mul1, mul2);
                 }
-                if (C.rows == 4)
-                    C.m[3, 0] = new MCScalar(1.0);
                 rc = simplifyMat(mcExpressionSimplify, C, level);
             }
+            if (C.rows == 4)
+                C.m[3, 0] = new MCScalar(1.0);
             C.is3dVector = true;
             return rc;
         }

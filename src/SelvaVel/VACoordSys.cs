@@ -502,7 +502,6 @@ namespace SelvaVel
             dSCh = new VASurface.VACharacteristics[6];
             for (int dsch = 0; dsch < 3; dsch++)
             {
-                MCMat m;
                 int k = dsch;
                 dSCh[k] = new VASurface.VACharacteristics();
                 int i = (k + 1) % 3;
@@ -513,8 +512,7 @@ namespace SelvaVel
                 dSCh[k].drdv = new VAFieldVector(e_uvw[j]);
                 getdSVec(out dSCh[k].dSVec, u[i], u[j]);
                 getdSLen(out dSCh[k].dSLen, u[i], u[j]);
-                // The returned matrices are not used; the calls only run the plausibility check on
-                // the components.
+                // The checks simplify the components of both vectors in place.
                 pEPB.checkPlausibility(dSCh[k].dSVec.v_kart);
                 pEPB.checkPlausibility(dSCh[k].dSVec.v_uvw);
                 dSCh[k].dSLen.str_value = pEPB.checkPlausibility(dSCh[k].dSLen.getStringValue());

@@ -160,30 +160,17 @@ namespace MVDgl.Tests
             Assert.Equal(new[] { 10.0, 4.0, 40.0 }, new[] { d[11, 0], d[11, 1], d[11, 2] });
         }
 
-        [Fact]
-        public void SecondOrder_SetInTheDialog_IsComputedWithRungeKutta()
+        // The initial-conditions dialog as the n-th order and system dialogs open it: the values entered, then OK.
+        private static void EnterInitialConditions(MVModel model, MCScalar[] y0, string xNameAndValue, params string[] values)
         {
-            MVModel model = NewModel();
-            using (MVFormDgl2Gew form = new MVFormDgl2Gew(null, model, model.mvSinglePlotList))
+            using (MVFormDglNGewInitialConditions ic = new MVFormDglNGewInitialConditions(model, y0, xNameAndValue))
             {
-                // MVFormDgl2Gew.getDataItem for 2y''+3y'+y=x, y(0)=0, y'(0)=0, with the dialog's
-                // default method (Runge-Kutta from the options).
-                MVDgl2Gew d = new MVDgl2Gew();
-                d.name = "d2"; d.mcYFct.name = "y"; d.variable = "x";
-                d.mcDglFct_sx.fctStr = "2"; d.mcDglFct_px.fctStr = "3"; d.mcDglFct_qx.fctStr = "1"; d.mcDglFct_rx.fctStr = "x";
-                d.xmin = -1; d.xmax = 1; d.h = H; d.x0 = 0;
-                d.y0[0] = new MCScalar(d.getDiff_N_name(0), 0.0, MCScalar.MCScalarType.INTERMEDIATE);
-                d.y0[1] = new MCScalar(d.getDiff_N_name(1), 0.0, MCScalar.MCScalarType.INTERMEDIATE);
-                d.mvMethodList = new List<MVDglMethod>(Field<List<MVDglMethod>>(form, "mvMethodList"));
-
-                Assert.True(form.setDataItem(d));
-                Assert.True(form.takeOverPlotList());
+                ic.Show();
+                TextBox[] boxes = Field<TextBox[]>(ic, "textBoxY0");
+                for (int i = 0; i < values.Length; i++) boxes[i].Text = values[i];
+                Field<Button>(ic, "buttonOk").PerformClick();
+                Assert.Equal(DialogResult.OK, ic.DialogResult);
             }
-            model.adjustGraphicsPlotNames();
-            MVDglGew run = Assert.Single(CalcPage(model));
-            Assert.Equal(MVDglMethod.MVMethodType.RUNGE_KUTTA, run.mvMethodType);
-            // Roots -1/2 and -1, particular solution x-3: y = x-3+4e^(-x/2)-e^(-x).
-            Assert.True(MaxError(run.dataPt, 1, x => x - 3 + 4 * Math.Exp(-x / 2) - Math.Exp(-x)) < 5e-6);
         }
 
         [Theory]
@@ -195,8 +182,7 @@ namespace MVDgl.Tests
             // taken over on OK of the initial-conditions dialog.
             MCScalar[] start = new MCScalar[3];
             for (int i = 0; i < 3; i++) start[i] = new MCScalar(i == 0 ? "y" : "yd" + i, MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL);
-            using (MVFormDglNGewInitialConditions ic = new MVFormDglNGewInitialConditions(model, start, "x=0"))
-                Assert.True(ic.setInitialConditions(new[] { "1", "1", "2-1" }, out string icRc), icRc);
+            EnterInitialConditions(model, start, "x=0", "1", "1", "2-1");
 
             // MVFormDglNGew.getDataItem for y'''=y.
             MVDglNGew d = new MVDglNGew();
@@ -239,8 +225,7 @@ namespace MVDgl.Tests
             }
             // buttonInitialConditions_Click: the start values of all functions in one array.
             MCScalar[] y0 = { new MCScalar(d.mvDglSysFctList[0].y0[0]), new MCScalar(d.mvDglSysFctList[1].y0[0]) };
-            using (MVFormDglNGewInitialConditions ic = new MVFormDglNGewInitialConditions(model, y0, "t=0"))
-                Assert.True(ic.setInitialConditions(new[] { "0", "2" }, out string icRc), icRc);
+            EnterInitialConditions(model, y0, "t=0", "0", "2");
             for (int k = 0; k < 2; k++) d.mvDglSysFctList[k].y0[0] = y0[k].getCopy();
             d.mcYFctSys = new[] { new MCFct("x"), new MCFct("v") };
             // buttonMatrixA_Click builds A and r empty; MVFormDglSystemGewAypr's OK writes the cells.

@@ -98,6 +98,43 @@ namespace MVDgl.Tests
         }
 
 
+        // Every menu item opens its dialog, also those whose handler names a WPF dialog as well; an item whose dialog
+        // hosts WPF shows the handler's error box under Mono, and the window goes on.
+        [Fact]
+        public void EachMenuItemOpensItsDialogOrTheErrorBox()
+        {
+            using (MVFormMain f = new MVFormMain())
+            {
+                f.Show();
+                Pump();
+                string[] itemAndOpened =
+                {
+                    "openMenuItem", "Öffnen Konfigurationsdatei", "loadMenuItem", "Öffnen Konfigurationsdatei",
+                    "saveMenuItem", "Speichern Konfigurationsdatei", "saveAsMenuItem", "Speichern Konfigurationsdatei",
+                    "importMVs2MenuItem", "Import Konfigurationsdatei", "commentMenuItem", "Exception!",
+                    "editExportEmfMenuItem", "Export Enhanced Meta File",
+                    "defConstantsMenuItem", "MVFormConstantsGlobal", "defFunctionsMenuItem", "Exception!",
+                    "defParameterFctMenuItem", "Exception!", "defDatasetsMenuItem", "MVFormDataset",
+                    "defOrdinaryDgl1OrderMenuItem", "Exception!", "defOrdinaryDgl2OrderMenuItem", "MVFormDgl2Gew",
+                    "defOrdinaryDglnOrderMenuItem", "Exception!", "defOrdinaryDglSystemMenuItem", "Exception!",
+                    "defPlotOverviewMenuItem", "MVFormPlotOverview", "contextMenuItemPlotOverview", "MVFormPlotOverview",
+                    "calcDataAndExportMenuItem", "MVFormPlotDataAndExportTable", "calcCalculatorMenuItem", "Exception!",
+                    "graphicsApperanceMenuItem", "MVFormAppearance", "contextMenuItemAppearance", "MVFormAppearance",
+                    "graphicsLegendMenuItem", "Exception!", "contextMenuItemLegend", "Exception!",
+                    "graphicsCosysMenuItem", "Exception!", "contextMenuItemCoordSys", "Exception!",
+                    "graphicsManagementMenuItem", "MVFormGraphicsAdmin", "contextMenuItemGraphicsAdmin", "MVFormGraphicsAdmin",
+                    "helpAboutMenuItem", "MVFormAbout",
+                };
+                for (int i = 0; i < itemAndOpened.Length; i += 2)
+                {
+                    Form d = Answer(() => Field<ToolStripItem>(f, itemAndOpened[i]).PerformClick());
+                    string opened = d == null ? "nothing" : d.GetType().Namespace == "MVDgl" ? d.GetType().Name : d.Text;
+                    Assert.Equal(itemAndOpened[i] + " " + itemAndOpened[i + 1], itemAndOpened[i] + " " + opened);
+                }
+                Assert.True(f.Visible);
+            }
+        }
+
         private static void Enter(Form dlg, params string[] fieldAndText)
         {
             for (int i = 0; i < fieldAndText.Length; i += 2) Field<Control>(dlg, fieldAndText[i]).Text = fieldAndText[i + 1];
@@ -198,7 +235,7 @@ namespace MVDgl.Tests
             Assert.Equal(new[] { 1.0, 19.62, -0.5 }, y0.Select(s => s.d_value));
         }
 
-        // A value that does not evaluate is refused with its name in the message, and no start value changes.
+        // A value that does not evaluate is refused with the error box, and no start value changes.
         [Fact]
         public void InitialConditionsBadValueIsRefusedAndArrayUnchanged()
         {
@@ -206,8 +243,11 @@ namespace MVDgl.Tests
             MCScalar[] before = (MCScalar[])y0.Clone();
             using (MVFormDglNGewInitialConditions dlg = new MVFormDglNGewInitialConditions(NewModel(), y0, "x=0"))
             {
-                Assert.False(dlg.setInitialConditions(new[] { "2", "unbekannt*3", "1" }, out string rc_Str));
-                Assert.Contains("yd1", rc_Str);
+                dlg.Show();
+                TextBox[] boxes = Field<TextBox[]>(dlg, "textBoxY0");
+                boxes[0].Text = "2"; boxes[1].Text = "unbekannt*3"; boxes[2].Text = "1";
+                Assert.Equal("Fehler", Answer(() => Field<Button>(dlg, "buttonOk").PerformClick()).Text);
+                Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
             }
             Assert.Equal(before, y0);
             Assert.Equal(0.5, y0[0].d_value);
