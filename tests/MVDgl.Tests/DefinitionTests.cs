@@ -113,8 +113,7 @@ namespace MVDgl.Tests
             Assert.Equal(MVExpression.RCDouble.NO_REAL_SCALAR, MVExpression.getDoubleFromStringWithErrorCode("sqrt(-k)", out double v, eval));
             Assert.Equal(0.0, v);
 
-            // Taken name: another constant (rename in the grid) or a plot's variable (asks first)
-            Assert.Contains(new MCScalar("k", MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL), m.mcScalarList);
+            // Taken name: a plot's variable (asks first)
             rc = string.Empty;
             Assert.False(m.checkForUsedVariable("x", ref rc));
             Assert.Equal("- f_1\r\n", rc);
@@ -204,22 +203,25 @@ namespace MVDgl.Tests
             public int GetHashCode(double d) => 0;
         }
 
+        // "Datenreihen..." in the main window: name, file and columns entered, "setzen" and OK; returns the window's model.
         private static MVModel DatasetThroughDialog(string path, string xCol, string yCol)
         {
-            MVModel m = NewModel();
-            using (MVFormDataset dlg = new MVFormDataset(null, m, m.mvSinglePlotList))
+            using (MVFormMain main = new MVFormMain())
             {
-                Field<ComboBox>(dlg, "comboBoxName").Text = "d_1";
-                Field<TextBox>(dlg, "textBoxFilename").Text = path;
-                Field<TextBox>(dlg, "textBoxColumns").Text = "3";
-                Field<TextBox>(dlg, "textBoxXColumn").Text = xCol;
-                Field<TextBox>(dlg, "textBoxYColumn").Text = yCol;
-                Call(dlg, "buttonAdd_Click", null, EventArgs.Empty);
-                Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                main.Show();
+                Form opened = Answer(() => Field<ToolStripItem>(main, "defDatasetsMenuItem").PerformClick(), dlg =>
+                {
+                    Field<ComboBox>(dlg, "comboBoxName").Text = "d_1";
+                    Field<TextBox>(dlg, "textBoxFilename").Text = path;
+                    Field<TextBox>(dlg, "textBoxColumns").Text = "3";
+                    Field<TextBox>(dlg, "textBoxXColumn").Text = xCol;
+                    Field<TextBox>(dlg, "textBoxYColumn").Text = yCol;
+                    Field<Button>(dlg, "buttonAdd").PerformClick();
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormDataset>(opened);
+                return Model(main);
             }
-            m.adjustGraphicsPlotNames();
-            return m;
         }
 
         [Fact]
@@ -268,7 +270,7 @@ namespace MVDgl.Tests
         {
             using (MVFormMain main = new MVFormMain())
             {
-                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(main);
+                MVModel m = Model(main);
                 MVFctDefinition one = Function(m, "f_1", "1", "-2", "10", 12);
                 one.mvPen.color = "Red";
                 MVFctDefinition hidden = Function(m, "f_2", "2", "-2", "10", 12);

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
+using System.Windows.Forms;
 using SelvaVel;
 using Xunit;
+
+using static MVDgl.Tests.TestModel;
 
 namespace MVDgl.Tests
 {
@@ -43,6 +45,7 @@ namespace MVDgl.Tests
         /// </summary>
         void TakeOver(MVDglGew host, List<MCAddDglFct> mcAFL)
         {
+            List<MVAddDglFct> taken = new List<MVAddDglFct>();
             foreach (MCAddDglFct mcAF in mcAFL)
             {
                 MVAddDglFct mvAddFct_td = new MVAddDglFct(mcAF);
@@ -53,20 +56,26 @@ namespace MVDgl.Tests
                     mvAddFct_td.mvPen = dglMeth.mvPen.getCopy();
                     mvAddFct_td.mvLegend = dglMeth.mvLegend.getCopy();
                 }
-                Assert.True(FormTakeOver(host.mvAddFctList, mvAddFct_td, true));
+                taken.Add(mvAddFct_td);
             }
+            FormTakeOver(host.mvAddFctList, true, taken.ToArray());
         }
 
-        bool FormTakeOver(List<MVAddDglFct> list, MVAddDglFct f, bool computed)
+        /// <summary>
+        /// MVFormPlotOverview.takeoverOfAddFctInList, called for each function in turn on the overview
+        /// that "Plot-Übersicht..." opens in a main window; each must be taken.
+        /// </summary>
+        static void FormTakeOver(List<MVAddDglFct> list, bool computed, params MVAddDglFct[] fs)
         {
-            List<MCScalar> keep = model.mcScalarList;
-            MVFormPlotOverview form = new MVFormPlotOverview(null, model, new List<MVSinglePlot>());
-            try
+            using (MVFormMain main = new MVFormMain())
             {
-                MethodInfo mi = typeof(MVFormPlotOverview).GetMethod("takeoverOfAddFctInList", BindingFlags.NonPublic | BindingFlags.Instance);
-                return (bool)mi.Invoke(form, new object[] { list, f, computed });
+                main.Show();
+                Form overview = Answer(() => Field<ToolStripItem>(main, "defPlotOverviewMenuItem").PerformClick(), ov =>
+                {
+                    foreach (MVAddDglFct f in fs) Assert.True((bool)Call(ov, "takeoverOfAddFctInList", list, f, computed));
+                });
+                Assert.IsType<MVFormPlotOverview>(overview);
             }
-            finally { form.Dispose(); model.mcScalarList = keep; }
         }
 
         /// <summary>
@@ -408,7 +417,7 @@ namespace MVDgl.Tests
             model.mcScalarList.Add(new MCScalar("k", 5.0, MCScalar.MCScalarType.INTERMEDIATE));
             MVDgl1Gew host = Dgl1("-y", 0, 1);
             MVAddDglFct g = UserAddFct("g", "k * exp(-x)", MVAddDglFct.MVAddFctType.USERS_SYMBOLIC_FCT, true);
-            Assert.True(FormTakeOver(host.mvAddFctList, g, false));
+            FormTakeOver(host.mvAddFctList, false, g);
             DrawnOnClosedForm(Draw(host, g), x => 5 * Math.Exp(-x), "global k");
 
             // a local constant of the function (MVFormConstantsLocal) hides the global one
@@ -416,7 +425,7 @@ namespace MVDgl.Tests
             DrawnOnClosedForm(Draw(host, g), x => 2 * Math.Exp(-x), "local k");
 
             // setting it again by hand keeps its local constants
-            Assert.True(FormTakeOver(host.mvAddFctList, UserAddFct("g", "k*exp(-2*x)", MVAddDglFct.MVAddFctType.USERS_SYMBOLIC_FCT, true), false));
+            FormTakeOver(host.mvAddFctList, false, UserAddFct("g", "k*exp(-2*x)", MVAddDglFct.MVAddFctType.USERS_SYMBOLIC_FCT, true));
             DrawnOnClosedForm(Draw(host, host.mvAddFctList.Single()), x => 2 * Math.Exp(-2 * x), "kept local k");
         }
 

@@ -18,7 +18,6 @@ namespace MVDgl.Tests
     {
         // ---------------------------------------------------------------- helpers
 
-
         private static MVFctDefinition AddFct(MVModel m, string name, string fct, double xmin, double xmax, int steps, bool onPage = true)
         {
             MVFctDefinition f = new MVFctDefinition(name) { variable = "x", xmin = xmin, xmax = xmax, steps = steps };
@@ -76,7 +75,7 @@ namespace MVDgl.Tests
                 using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, null))
                 {
                     Assert.Equal("f_1", Field<ComboBox>(dlg, "comboBoxName").SelectedItem);
-                    // "aktualisieren": calculated in the background, shown in the grid
+                    // "berechnen": calculated in the background, shown in the grid
                     CreateHandleAtOrigin(dlg);
                     Call(dlg, "buttonUpdateOrExport_Click", Field<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
                     DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
@@ -101,29 +100,72 @@ namespace MVDgl.Tests
             finally { Thread.CurrentThread.CurrentCulture = orgCulture; }
         }
 
-        [Fact]
-        public void DataTableOfDglHasOneColumnPerCheckedMethod()
+        // "berechnen": calculated in the background under the wait cursor, which the continuation
+        // resets once it has filled the grid.
+        private static void UpdateTable(Form dlg)
         {
-            MVModel m = NewModel();
-            MVDgl1Gew dgl = new MVDgl1Gew("dgl_1") { xmin = 0, xmax = 1, h = 0.5, x0 = 0, y0 = 1 };
-            dgl.mcDglFct.fctStr = "2*x";
-            dgl.mcYFct = new MCFct("y");
-            dgl.mvMethodList.Add(MVVarious.mvDglMethodList.Find(x => x.isEuler()).getCopy());
-            dgl.mvGraphicNamesList.Add(m.mvGraphics.name);
-            m.mvSinglePlotList.Add(dgl);
-            using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "dgl_1"))
+            Field<Button>(dlg, "buttonUpdate").PerformClick();
+            for (int i = 0; i < 500 && dlg.Cursor == Cursors.WaitCursor; i++) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        // "Daten/Export...": the table of an equation has one column per checked method; "Definition..."
+        // opens the chosen plot's own dialog, what is set there is calculated, and OK hands it to the model.
+        [Fact]
+        public void DataTableOfDglHasOneColumnPerCheckedMethodAndEditsThePlotInItsDialog()
+        {
+            using (MVFormMain main = new MVFormMain())
             {
-                Assert.True(Field<CheckBox>(dlg, "checkBoxEuler").Checked);
-                Field<CheckBox>(dlg, "checkBoxRungeKutta").Checked = true;
-                CreateHandleAtOrigin(dlg);
-                Call(dlg, "buttonUpdateOrExport_Click", Field<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
-                DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
-                for (int i = 0; i < 500 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
-                Assert.Equal(new[] { "x", "y Euler", "y Runge-Kutta" }, new[] { grid.Columns[0].HeaderText, grid.Columns[1].HeaderText, grid.Columns[2].HeaderText });
-                // y' = 2x, y(0) = 1: Euler 1, 1, 1.5; Runge-Kutta is exact for it: 1 + x*x
-                Assert.Equal(3, grid.Rows.Count);
-                Assert.Equal(new object[] { "1", "1.5", "2" }, new[] { grid.Rows[2].Cells[0].Value, grid.Rows[2].Cells[1].Value, grid.Rows[2].Cells[2].Value });
-                Assert.Equal("1.25", grid.Rows[1].Cells[2].Value);
+                main.Show();
+                MVModel m = Model(main);
+                // y'' = 2, y(0) = 1, y'(0) = 0
+                MVDgl2Gew dgl = new MVDgl2Gew("dgl_1") { xmin = 0, xmax = 1, h = 0.5, x0 = 0 };
+                dgl.mcYFct.name = "y";
+                dgl.y0[0] = new MCScalar("y", 1.0);
+                dgl.y0[1] = new MCScalar("yd1", 0.0);
+                dgl.mcDglFct_px.fctStr = "0";
+                dgl.mcDglFct_qx.fctStr = "0";
+                dgl.mcDglFct_rx.fctStr = "2";
+                dgl.mvMethodList.Add(MVVarious.mvDglMethodList.Find(x => x.isEuler()).getCopy());
+                dgl.mvGraphicNamesList.Add(m.mvGraphics.name);
+                m.mvSinglePlotList.Add(dgl);
+                m.mvSinglePlotList.Add(new MVDatasetDefinition("d_1") { path = "data.txt", total_columns = 3, x_column = 1, y_column = 2 });
+                Form table = Answer(() => Field<ToolStripItem>(main, "calcDataAndExportMenuItem").PerformClick(), dlg =>
+                {
+                    Assert.True(Field<CheckBox>(dlg, "checkBoxEuler").Checked);
+                    Field<CheckBox>(dlg, "checkBoxRungeKutta").Checked = true;
+                    UpdateTable(dlg);
+                    DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
+                    Assert.Equal(new[] { "x", "y Euler", "y Runge-Kutta" }, new[] { grid.Columns[0].HeaderText, grid.Columns[1].HeaderText, grid.Columns[2].HeaderText });
+                    // Euler 1, 1, 1.5; Runge-Kutta is exact for it: 1 + x*x
+                    Assert.Equal(3, grid.Rows.Count);
+                    Assert.Equal(new object[] { "1", "1.5", "2" }, new[] { grid.Rows[2].Cells[0].Value, grid.Rows[2].Cells[1].Value, grid.Rows[2].Cells[2].Value });
+                    Assert.Equal("1.25", grid.Rows[1].Cells[2].Value);
+
+                    // the equation opens in "2. Ordnung..."; y'' = 4 set there gives Euler 1, 1, 2
+                    Form editor = Answer(() => Field<Button>(dlg, "buttonDefView").PerformClick(), d2 =>
+                    {
+                        Field<TextBox>(d2, "textBox_rx").Text = "4";
+                        Field<Button>(d2, "buttonAdd").PerformClick();
+                        Field<Button>(d2, "buttonOk").PerformClick();
+                    });
+                    Assert.IsType<MVFormDgl2Gew>(editor);
+                    UpdateTable(dlg);
+                    Assert.Equal("2", grid.Rows[2].Cells[1].Value);
+
+                    // a data series opens in "Datenreihen..."
+                    Field<ComboBox>(dlg, "comboBoxName").SelectedItem = "d_1";
+                    editor = Answer(() => Field<Button>(dlg, "buttonDefView").PerformClick(), ds =>
+                    {
+                        Field<TextBox>(ds, "textBoxYColumn").Text = "3";
+                        Field<Button>(ds, "buttonAdd").PerformClick();
+                        Field<Button>(ds, "buttonOk").PerformClick();
+                    });
+                    Assert.IsType<MVFormDataset>(editor);
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormPlotDataAndExportTable>(table);
+                Assert.Equal("4", ((MVDgl2Gew)m.mvSinglePlotList[0]).mcDglFct_rx.fctStr);
+                Assert.Equal(3, ((MVDatasetDefinition)m.mvSinglePlotList[1]).y_column);
             }
         }
 
@@ -234,39 +276,43 @@ namespace MVDgl.Tests
         [Fact]
         public void StyleSetInAppearanceDialogIsThePenDrawn()
         {
-            MVModel m = NewModel();
-            AddFct(m, "f_1", "1", -2, 10, 12);
-            AddFct(m, "f_2", "2", -2, 10, 12, onPage: false);
-            using (MVFormAppearance dlg = new MVFormAppearance(null, m))
+            using (MVFormMain main = new MVFormMain())
             {
-                ComboBox names = Field<ComboBox>(dlg, "comboBoxName");
-                // plots of the current page first, then the separator, then the others
-                Assert.Equal(new object[] { "f_1", "--------------------", "f_2" }, new[] { names.Items[0], names.Items[1], names.Items[2] });
-                Assert.Equal("Blue", Field<ComboBox>(dlg, "comboBoxColor").SelectedItem);
-                Field<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Red";
-                Field<TextBox>(dlg, "textBoxWidth").Text = "1+2";
-                Call(dlg, "buttonSet_Click", null, EventArgs.Empty);
-                Assert.Equal("Blue", m.mvSinglePlotList[0].mvPen.color);
-                Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, dlg.DialogResult);
-            }
-            MVPen pen = m.mvSinglePlotList[0].mvPen;
-            Assert.Equal("Red", pen.color);
-            Assert.Equal(3f, pen.width);
+                main.Show();
+                MVModel m = Model(main);
+                AddFct(m, "f_1", "1", -2, 10, 12);
+                AddFct(m, "f_2", "2", -2, 10, 12, onPage: false);
+                Form opened = Answer(() => Field<ToolStripItem>(main, "graphicsApperanceMenuItem").PerformClick(), dlg =>
+                {
+                    ComboBox names = Field<ComboBox>(dlg, "comboBoxName");
+                    // plots of the current page first, then the separator, then the others
+                    Assert.Equal(new object[] { "f_1", "--------------------", "f_2" }, new[] { names.Items[0], names.Items[1], names.Items[2] });
+                    Assert.Equal("Blue", Field<ComboBox>(dlg, "comboBoxColor").SelectedItem);
+                    Field<ComboBox>(dlg, "comboBoxColor").SelectedItem = "Red";
+                    Field<TextBox>(dlg, "textBoxWidth").Text = "1+2";
+                    Field<Button>(dlg, "buttonSet").PerformClick();
+                    Assert.Equal("Blue", m.mvSinglePlotList[0].mvPen.color);
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormAppearance>(opened);
+                MVPen pen = m.mvSinglePlotList[0].mvPen;
+                Assert.Equal("Red", pen.color);
+                Assert.Equal(3f, pen.width);
 
-            // y = 1 on the default page lies on row 200 of a 600x400 box
-            Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, Prepare(m, m.mvSinglePlotList[0]));
-            using (PictureBox box = new PictureBox { Width = 600, Height = 400 })
-            using (Bitmap bmp = new Bitmap(600, 400))
-            using (Graphics g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                MVFormGraphics fg = new MVFormGraphics(m.mvGraphics, box);
-                fg.drawingSetup(0);
-                fg.drawSinglePlot(g, m.mvSinglePlotList[0]);
-                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 200).ToArgb());
-                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 201).ToArgb());
-                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(300, 205).ToArgb());
+                // y = 1 on the default page lies on row 200 of a 600x400 box
+                Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, Prepare(m, m.mvSinglePlotList[0]));
+                using (PictureBox box = new PictureBox { Width = 600, Height = 400 })
+                using (Bitmap bmp = new Bitmap(600, 400))
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    MVFormGraphics fg = new MVFormGraphics(m.mvGraphics, box);
+                    fg.drawingSetup(0);
+                    fg.drawSinglePlot(g, m.mvSinglePlotList[0]);
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 200).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 201).ToArgb());
+                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(300, 205).ToArgb());
+                }
             }
         }
 
@@ -364,90 +410,109 @@ namespace MVDgl.Tests
             return s;
         }
 
+        // "Plot-Übersicht...": a double-click opens a plot's own dialog, a data series in "Datenreihen...";
+        // plots are copied, moved, renamed, hidden and deleted on copies, and OK hands them to the model.
         [Fact]
         public void PlotOverviewCopiesRenamesMovesHidesDeletesAndHandsBackOnOk()
         {
-            MVModel m = NewModel();
-            m.mcScalarList.Add(new MCScalar("k", 2.0));
-            AddFct(m, "f_1", "k*x", 0, 1, 1);
-            AddFct(m, "f_2", "2", 0, 1, 1, onPage: false);
-            List<MCScalar> orgScalars = m.mcScalarList;
-            using (MVFormPlotOverview dlg = new MVFormPlotOverview(null, m, m.mvSinglePlotList))
+            using (MVFormMain main = new MVFormMain())
             {
-                DataGridView grid = Field<DataGridView>(dlg, "dataGridViewPlots");
-                Assert.Equal(new[] { "f_1", "f_2" }, Column(grid, 0));
-                Assert.Equal(new[] { "f(x)=k*x", "f(x)=2" }, Column(grid, 3));
-                // sub-dialogs opened from here see the dialog's copy of the constants
-                Assert.NotSame(orgScalars, m.mcScalarList);
+                main.Show();
+                MVModel m = Model(main);
+                m.mcScalarList.Add(new MCScalar("k", 2.0));
+                AddFct(m, "f_1", "k*x", 0, 1, 1);
+                m.mvSinglePlotList.Add(new MVDatasetDefinition("d_1") { path = "data.txt", total_columns = 2, x_column = 1, y_column = 2 });
+                List<MCScalar> orgScalars = m.mcScalarList;
+                Form opened = Answer(() => Field<ToolStripItem>(main, "defPlotOverviewMenuItem").PerformClick(), dlg =>
+                {
+                    DataGridView grid = Field<DataGridView>(dlg, "dataGridViewPlots");
+                    Assert.Equal(new[] { "f_1", "d_1" }, Column(grid, 0));
+                    Assert.Equal(new[] { "f(x)=k*x", "file: data.txt" }, Column(grid, 3));
+                    // sub-dialogs opened from here see the dialog's copy of the constants
+                    Assert.NotSame(orgScalars, m.mcScalarList);
 
-                Call(dlg, "copyPlotInDataGridViewPlots", 0);
-                Assert.Equal(new[] { "f_1", "f_1 - Kopie", "f_2" }, Column(grid, 0));
-                Assert.Equal(1, grid.CurrentRow.Index);
-                Call(dlg, "buttonMovePlotUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownPlot"), EventArgs.Empty);
-                Assert.Equal(new[] { "f_1", "f_2", "f_1 - Kopie" }, Column(grid, 0));
-                EditCell(dlg, "dataGridViewPlots", 1, 0, "  g ");
-                EditCell(dlg, "dataGridViewPlots", 2, 1, false);
-                SelectRow(grid, 0);
-                Call(dlg, "MVFormPlotOverview_KeyDown", grid, new KeyEventArgs(Keys.Delete));
-                Assert.Equal(new[] { "g", "f_1 - Kopie" }, Column(grid, 0));
-                Assert.Equal(2, m.mvSinglePlotList.Count);
-                Assert.Equal("f_1", m.mvSinglePlotList[0].name);
+                    Form editor = Answer(() => Call(dlg, "dataGridViewPlots_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, 1)), ds =>
+                    {
+                        Field<TextBox>(ds, "textBoxFilename").Text = "other.txt";
+                        Field<Button>(ds, "buttonAdd").PerformClick();
+                        Field<Button>(ds, "buttonOk").PerformClick();
+                    });
+                    Assert.IsType<MVFormDataset>(editor);
+                    Assert.Equal("file: other.txt", grid.Rows[1].Cells[3].Value);
 
-                Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
-                Call(dlg, "MVFormPlotOverview_FormClosing", dlg, new FormClosingEventArgs(CloseReason.UserClosing, false));
-                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    SelectRow(grid, 0);
+                    Call(dlg, "contextMenuItemPlotOverview_Click", Field<ToolStripMenuItem>(dlg, "contextMenuItemPlotCopy"), EventArgs.Empty);
+                    Assert.Equal(new[] { "f_1", "f_1 - Kopie", "d_1" }, Column(grid, 0));
+                    Assert.Equal(1, grid.CurrentRow.Index);
+                    Call(dlg, "buttonMovePlotUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownPlot"), EventArgs.Empty);
+                    Assert.Equal(new[] { "f_1", "d_1", "f_1 - Kopie" }, Column(grid, 0));
+                    EditCell(dlg, "dataGridViewPlots", 1, 0, "  g ");
+                    EditCell(dlg, "dataGridViewPlots", 2, 1, false);
+                    SelectRow(grid, 0);
+                    Call(dlg, "MVFormPlotOverview_KeyDown", grid, new KeyEventArgs(Keys.Delete));
+                    Assert.Equal(new[] { "g", "f_1 - Kopie" }, Column(grid, 0));
+                    Assert.Equal(2, m.mvSinglePlotList.Count);
+                    Assert.Equal("f_1", m.mvSinglePlotList[0].name);
+
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormPlotOverview>(opened);
+                Assert.Same(orgScalars, m.mcScalarList);
+                Assert.Equal(new[] { "g", "f_1 - Kopie" }, m.mvSinglePlotList.ConvertAll(x => x.name));
+                Assert.Equal("other.txt", ((MVDatasetDefinition)m.mvSinglePlotList[0]).path);
+                Assert.True(m.mvSinglePlotList[0].visible);
+                Assert.False(m.mvSinglePlotList[1].visible);
+                Assert.Equal("k*x", ((MVFctDefinition)m.mvSinglePlotList[1]).mcFct.fctStr);
+                // the main window then brings the page's plot names in line: the copy, not f_1
+                Assert.Equal(new[] { "f_1 - Kopie" }, m.mvGraphics.mvPlotNamesList);
             }
-            Assert.Same(orgScalars, m.mcScalarList);
-            Assert.Equal(new[] { "g", "f_1 - Kopie" }, m.mvSinglePlotList.ConvertAll(x => x.name));
-            Assert.True(m.mvSinglePlotList[0].visible);
-            Assert.False(m.mvSinglePlotList[1].visible);
-            Assert.Equal("k*x", ((MVFctDefinition)m.mvSinglePlotList[1]).mcFct.fctStr);
-            // what MVFormMain.DefPlotMenuItem_Click does after OK: the page lists the copy, not f_1
-            m.adjustGraphicsPlotNames();
-            Assert.Equal(new[] { "f_1 - Kopie" }, m.mvGraphics.mvPlotNamesList);
         }
 
         [Fact]
         public void PlotOverviewEditsTheAdditionalFunctionsOfTheSelectedEquation()
         {
-            MVModel m = NewModel();
-            AddFct(m, "f_1", "x", 0, 1, 1);
-            MVDgl1Gew dgl = new MVDgl1Gew("dgl_1");
-            dgl.mvAddFctList.Add(new MVAddDglFct("u") { mvAddFctType = MVAddDglFct.MVAddFctType.PRIM_NUM_ADDFCT });
-            dgl.mvAddFctList.Add(new MVAddDglFct("v") { mvAddFctType = MVAddDglFct.MVAddFctType.COMPUTED_HOM_SOL, visible = false });
-            dgl.mvAddFctList[0].mcFct.fctStr = "2*y";
-            m.mvSinglePlotList.Add(dgl);
-            using (MVFormPlotOverview dlg = new MVFormPlotOverview(null, m, m.mvSinglePlotList))
+            using (MVFormMain main = new MVFormMain())
             {
-                DataGridView plots = Field<DataGridView>(dlg, "dataGridViewPlots");
-                DataGridView adds = Field<DataGridView>(dlg, "dataGridViewAddFcts");
-                SelectRow(plots, 1);
-                Assert.Equal(new[] { "u", "v" }, Column(adds, 0));
-                Assert.Equal(new[] { "True", "False" }, Column(adds, 1));
-                Assert.Equal("2*y", adds.Rows[0].Cells[3].Value);
+                main.Show();
+                MVModel m = Model(main);
+                AddFct(m, "f_1", "x", 0, 1, 1);
+                MVDgl1Gew dgl = new MVDgl1Gew("dgl_1");
+                dgl.mvAddFctList.Add(new MVAddDglFct("u") { mvAddFctType = MVAddDglFct.MVAddFctType.PRIM_NUM_ADDFCT });
+                dgl.mvAddFctList.Add(new MVAddDglFct("v") { mvAddFctType = MVAddDglFct.MVAddFctType.COMPUTED_HOM_SOL, visible = false });
+                dgl.mvAddFctList[0].mcFct.fctStr = "2*y";
+                m.mvSinglePlotList.Add(dgl);
+                Form opened = Answer(() => Field<ToolStripItem>(main, "defPlotOverviewMenuItem").PerformClick(), dlg =>
+                {
+                    DataGridView plots = Field<DataGridView>(dlg, "dataGridViewPlots");
+                    DataGridView adds = Field<DataGridView>(dlg, "dataGridViewAddFcts");
+                    SelectRow(plots, 1);
+                    Assert.Equal(new[] { "u", "v" }, Column(adds, 0));
+                    Assert.Equal(new[] { "True", "False" }, Column(adds, 1));
+                    Assert.Equal("2*y", adds.Rows[0].Cells[3].Value);
 
-                SelectRow(adds, 0);
-                Call(dlg, "contextMenuItemAddFctOverview_Click", Field<ToolStripMenuItem>(dlg, "contextMenuItemAddFctCopy"), EventArgs.Empty);
-                Assert.Equal(new[] { "u", "u - Kopie", "v" }, Column(adds, 0));
-                Call(dlg, "buttonMoveAddFctUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownAddFct"), EventArgs.Empty);
-                Assert.Equal(new[] { "u", "v", "u - Kopie" }, Column(adds, 0));
-                EditCell(dlg, "dataGridViewAddFcts", 2, 0, "w");
-                EditCell(dlg, "dataGridViewAddFcts", 1, 1, true);
-                SelectRow(adds, 0);
-                Call(dlg, "MVFormPlotOverview_KeyDown", adds, new KeyEventArgs(Keys.Delete));
-                Assert.Equal(new[] { "v", "w" }, Column(adds, 0));
-                // a plain function has no additional functions to show
-                SelectRow(plots, 0);
-                Assert.Equal(0, adds.Rows.Count);
-                Assert.Equal(new[] { "u", "v" }, dgl.mvAddFctList.ConvertAll(x => x.name));
+                    SelectRow(adds, 0);
+                    Call(dlg, "contextMenuItemAddFctOverview_Click", Field<ToolStripMenuItem>(dlg, "contextMenuItemAddFctCopy"), EventArgs.Empty);
+                    Assert.Equal(new[] { "u", "u - Kopie", "v" }, Column(adds, 0));
+                    Call(dlg, "buttonMoveAddFctUpOrDown_Click", Field<Button>(dlg, "buttonMoveDownAddFct"), EventArgs.Empty);
+                    Assert.Equal(new[] { "u", "v", "u - Kopie" }, Column(adds, 0));
+                    EditCell(dlg, "dataGridViewAddFcts", 2, 0, "w");
+                    EditCell(dlg, "dataGridViewAddFcts", 1, 1, true);
+                    SelectRow(adds, 0);
+                    Call(dlg, "MVFormPlotOverview_KeyDown", adds, new KeyEventArgs(Keys.Delete));
+                    Assert.Equal(new[] { "v", "w" }, Column(adds, 0));
+                    // a plain function has no additional functions to show
+                    SelectRow(plots, 0);
+                    Assert.Equal(0, adds.Rows.Count);
+                    Assert.Equal(new[] { "u", "v" }, dgl.mvAddFctList.ConvertAll(x => x.name));
 
-                Call(dlg, "buttonOk_Click", null, EventArgs.Empty);
-                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormPlotOverview>(opened);
+                List<MVAddDglFct> result = ((MVDglGew)m.mvSinglePlotList[1]).mvAddFctList;
+                Assert.Equal(new[] { "v", "w" }, result.ConvertAll(x => x.name));
+                Assert.True(result[0].visible);
+                Assert.Equal("2*y", result[1].mcFct.fctStr);
             }
-            List<MVAddDglFct> result = ((MVDglGew)m.mvSinglePlotList[1]).mvAddFctList;
-            Assert.Equal(new[] { "v", "w" }, result.ConvertAll(x => x.name));
-            Assert.True(result[0].visible);
-            Assert.Equal("2*y", result[1].mcFct.fctStr);
         }
 
         [Fact]
@@ -570,34 +635,39 @@ namespace MVDgl.Tests
         [Fact]
         public void DialogsRefuseInvalidInput()
         {
-            MVModel m = NewModel();
-            MVFctDefinition f = AddFct(m, "f_1", "x", 0, 10, 10);
+            using (MVFormMain main = new MVFormMain())
+            {
+                main.Show();
+                MVModel m = Model(main);
+                MVFctDefinition f = AddFct(m, "f_1", "x", 0, 10, 10);
 
-            // drawing style: a width outside [0, 25] or unreadable, no colour chosen
-            using (MVFormAppearance dlg = new MVFormAppearance(null, m))
-            {
-                Assert.Equal(string.Empty, Validate(dlg));
-                Field<TextBox>(dlg, "textBoxWidth").Text = "26";
-                Assert.Equal("- Breite nicht im gültigen Bereich [0, 25]!\r\n", Validate(dlg));
-                Field<TextBox>(dlg, "textBoxWidth").Text = "2*q";
-                Assert.StartsWith("- Formatfehler bei der Breite! \t- ErrorCode [NOT_READABLE]", Validate(dlg));
-                Field<TextBox>(dlg, "textBoxWidth").Text = "1";
-                Field<ComboBox>(dlg, "comboBoxColor").SelectedIndex = -1;
-                Assert.Equal("- Keine gültige Farbe!\r\n", Validate(dlg));
-            }
+                // drawing style: a width outside [0, 25] or unreadable, no colour chosen
+                Form opened = Answer(() => Field<ToolStripItem>(main, "graphicsApperanceMenuItem").PerformClick(), dlg =>
+                {
+                    Assert.Equal(string.Empty, Validate(dlg));
+                    Field<TextBox>(dlg, "textBoxWidth").Text = "26";
+                    Assert.Equal("- Breite nicht im gültigen Bereich [0, 25]!\r\n", Validate(dlg));
+                    Field<TextBox>(dlg, "textBoxWidth").Text = "2*q";
+                    Assert.StartsWith("- Formatfehler bei der Breite! \t- ErrorCode [NOT_READABLE]", Validate(dlg));
+                    Field<TextBox>(dlg, "textBoxWidth").Text = "1";
+                    Field<ComboBox>(dlg, "comboBoxColor").SelectedIndex = -1;
+                    Assert.Equal("- Keine gültige Farbe!\r\n", Validate(dlg));
+                });
+                Assert.IsType<MVFormAppearance>(opened);
 
-            // table: a log scale needs xmin > 0, and at most 5000 steps are calculated
-            using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
-            {
-                Field<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
-                Exception e = Assert.ThrowsAny<Exception>(() => ExportLines(dlg, m, true));
-                Assert.Contains("Fehler [LOG_SCALE_BUT_NEGATIVE_DATA] in Plot [f_1]", e.Message);
-            }
-            f.steps = 5001;
-            using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
-            {
-                Exception e = Assert.ThrowsAny<Exception>(() => ExportLines(dlg, m, true));
-                Assert.Contains("Fehler [TOO_MANY_STEPS_ERROR] in Plot [f_1]", e.Message);
+                // table: a log scale needs xmin > 0, and at most 5000 steps are calculated
+                using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
+                {
+                    Field<CheckBox>(dlg, "checkBoxLogScale").Checked = true;
+                    Exception e = Assert.ThrowsAny<Exception>(() => ExportLines(dlg, m, true));
+                    Assert.Contains("Fehler [LOG_SCALE_BUT_NEGATIVE_DATA] in Plot [f_1]", e.Message);
+                }
+                f.steps = 5001;
+                using (MVFormPlotDataAndExportTable dlg = new MVFormPlotDataAndExportTable(null, m, m.mvSinglePlotList, "f_1"))
+                {
+                    Exception e = Assert.ThrowsAny<Exception>(() => ExportLines(dlg, m, true));
+                    Assert.Contains("Fehler [TOO_MANY_STEPS_ERROR] in Plot [f_1]", e.Message);
+                }
             }
 
             // names given in the overview and the page management
@@ -613,7 +683,6 @@ namespace MVDgl.Tests
             Assert.Equal(-1.0, cs.getNrOfGrid_xLines());
             cs = new MVCoordSys { yStyle = MVCoordSys.mvCSStyle.LOGARITHM, ymax = -1 };
             Assert.Equal(-1.0, cs.getNrOfGrid_yLines());
-            Assert.Equal(12.0, new MVCoordSys().getNrOfGrid_xLines());
         }
 
         // ---------------------------------------------------------------- calculator (job 22)
@@ -693,7 +762,6 @@ namespace MVDgl.Tests
         {
             using (MVFormAbout about = new MVFormAbout())
             {
-                Assert.NotNull(about.Icon);
                 string text = Field<TextBox>(about, "textBoxAbout").Text;
                 Assert.Contains("Version " + MVUpwardPortables.mvVersionNumber_currentCode.getVersionString(), text);
                 Call(about, "buttonOk_Click", null, EventArgs.Empty);

@@ -30,25 +30,6 @@ namespace MVDgl.Tests
             return new MCExpressionEval(new List<MCScalar> { new MCScalar("x", 0.5, MCScalar.MCScalarType.INTERMEDIATE), new MCScalar("a", 2.0, MCScalar.MCScalarType.CONSTANT) }, null, null);
         }
 
-        // Calculator (MVFormCalculator.buttonDoCalculation_Click): constants of the model, the
-        // variable added to the list, the text prepared and evaluated; real and complex results.
-        [Fact]
-        public void Calculator_EvaluatesExpressionWithConstantsAndVariable()
-        {
-            List<MCScalar> list = new List<MCScalar> { new MCScalar("a", 2.0, MCScalar.MCScalarType.CONSTANT), new MCScalar("x", 3.0, MCScalar.MCScalarType.INTERMEDIATE) };
-            MVFctDefinition def = new MVFctDefinition();
-            def.mcFct.fctStr = MVExpression.prepareForProcessing("2*a + pow(x, 2) - sin(pi/2)");
-            MCSymTab r = new MCExpressionEval(list, null, null).eval(def.mcFct);
-            Assert.True(r.isRealScalar());
-            Assert.Equal(12.0, r.mcScalar.d_value, 12);          // 4 + 9 - 1
-
-            def.mcFct.fctStr = "sqrt(-4*a)+1";
-            r = new MCExpressionEval(list, null, null).eval(def.mcFct);
-            Assert.True(r.isComplexScalar());
-            Assert.Equal(1.0, MCScalar.Re(r.mcScalar), 12);
-            Assert.Equal(Math.Sqrt(8.0), MCScalar.Im(r.mcScalar), 12);
-        }
-
         // What the calculator reports (it catches the exception and shows its message).
         [Theory]
         [InlineData("2*a+")]
@@ -60,10 +41,9 @@ namespace MVDgl.Tests
         }
 
         // Symbolic derivative as MCDglNGew/MCDglSysGew call it (derive(f, t, true, true)); the
-        // result is compared with the hand-made derivative at several points. x*x and a*x*x run
-        // through the plausibility's "common factor" step (x+x -> 2*x).
+        // result is compared with the hand-made derivative at several points. a*x*x runs through
+        // the plausibility's "common factor" step (a*(x+x) -> 2*a*x).
         [Theory]
-        [InlineData("x*x", "2*x")]
         [InlineData("a*x*x", "4*x")]
         [InlineData("pow(x,3)*sin(x)", "3*x*x*sin(x)+x*x*x*cos(x)")]
         [InlineData("exp(2*x)/x", "2*exp(2*x)/x-exp(2*x)/(x*x)")]

@@ -57,11 +57,12 @@ namespace MVDgl.Tests
         [Fact]
         public void ClickOnPageComputesAndDrawsItsPlots()
         {
-            using (MVFormMain f = new MVFormMain())
+            // In the screen's corner (windows shown before are cascaded), so the whole page can be copied from the screen.
+            using (MVFormMain f = new MVFormMain { StartPosition = FormStartPosition.Manual, Location = Point.Empty })
             {
                 f.Show();
                 Pump();
-                MVModel m = (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(f);
+                MVModel m = Model(f);
                 MVFctDefinition fd = new MVFctDefinition("f_1") { variable = "x", xmin = -1, xmax = 10, steps = 200 };
                 fd.mcFct.fctStr = "sin(x)";
                 fd.mvGraphicNamesList.Add("Grafik_1");
@@ -140,77 +141,96 @@ namespace MVDgl.Tests
             for (int i = 0; i < fieldAndText.Length; i += 2) Field<Control>(dlg, fieldAndText[i]).Text = fieldAndText[i + 1];
         }
 
-        // Job 15: s, p, q, r and the start values entered in the dialog end, after "setzen" and OK, as an MVDgl2Gew
-        // in the plot list, which computes (as MVFormMain.createLocalPlotList copies it per method) y''+4y=0 -> cos(2x).
+        // Job 15: s, p, q, r and the start values entered in "2. Ordnung..." end, after "setzen" and OK, as an MVDgl2Gew
+        // in the plot list and on the page, which computes (as MVFormMain.createLocalPlotList copies it per method) y''+4y=0 -> cos(2x).
         [Fact]
         public void Dgl2DialogPutsEnteredEquationIntoPlotList()
         {
-            MVModel m = NewModel();
-            m.mcScalarList.Add(new MCScalar("w2", 4.0, MCScalar.MCScalarType.CONSTANT));
-            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList))
+            using (MVFormMain f = new MVFormMain())
             {
-                dlg.Show();
-                Enter(dlg, "comboBoxName", "schwingung", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "w2", "textBox_rx", "0",
-                      "textBox_xmin", "0", "textBox_xmax", "2", "textBox_h", "0.01", "textBox_x0", "0", "textBox_y0", "1", "textBox_yd0", "w2-4");
-                Field<Button>(dlg, "buttonAdd").PerformClick();
-                Field<Button>(dlg, "buttonOk").PerformClick();
-                Assert.Equal(DialogResult.OK, dlg.DialogResult);
-            }
-            MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
-            Assert.Equal("schwingung", d.name);
-            Assert.Equal(new[] { "1", "0", "w2", "0" }, new[] { d.mcDglFct_sx.fctStr, d.mcDglFct_px.fctStr, d.mcDglFct_qx.fctStr, d.mcDglFct_rx.fctStr });
-            Assert.Equal(new[] { "y", "yd1" }, d.y0.Select(s => s.name));
-            Assert.Equal(new[] { 1.0, 0.0 }, d.y0.Select(s => s.d_value));
-            Assert.Equal(new[] { "Grafik_1" }, d.mvGraphicNamesList);
+                f.Show();
+                Pump();
+                MVModel m = Model(f);
+                m.mcScalarList.Add(new MCScalar("w2", 4.0, MCScalar.MCScalarType.CONSTANT));
+                Form opened = Answer(() => Field<ToolStripItem>(f, "defOrdinaryDgl2OrderMenuItem").PerformClick(), dlg =>
+                {
+                    Enter(dlg, "comboBoxName", "schwingung", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "w2", "textBox_rx", "0",
+                          "textBox_xmin", "0", "textBox_xmax", "2", "textBox_h", "0.01", "textBox_x0", "0", "textBox_y0", "1", "textBox_yd0", "w2-4");
+                    Field<Button>(dlg, "buttonAdd").PerformClick();
+                    Field<Button>(dlg, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormDgl2Gew>(opened);
+                MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
+                Assert.Equal("schwingung", d.name);
+                Assert.Equal(new[] { "1", "0", "w2", "0" }, new[] { d.mcDglFct_sx.fctStr, d.mcDglFct_px.fctStr, d.mcDglFct_qx.fctStr, d.mcDglFct_rx.fctStr });
+                Assert.Equal(new[] { "y", "yd1" }, d.y0.Select(s => s.name));
+                Assert.Equal(new[] { 1.0, 0.0 }, d.y0.Select(s => s.d_value));
+                Assert.Equal(new[] { "Grafik_1" }, d.mvGraphicNamesList);
+                Assert.Equal(new[] { "schwingung" }, m.mvGraphics.mvPlotNamesList);
 
-            MVDgl2Gew run = new MVDgl2Gew(d, Assert.Single(d.mvMethodList).mvMethodType);
-            Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, run.prepareSinglePlot(new MVSinglePlot.MVCalcParams(m, m.mvGraphics), out string rc_str));
-            Assert.Equal(1.0, run.dataPt[100, 0], 6);
-            Assert.Equal(Math.Cos(2.0), run.dataPt[100, 1], 4);
+                MVDgl2Gew run = new MVDgl2Gew(d, Assert.Single(d.mvMethodList).mvMethodType);
+                Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, run.prepareSinglePlot(new MVSinglePlot.MVCalcParams(m, m.mvGraphics), out string rc_str));
+                Assert.Equal(1.0, run.dataPt[100, 0], 6);
+                Assert.Equal(Math.Cos(2.0), run.dataPt[100, 1], 4);
+            }
         }
 
-        // An equation opened by name (as from the plot overview) shows its values; "setzen" updates it and keeps its pen.
+        // Editing a 2nd-order equation from "Plot-Übersicht...": a double-click on its row opens its dialog with its values;
+        // "setzen", OK there and OK in the overview update it in the model and keep its pen.
         [Fact]
         public void Dgl2DialogUpdatesOpenedEquationKeepingItsPen()
         {
-            MVModel m = NewModel();
-            MVDgl2Gew old = new MVDgl2Gew("d2");
-            old.mcYFct.name = "y";
-            old.mcDglFct_qx.fctStr = "4";
-            old.y0[0] = new MCScalar("y", 3.0);
-            old.y0[1] = new MCScalar("yd1", 0.0);
-            old.mvPen.color = "Red";
-            old.mvGraphicNamesList.Add("Grafik_1");
-            m.mvSinglePlotList.Add(old);
-            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList, "d2"))
+            using (MVFormMain f = new MVFormMain())
             {
-                dlg.Show();
-                Assert.Equal("4", Field<TextBox>(dlg, "textBox_qx").Text);
-                Assert.Equal("3", Field<TextBox>(dlg, "textBox_y0").Text);
-                Enter(dlg, "textBox_qx", "9");
-                Field<Button>(dlg, "buttonAdd").PerformClick();
-                Field<Button>(dlg, "buttonOk").PerformClick();
+                f.Show();
+                Pump();
+                MVModel m = Model(f);
+                MVDgl2Gew old = new MVDgl2Gew("d2");
+                old.mcYFct.name = "y";
+                old.mcDglFct_qx.fctStr = "4";
+                old.y0[0] = new MCScalar("y", 3.0);
+                old.y0[1] = new MCScalar("yd1", 0.0);
+                old.mvPen.color = "Red";
+                old.mvGraphicNamesList.Add("Grafik_1");
+                m.mvSinglePlotList.Add(old);
+                Form overview = Answer(() => Field<ToolStripItem>(f, "defPlotOverviewMenuItem").PerformClick(), ov =>
+                {
+                    DataGridView grid = Field<DataGridView>(ov, "dataGridViewPlots");
+                    Form editor = Answer(() => Call(ov, "dataGridViewPlots_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, 0)), dlg =>
+                    {
+                        Assert.Equal("4", Field<TextBox>(dlg, "textBox_qx").Text);
+                        Assert.Equal("3", Field<TextBox>(dlg, "textBox_y0").Text);
+                        Enter(dlg, "textBox_qx", "9");
+                        Field<Button>(dlg, "buttonAdd").PerformClick();
+                        Field<Button>(dlg, "buttonOk").PerformClick();
+                    });
+                    Assert.IsType<MVFormDgl2Gew>(editor);
+                    Field<Button>(ov, "buttonOk").PerformClick();
+                });
+                Assert.IsType<MVFormPlotOverview>(overview);
+                MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
+                Assert.Equal("9", d.mcDglFct_qx.fctStr);
+                Assert.Equal(3.0, d.y0[0].d_value);
+                Assert.Equal("Red", d.mvPen.color);
             }
-            MVDgl2Gew d = Assert.IsType<MVDgl2Gew>(Assert.Single(m.mvSinglePlotList));
-            Assert.Equal("9", d.mcDglFct_qx.fctStr);
-            Assert.Equal(3.0, d.y0[0].d_value);
-            Assert.Equal("Red", d.mvPen.color);
         }
 
-        // Cancel discards every edit: the caller's list keeps its original plots.
+        // Cancel discards every edit: the main window's plot list keeps its original plots.
         [Fact]
         public void Dgl2DialogCancelLeavesPlotListUnchanged()
         {
-            MVModel m = NewModel();
-            using (MVFormDgl2Gew dlg = new MVFormDgl2Gew(null, m, m.mvSinglePlotList))
+            using (MVFormMain f = new MVFormMain())
             {
-                dlg.Show();
-                Enter(dlg, "comboBoxName", "neu", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "1", "textBox_rx", "0", "textBox_xmin", "0", "textBox_xmax", "1", "textBox_h", "0.1", "textBox_x0", "0", "textBox_y0", "0", "textBox_yd0", "0");
-                Field<Button>(dlg, "buttonAdd").PerformClick();
-                Field<Button>(dlg, "buttonCancel").PerformClick();
-                Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
+                f.Show();
+                Pump();
+                Answer(() => Field<ToolStripItem>(f, "defOrdinaryDgl2OrderMenuItem").PerformClick(), dlg =>
+                {
+                    Enter(dlg, "comboBoxName", "neu", "textBox_sx", "1", "textBox_px", "0", "textBox_qx", "1", "textBox_rx", "0", "textBox_xmin", "0", "textBox_xmax", "1", "textBox_h", "0.1", "textBox_x0", "0", "textBox_y0", "0", "textBox_yd0", "0");
+                    Field<Button>(dlg, "buttonAdd").PerformClick();
+                    Field<Button>(dlg, "buttonCancel").PerformClick();
+                });
+                Assert.Empty(Model(f).mvSinglePlotList);
             }
-            Assert.Empty(m.mvSinglePlotList);
         }
 
         private static MCScalar[] StartValues() => new[] { new MCScalar("y", 0.5), new MCScalar("yd1", 0.0), new MCScalar("yd2", MCScalar.MCScalarType.INTERMEDIATE) };

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
@@ -21,6 +22,9 @@ namespace MVDgl.Tests
             return m;
         }
 
+        // The model a main window works on (its private property mvModel).
+        internal static MVModel Model(MVFormMain f) => (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(f);
+
         // Calls a method by name, also a private one, or a static one when target is a Type; what it throws is rethrown.
         internal static object Call(object target, string name, params object[] args)
         {
@@ -33,28 +37,48 @@ namespace MVDgl.Tests
 
         internal static void SetField(object o, string name, object value) => o.GetType().GetField(name, Any).SetValue(o, value);
 
-        // Runs click, which opens a modal dialog or message box, and answers it: a timer takes the newest open form once it
-        // shows, runs answer on it (answer may open a further dialog through Answer in turn) and closes it if it is still
-        // open. Returns that form, or null when none opened.
+        private static int waiting;                               // Answer calls whose dialog has not opened yet
+        private static readonly List<Form> taken = new List<Form>();  // dialogs being answered
+
+        // Runs click, which opens a modal dialog or message box, and answers it: a timer takes the first form that opens,
+        // runs answer on it (answer may open a further dialog through Answer in turn) and then closes it if it is still
+        // open. Until click returns it closes any other box that opens, as no Answer waits for it (Mono's DataGridView
+        // reports a new row's selection before the row holds its values, so some grids raise a "not found" box).
+        // Returns the first form, or null when none opened.
         internal static Form Answer(Action click, Action<Form> answer = null)
         {
             Form dlg = null;
+            bool done = false;
             ExceptionDispatchInfo failure = null;
             int before = Application.OpenForms.Count;
+            waiting++;
             using (Timer t = new Timer { Interval = 50 })
             {
                 t.Tick += (s, e) =>
                 {
-                    if (Application.OpenForms.Count <= before) return;
-                    t.Stop();
-                    dlg = Application.OpenForms[before];
-                    try { answer?.Invoke(dlg); }
-                    catch (Exception ex) { failure = ExceptionDispatchInfo.Capture(ex); }
-                    for (int i = Application.OpenForms.Count - 1; i >= before; i--) Application.OpenForms[i].Close();
+                    if (dlg == null && Application.OpenForms.Count > before)
+                    {
+                        dlg = Application.OpenForms[before];
+                        taken.Add(dlg);
+                        waiting--;
+                        dlg.BeginInvoke((Action)(() =>
+                        {
+                            try { answer?.Invoke(dlg); }
+                            catch (Exception ex) { failure = ExceptionDispatchInfo.Capture(ex); }
+                            done = true;
+                        }));
+                    }
+                    else if (dlg != null && (done || waiting == 0))
+                    {
+                        for (int i = Application.OpenForms.Count - 1; i >= before; i--)
+                            if (done || !taken.Contains(Application.OpenForms[i])) Application.OpenForms[i].Close();
+                    }
                 };
                 t.Start();
                 click();
             }
+            if (dlg == null) waiting--;
+            taken.Remove(dlg);
             failure?.Throw();
             return dlg;
         }
