@@ -60,22 +60,13 @@ namespace MVDgl.Tests
 
         internal static string TempPath(string extension) => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
 
-        // Runs the message loop for at least the given number of 20 ms steps and until the window's calculation is done, its
-        // task ended too (at most five seconds). (Its continuation can run before the task has ended, and a click then asks
-        // whether to cancel the calculation.)
-        static bool Pump(MVFormMain f, int atLeast = 0)
-        {
-            TabControl tc = Field<TabControl>(f, "tabControlMain");
-            Func<bool> done = () => tc.Enabled && Field<System.Threading.Tasks.Task>(f, "calculationActionWorker_Task")?.IsCompleted != false;
-            for (int i = 0; i < 250 && (i < atLeast || !done()); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-            return done();
-        }
-
-        // Pump, where no box may open.
+        // Runs the message loop until the window's calculation is done, its task ended too (its continuation can run before
+        // the task has ended, and a click then asks whether to cancel the calculation); no box may open.
         internal static void Settle(MVFormMain f)
         {
             bool done = false;
-            Form box = Answer(() => done = Pump(f));
+            Form box = Answer(() => done = Pump(() => Field<TabControl>(f, "tabControlMain").Enabled
+                                                      && Field<System.Threading.Tasks.Task>(f, "calculationActionWorker_Task")?.IsCompleted != false));
             Assert.True(box == null, "unexpected box " + box?.Text + ": " + BoxText(box));
             Assert.True(done);
         }
@@ -189,7 +180,7 @@ namespace MVDgl.Tests
             using (MVFormMain f = Window())
             {
                 Assert.Null(OpenThroughFileDialog(f, "openMenuItem", "openFileDialog1", path));
-                Assert.Equal("Exception!", Answer(() => Pump(f, 25))?.Text);
+                Assert.Equal("Exception!", Answer(() => Pump())?.Text);
                 Assert.True(f.Visible);
                 Assert.Equal(ModelBytes(saved), ModelBytes(Model(f)));
                 Assert.Equal(new[] { "Grafik_1", "Grafik_2" }, Field<TabControl>(f, "tabControlMain").TabPages.Cast<TabPage>().Select(x => x.Text));

@@ -79,7 +79,7 @@ namespace MVDgl.Tests
                     CreateHandleAtOrigin(dlg);
                     Call(dlg, "buttonUpdateOrExport_Click", Field<Button>(dlg, "buttonUpdate"), EventArgs.Empty);
                     DataGridView grid = Field<DataGridView>(dlg, "dataGridView");
-                    for (int i = 0; i < 500 && grid.Rows.Count == 0; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                    Pump(() => grid.Rows.Count > 0);
                     Assert.Equal(5, grid.Rows.Count);
                     Assert.Equal("2.25", grid.Rows[3].Cells[1].Value);
                     Assert.Equal(new[] { "x\tf(x)", "0\t0", "0.5\t0.25", "1\t1", "1.5\t2.25", "2\t4" }, ExportLines(dlg, m, true));
@@ -105,7 +105,7 @@ namespace MVDgl.Tests
         private static void UpdateTable(Form dlg)
         {
             Field<Button>(dlg, "buttonUpdate").PerformClick();
-            for (int i = 0; i < 500 && dlg.Cursor == Cursors.WaitCursor; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            Pump(() => dlg.Cursor != Cursors.WaitCursor);
         }
 
         // "Daten/Export...": the table of an equation has one column per checked method; "Definition..."
@@ -190,6 +190,18 @@ namespace MVDgl.Tests
             }
         }
 
+        // What draw paints with the page's setup for a 600x400 box, on a white bitmap (the caller disposes it).
+        private static Bitmap Draw(MVGraphics page, Action<MVFormGraphics, Graphics> draw)
+        {
+            Bitmap bmp = new Bitmap(600, 400);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                draw(Setup(page), g);
+            }
+            return bmp;
+        }
+
         [Fact]
         public void CoordSysGoesToChosenPagesAndLogAxisMapsDecadesEvenly()
         {
@@ -235,14 +247,8 @@ namespace MVDgl.Tests
             page.cs.ymin = 1; page.cs.ymax = 100; page.cs.grid_ystart = 1; page.cs.x0[1] = 1;
             page.cs.yStyle = MVCoordSys.mvCSStyle.LOGARITHM;
             page.cs.yStyle_dB = true;
-            using (PictureBox box = new PictureBox { Width = 600, Height = 400 })
-            using (Bitmap bmp = new Bitmap(600, 400))
-            using (Graphics g = Graphics.FromImage(bmp))
+            using (Bitmap bmp = Draw(page, (pg, g) => pg.drawCoordinateSystem(g)))
             {
-                g.Clear(Color.White);
-                fg = new MVFormGraphics(page, box);
-                fg.drawingSetup(0);
-                fg.drawCoordinateSystem(g);
                 Func<Rectangle, bool> grid = r => HasColorInRect(bmp, r, Color.DarkGray);
                 // looked at between the lines of the other axis: x = 2 -> 50 + 250*log10(2) = 125,
                 // nothing between 5 (225) and 6 (244); y: 1 -> 350, √10 -> 275, nothing at 2 (305)
@@ -301,14 +307,8 @@ namespace MVDgl.Tests
 
                 // y = 1 on the default page lies on row 200 of a 600x400 box
                 Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, Prepare(m, m.mvSinglePlotList[0]));
-                using (PictureBox box = new PictureBox { Width = 600, Height = 400 })
-                using (Bitmap bmp = new Bitmap(600, 400))
-                using (Graphics g = Graphics.FromImage(bmp))
+                using (Bitmap bmp = Draw(m.mvGraphics, (pg, g) => pg.drawSinglePlot(g, m.mvSinglePlotList[0])))
                 {
-                    g.Clear(Color.White);
-                    MVFormGraphics fg = new MVFormGraphics(m.mvGraphics, box);
-                    fg.drawingSetup(0);
-                    fg.drawSinglePlot(g, m.mvSinglePlotList[0]);
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 200).ToArgb());
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(300, 201).ToArgb());
                     Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(300, 205).ToArgb());
@@ -373,16 +373,8 @@ namespace MVDgl.Tests
             Rectangle sample = new Rectangle(550 - 10 - 170 + 7, 60, 20, 40);
             Func<bool> drawn = () =>
             {
-                using (PictureBox box = new PictureBox { Width = 600, Height = 400 })
-                using (Bitmap bmp = new Bitmap(600, 400))
-                using (Graphics g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.White);
-                    MVFormGraphics fg = new MVFormGraphics(m.mvGraphics, box);
-                    fg.drawingSetup(0);
-                    fg.drawLegend(g, plots);
+                using (Bitmap bmp = Draw(m.mvGraphics, (pg, g) => pg.drawLegend(g, plots)))
                     return HasColorInRect(bmp, sample, Color.Green);
-                }
             };
 
             // what the legend dialogs' OK handlers set: the page's settings and the plot's legend data
@@ -737,7 +729,7 @@ namespace MVDgl.Tests
                 Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, obj.rc);
                 Assert.True(Assert.Single(obj.mvPlotList).hasDrawableData);
                 // the worker posts EditExportEmfMenuItem_Click_Continued, which draws into the metafile
-                for (int i = 0; i < 200 && !File.Exists(path); i++) { Application.DoEvents(); Thread.Sleep(10); }
+                Pump(() => File.Exists(path));
                 Application.DoEvents();
             }
             try

@@ -13,13 +13,6 @@ namespace MVDgl.Tests
 {
     public class StartTests
     {
-
-        // Runs the message loop for half a second, or until done (at most five seconds).
-        private static void Pump(Func<bool> done = null)
-        {
-            for (int i = 0; done == null ? i < 25 : i < 250 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-        }
-
         private static int CountPixels(Bitmap bmp, Func<Color, bool> match)
         {
             int n = 0;

@@ -22,6 +22,13 @@ namespace MVDgl.Tests
             return m;
         }
 
+        // Runs the message loop in 20 ms steps for half a second, or until done (at most five seconds); returns done.
+        internal static bool Pump(Func<bool> done = null)
+        {
+            for (int i = 0; done == null ? i < 25 : i < 250 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            return done == null || done();
+        }
+
         // The model a main window works on (its private property mvModel).
         internal static MVModel Model(MVFormMain f) => (MVModel)typeof(MVFormMain).GetProperty("mvModel", Any).GetValue(f);
 
