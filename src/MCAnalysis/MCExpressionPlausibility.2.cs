@@ -149,7 +149,7 @@ namespace MCAnalysis
                             // A log of a fraction with numerator 1 is flipped: log(1/a) = -log(a).
                             if (term.getTermType() == MCPlausibilityTermType.FRACTION)
                             {
-                                if (MCExpression.isNumberOne((term as MCPlausibilityTermFraction).num))
+                                if (MCExpression.isNumberOne((term as MCPlausibilityTermFraction).num) && result1.negative == false)
                                 {
                                     result.str = fct.name + "(" + (term as MCPlausibilityTermFraction).den + ")";
                                     negative = !negative;
