@@ -228,6 +228,7 @@ namespace MVDgl
                     }
                     else
                     {
+                        mcAddFct_yp = null;
                         if (ansStr.Length > 0) rcStr += "(ReturnCode): rc=[" + mcSe.ToString() + "]";
                         return MCSolutionError.UNSOLVED_NONHOMOGENEOUS_DGL;
                     }

@@ -372,6 +372,17 @@ namespace MVDgl.Tests
             Assert.Empty(host.mvAddFctList);
         }
 
+        // x²y'' + xy' - y = x² + x²·exp(x²): the ansatz solves the part x², the rest cannot be integrated, so only yH is
+        // handed back.
+        [Fact]
+        public void EulerWithUnintegrableRestReportsNoParticularOrFullSolution()
+        {
+            MVDgl2Gew host = Dgl2("sqr(x)", "x", "-1", "sqr(x)+sqr(x)*exp(sqr(x))", 1.0, 1.0, 1.0);
+            Assert.Equal(MCDglGew.MCSolutionError.UNSOLVED_NONHOMOGENEOUS_DGL, Compute(host, out List<MCAddDglFct> l, out string rcStr));
+            Assert.Equal(new[] { "yH" }, l.Select(x => x.yName).ToArray());
+            Assert.Contains("Die partikuläre Lösung konnte nicht berechnet werden!", rcStr);
+        }
+
         [Fact]
         public void RecomputingKeepsTheUsersVisibilityAndPenButTakesTheNewConstants()
         {
