@@ -499,11 +499,6 @@ namespace MVDgl {
                             MCExpression.doOperation(out temp, MCExpression.MCExprSymbolicOp.MCOP_PLUS, Rs, Is);
                             MCExpression.doOperation(out mcMatSolution2.m[vr, 0].str_value, MCExpression.MCExprSymbolicOp.MCOP_PLUS, mcMatSolution2.m[vr, 0].getStringValue(MCOptions.MCPrecision.HIGH), temp);
                         }
-                        // This loop overwrites the sin form just built with the bare eigenvector
-                        // entries, so the odd solution from this fallback is not Im(v·e^{iωt}).
-                        for (int hvv = 0; hvv < mcMatSolution2.rows; hvv++) {
-                            mcMatSolution2.m[hvv, 0].str_value = eVector.m[hvv, 0].getStringValue(MCOptions.MCPrecision.HIGH);
-                        }
                         solutions.Add(mcMatSolution2);
                         if (mcMatMainVectors.Count == kMax) {
                             break;
