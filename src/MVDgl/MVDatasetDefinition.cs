@@ -1,6 +1,7 @@
 using SelvaVel;
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace MVDgl
 {
@@ -71,7 +72,7 @@ namespace MVDgl
 
       // > path
       binWriter.Write((int)MVDatasetFid.FID_PATH);
-      binWriter.Write(path);
+      binWriter.Write(path ?? string.Empty);
       // > separator
       binWriter.Write((int)MVDatasetFid.FID_SEPARATOR);
       binWriter.Write(separator);
@@ -153,8 +154,9 @@ namespace MVDgl
       rc_str = string.Empty;
 
       // The stored separator string is not used here; a tab, a space and a semicolon always split
-      // fields, so two spaces in a row yield an empty field and change the column count.
-      char[] separators = { '\t', ' ', ';' };
+      // fields. Leading, trailing and repeated spaces and spaces around a tab or semicolon count
+      // as one separator, while two tabs or semicolons in a row still give an empty field.
+      Regex separators = new Regex(" *[\t;] *| +");
       try
       {
         if (!File.Exists(path))
@@ -174,7 +176,7 @@ namespace MVDgl
 
         // The first line fixes the expected field count for every row. An empty file has no
         // lines[0], so this throws and ends as EXCEPTION.
-        string[] values = lines[0].Split(separators);
+        string[] values = separators.Split(lines[0].Trim(' '));
         int columns = values.Length;
 
         dataPt = new double[rows, 2];
@@ -184,7 +186,7 @@ namespace MVDgl
         {
           MCTask.throwIfCancellationRequested();
 
-          values = lines[i].Split(separators);
+          values = separators.Split(lines[i].Trim(' '));
           if (values.Length != columns)
           {
             rc_str = "Anzahl der Spalten nicht konstant! - aufgetreten in Reihe [" + (i + 1) + "]";

@@ -109,7 +109,7 @@ namespace MVs2
 			binWriter.Write( (int)(mvDatasetFid.FID_NAME) );
 			binWriter.Write( this.name );
 			binWriter.Write( (int)(mvDatasetFid.FID_PATH) );
-			binWriter.Write( this.path );
+			binWriter.Write( this.path ?? string.Empty );
 			binWriter.Write( (int)(mvDatasetFid.FID_SEPARATOR) );
 			binWriter.Write( this.separator );
 			binWriter.Write( (int)(mvDatasetFid.FID_TOTAL_COLUMNS) );

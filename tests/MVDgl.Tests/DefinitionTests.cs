@@ -238,6 +238,10 @@ namespace MVDgl.Tests
                 MVDatasetDefinition d = (MVDatasetDefinition)Assert.Single(m.mvSinglePlotList);
                 Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, Prepare(d, m, out _));
                 Assert.Equal(new double[,] { { 1, 100 }, { 2, -200 }, { 3, 300 } }, d.dataPt);
+
+                File.WriteAllLines(path, new[] { "  1    10   100", " 2;;-200" });
+                Assert.Equal(MVSinglePlot.MVSinglePlotError.NO_ERROR, Prepare(d, m, out _));
+                Assert.Equal(new double[,] { { 1, 100 }, { 2, -200 } }, d.dataPt);
             }
             finally { Directory.Delete(dir, true); }
         }
