@@ -210,8 +210,7 @@ namespace MVDgl
 
                 this.symbolicSolution = mvAddFct?.mcFct?.getCopy();
                 // The scalar list is shared with mvAddFct, not copied. An empty list is used when
-                // it has none, because prepareSinglePlot_SymbolicMethod iterates it without a null
-                // check.
+                // it has none.
                 this.mcLocalAddFctScalarList = mvAddFct.mcScalarList ?? new List<MCScalar>();
 
                 mvAddFct?.mvPen?.copyTo( this.mvPen );
@@ -552,10 +551,13 @@ namespace MVDgl
 
             tmpNrExc = base.exchangeSymbolFromTo( oldSymbol, newSymbol );
 
-            // mvAddFctList is iterated here without a null check.
-            foreach( MVAddDglFct ptA in this.mvAddFctList )
+            // mvAddFctList is null for direction-field and add-function copies.
+            if( this.mvAddFctList != null )
                 {
-                tmpNrExc += ptA.exchangeSymbolFromTo( oldSymbol, newSymbol );
+                foreach( MVAddDglFct ptA in this.mvAddFctList )
+                    {
+                    tmpNrExc += ptA.exchangeSymbolFromTo( oldSymbol, newSymbol );
+                    }
                 }
 
             return tmpNrExc;
@@ -792,7 +794,7 @@ namespace MVDgl
                         mcScalarList.Add( ptG.getCopy() );
                         }
                     // 2) alle ggf. lokalen MCFct/SymbolicSolutions-Skalare gehen vor
-                    foreach( MCScalar kounGlob_x in mcLocalAddFctScalarList )
+                    foreach( MCScalar kounGlob_x in mcLocalAddFctScalarList ?? new List<MCScalar>() )
                         {
                         // Local scalars replace any global scalar of the same name, and each is
                         // inserted at the front so the evaluator sees the local one first.
