@@ -1458,9 +1458,7 @@ namespace MVDgl
 
                 if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 {
-                    fPath = openFileDialog1.FileName;
-
-                    FileStream fs = new FileStream(fPath,
+                    FileStream fs = new FileStream(openFileDialog1.FileName,
                                                    FileMode.OpenOrCreate,
                                                    FileAccess.Read);
 
@@ -1541,6 +1539,7 @@ namespace MVDgl
                                     // Through the property setter this also makes the loaded
                                     // model's options the main options.
                                     mvModel = tmpMVDglModel;
+                                    fPath = openFileDialog1.FileName;
 
                                     break;
 

@@ -161,8 +161,9 @@ namespace MVDgl.Tests
         }
 
         // Jobs 3 and 2: Speichern writes the file afresh, so a smaller model saved over a larger file leaves none of the old
-        // tail; Öffnen reads the saved model back, and as its comment is flagged to open at load it queues the comment
-        // dialog, whose WPF fails under Mono into the handler's error box, and the window goes on with the model.
+        // tail; a file that Öffnen refuses does not become the one that Speichern writes; Öffnen reads the saved model
+        // back, and as its comment is flagged to open at load it queues the comment dialog, whose WPF fails under Mono
+        // into the handler's error box, and the window goes on with the model.
         [Fact]
         public void SaveOverLargerFileThenOpenGivesSavedModel()
         {
@@ -174,6 +175,10 @@ namespace MVDgl.Tests
                 saved.mvSinglePlotList.RemoveAll(x => x.name == "p_1");
                 saved.mvGraphicsList[1].mvPlotNamesList.Remove("p_1");
                 Save(f, path);
+                File.WriteAllBytes(fresh, BitConverter.GetBytes(12345));
+                Assert.Contains("Unbekanntes Datenelement", BoxText(OpenThroughFileDialog(f, "openMenuItem", "openFileDialog1", fresh)));
+                Assert.Null(Answer(() => Field<ToolStripItem>(f, "saveMenuItem").PerformClick()));
+                Assert.Equal(BitConverter.GetBytes(12345), File.ReadAllBytes(fresh));
                 Save(f, fresh);
                 Assert.Equal(File.ReadAllBytes(fresh), File.ReadAllBytes(path));
             }
