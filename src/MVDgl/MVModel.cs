@@ -557,8 +557,8 @@ namespace MVDgl
                     if (this.mvSinglePlotList.Count < MVModel.Const_MaxPlotsCount)
                     {
                         this.mvSinglePlotList.Add(mvSP);
-                        // Only newly added plots are entered in the page's plot list. A replaced
-                        // plot keeps whatever entry the page already has.
+                        // Newly added plots are entered in the page's plot list. A replaced
+                        // plot is entered there below when the page lacks it.
                         this.mvGraphics.mvPlotNamesList.Add(mvSP.name); // we know that there is a graphics mvGraphics
                     }
                     else
@@ -569,6 +569,9 @@ namespace MVDgl
                     if (replaceWhenEqualName)
                     {
                         int indexIn = this.mvSinglePlotList.IndexOf(existingMvSP);
+                        mvSP.mvGraphicNamesList = new List<string>(existingMvSP.mvGraphicNamesList);
+                        if (!mvSP.mvGraphicNamesList.Contains(this.mvGraphics.name)) mvSP.mvGraphicNamesList.Add(this.mvGraphics.name);
+                        if (!this.mvGraphics.mvPlotNamesList.Contains(mvSP.name)) this.mvGraphics.mvPlotNamesList.Add(mvSP.name);
                         // Replacing by index keeps the plot's position in the list, unlike the
                         // Remove/Add pair in AddAndMerge.
                         this.mvSinglePlotList[indexIn] = mvSP;
