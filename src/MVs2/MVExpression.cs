@@ -70,9 +70,9 @@ namespace MVs2
 
 		public static double getDoubleFromString(string str_value)
 		{
-			// Parses with the current culture, unlike the overload above, and throws on invalid
+			// Parses with the fixed culture, like the overload above, and throws on invalid
 			// input.
-			return double.Parse(str_value.Trim());
+			return double.Parse(str_value.Trim(), MVExpression.cultureProvider);
 		}
 
         //   getValueString
