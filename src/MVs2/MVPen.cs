@@ -58,8 +58,11 @@ namespace MVs2
 		//
         public void writeToFile(BinaryWriter binWriter)
 		{
-			binWriter.Write( (int)(MVCurveFid.FID_COLOR) );
-			binWriter.Write( this.color );
+			if( this.color != null )
+			{
+				binWriter.Write( (int)(MVCurveFid.FID_COLOR) );
+				binWriter.Write( this.color );
+			}
 			binWriter.Write( (int)(MVCurveFid.FID_WIDTH) );
 			binWriter.Write( this.width );
 			binWriter.Write( (int)(MVCurveFid.FID_DASHSTYLE) );
