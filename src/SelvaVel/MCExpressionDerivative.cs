@@ -528,7 +528,7 @@ namespace SelvaVel
                                         // The product must simplify to something other than a
                                         // Product call. If it is still a Product, it was not
                                         // expanded and cannot be derived.
-                                        if (string.Compare(Entpackung.simplified_Str.Substring(0, fct.name.Length), fct.name) != 0)
+                                        if (!Entpackung.simplified_Str.StartsWith(fct.name, StringComparison.Ordinal))
                                         {
                                             zwr = T.derive(Entpackung.simplified_Str, t, false);
                                         }
@@ -862,7 +862,11 @@ namespace SelvaVel
                                     throw new System.Exception("Unerwartetes Ergebnis in Ableitung [" + MCExpression.limitedOnEPSL(fct.name + arg) + "]");
                                 }
 
-                                if (ok.isString() && string.Compare(ok.str, fct.name + "(" + Arg_First + "," + Arg_Second + "," + Arg_Third + ")") == 0)
+                                if (res != null)
+                                {
+                                    res = ok;
+                                }
+                                else if (ok.isString() && string.Compare(ok.str, fct.name + "(" + Arg_First + "," + Arg_Second + "," + Arg_Third + ")") == 0)
                                 {
                                     MCDerResult ok2 = T.derive(Arg_First, t, false);
                                     if (!ok2.isString())

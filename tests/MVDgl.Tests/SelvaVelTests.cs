@@ -55,6 +55,17 @@ namespace MVDgl.Tests
                 Assert.Equal(At(expected, v), At(d.str, v), 9);
         }
 
+        // With products expanded (settings), Product(x,k)[1,2] becomes x*x, which is shorter than the function's name: 2x.
+        [Fact]
+        public void Derivative_OfExpandedProduct()
+        {
+            MCOptions.getMainOptionElement().productExpandIfLimited = true;
+            MCExpressionEval eval = EvalWithX();
+            eval.addToSymbolList(new MCScalar("k", MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL), true);
+            MCExpressionDerivative.MCDerResult d = new MCExpressionDerivative(eval).derive("Product(x,k)[1,2]", "x", true, true);
+            Assert.Equal(2.6, At(d.str, 1.3), 9);
+        }
+
         // Symbolic indefinite integral as MCDglNGew (variation of constants) calls it; the result
         // is compared with a hand-made antiderivative up to the constant: F(v) - F(0.5).
         [Theory]
