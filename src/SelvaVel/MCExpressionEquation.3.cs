@@ -428,9 +428,10 @@ namespace SelvaVel
         MCEquNormalizeResult mcNormalizeRes;
         MCEquTerm mcTerm;
         var normalizeCollectionOfSums = new List<MCEquNormalizeResult>();
-        for (int i = 0; i < sumList.Count; i++)
+        var workList = new List<MCEquSumDetailOperand>(sumList);
+        for (int i = 0; i < workList.Count; i++)
         {
-          MCEquSumDetailOperand sumOperand = sumList[i];
+          MCEquSumDetailOperand sumOperand = workList[i];
           if (sumOperand.hasDenominator())
           {
             mcTerm = new MCEquTermFraction(T, mcEqu, sumOperand, sumOperand.productOrFractionList);
@@ -468,7 +469,7 @@ namespace SelvaVel
               // Each inner operand is inserted right after position i, so the outer loop visits
               // and flattens it next. A nested sum spliced in this way is itself flattened once
               // the loop reaches it.
-              sumList.Insert(i + 1 + j, altSumOperand);
+              workList.Insert(i + 1 + j, altSumOperand);
             }
             ((MCEquTermSum)mcTerm).sumList.Clear();
           }
