@@ -132,8 +132,8 @@ namespace SelvaVel
                     }
                     else if (fct.mcTrigFunction == MCSymTab.MCTrigFct.MCmax || fct.mcTrigFunction == MCSymTab.MCTrigFct.MCmin)
                     {
-                        // For max(a,b) item a is taken where a>b and item b where a<b; for min the
-                        // operators are swapped. The case a=b is in neither condition.
+                        // For max(a,b) item a is taken where a>=b and item b where a<b; for min the
+                        // operators are swapped. The case a=b belongs to item a.
                         foreach (MCEquNormalizedItem termNormItem1 in termNormResult1.normalizedItemList)
                         {
                             foreach (MCEquNormalizedItem termNormItem2 in termNormResult2.normalizedItemList)
@@ -146,7 +146,7 @@ namespace SelvaVel
                                     normItem.mcInEqualities.AddRange(termNormItem2.mcInEqualities);
                                 // The operator chosen here must stay opposite to the one used for
                                 // the second item, or both cases would describe the same region.
-                                normItem.mcInEqualities.Add(new MCInEquality(termNormItem1.str, termNormItem2.str, fct.mcTrigFunction == MCSymTab.MCTrigFct.MCmax ? MCInEquality.MCInEquOperand.GREATER : MCInEquality.MCInEquOperand.SMALLER));
+                                normItem.mcInEqualities.Add(new MCInEquality(termNormItem1.str, termNormItem2.str, fct.mcTrigFunction == MCSymTab.MCTrigFct.MCmax ? MCInEquality.MCInEquOperand.GREATER_OR_EQUAL : MCInEquality.MCInEquOperand.SMALLER_OR_EQUAL));
                                 result.normalizedItemList.Add(normItem);
                                 normItem = new MCEquNormalizedItem(termNormItem2.str);
                                 normItem.mcInEqualities = new List<MCInEquality>();

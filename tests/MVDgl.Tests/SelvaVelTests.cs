@@ -236,6 +236,16 @@ namespace MVDgl.Tests
             Assert.Equal(expected, string.Join(";", sols.Select(d => Math.Round(d, 9).ToString(System.Globalization.CultureInfo.InvariantCulture))));
         }
 
+        // max(x,4-x) = 2 holds only at x = 2, where both arguments are equal.
+        [Fact]
+        public void Equation_MaxWithEqualArguments_KeepsSolution()
+        {
+            MCExpressionEval eval = EvalWithX();
+            MCEquation equ = new MCEquation { fL = new MCEquLRInfo("max(x,4-x)"), fR = new MCEquLRInfo("2"), xn = eval.symLook("x").mcScalar, mcEquPurpose = MCEquation.MCEquPurpose.SOLVE_FOR_X };
+            Assert.Equal(MCEquation.MCEquError.NO_ERROR, new MCExpressionEquation(eval).solve(equ));
+            Assert.Equal(1, equ.getNrOfTrueSolutions());
+        }
+
         // Refusals of the solver: no x fulfils x = x+1, every x fulfils x = x.
         [Fact]
         public void Equation_WithoutOrWithAnySolution_IsReported()
