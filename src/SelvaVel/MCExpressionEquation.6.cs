@@ -72,9 +72,10 @@ namespace SelvaVel
                 cp.sideIdForFct = sideIdForFct;
                 cp.mcEquSubstituted = mcEquSubstituted;
                 cp.rcOfSolvedEqu = rcOfSolvedEqu;
-                // Substitution info is copied deeply because doStep overwrites its zn. The
+                // Substitution info is shared because doStep removes that instance from the
+                // equation's list, and it restores zn afterwards. The
                 // equations and plausibility object are shared references.
-                cp.mcEquSubstInfo = (mcEquSubstInfo != null) ? mcEquSubstInfo.getCopy() : null;
+                cp.mcEquSubstInfo = mcEquSubstInfo;
                 cp.nrOfLevel = nrOfLevel;
             } // copyTo(MCEquStep_BackSubstitution cp)
 
