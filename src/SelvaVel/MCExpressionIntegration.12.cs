@@ -119,14 +119,14 @@ namespace SelvaVel
                                 }
                                 else
                                 {
-                                    // When b already exists, a later sum with no constant leaves
-                                    // mcIntElement null here, and hasCoefficient is called on it.
-                                    if (!mcIntElement.hasCoefficient(mcIntTableSymbolB.mcFct.fctStr))
+                                    // When b already exists, a later sum with no constant counts
+                                    // as b = "0" and is compared against the existing b.
+                                    if (mcIntElement == null ? string.Compare(mcIntTableSymbolB.mcFct.fctStr, "0") != 0 : !mcIntElement.hasCoefficient(mcIntTableSymbolB.mcFct.fctStr))
                                     {
                                         errorText = "In der Integrationsgruppe sin(ax)cos(ax) sind zwei verschiedene konstante Summanden b aufgetreten!:";
                                         errorText += "\r\n";
                                         errorText += "1. b = [" + mcIntTableSymbolB.mcFct.fctStr + "]" + "\r\n";
-                                        errorText += "2. b = [" + mcIntElement.coeffStr + "]";
+                                        errorText += "2. b = [" + (mcIntElement == null ? "0" : mcIntElement.coeffStr) + "]";
                                         return null;
                                     }
                                 }
@@ -259,12 +259,12 @@ namespace SelvaVel
                                 }
                                 else
                                 {
-                                    if (!mcIntElement.hasCoefficient(mcIntTableSymbolB.mcFct.fctStr))
+                                    if (mcIntElement == null ? string.Compare(mcIntTableSymbolB.mcFct.fctStr, "0") != 0 : !mcIntElement.hasCoefficient(mcIntTableSymbolB.mcFct.fctStr))
                                     {
                                         errorText = "In der Integrationsgruppe sin(ax)cos(ax) sind zwei verschiedene konstante Summanden b aufgetreten!:";
                                         errorText += "\r\n";
                                         errorText += "1. b = [" + mcIntTableSymbolB.mcFct.fctStr + "]" + "\r\n";
-                                        errorText += "2. b = [" + mcIntElement.coeffStr + "]";
+                                        errorText += "2. b = [" + (mcIntElement == null ? "0" : mcIntElement.coeffStr) + "]";
                                         return null;
                                     }
                                 }
