@@ -346,7 +346,7 @@ namespace SelvaVel
 					throw new Exception("Bei der Integration konnte das Zwischenergebnis 'c' nicht als reeller Skalar berechnet werden!");
 				}
 				MCSymTab mcSymTab_bs = mcExpressionEval.eval(mcSymbol_bs.mcFct.fctStr);
-				if (!mcSymTab_bs.isRealScalar())
+				if (!mcSymTab_bs.isRealScalar() && mcSymTab_b.mcScalar.d_value >= 0.0)
 				{
 					throw new Exception("Bei der Integration konnte das Zwischenergebnis 'bs' nicht als reeller Skalar berechnet werden!");
 				}
@@ -357,7 +357,7 @@ namespace SelvaVel
 				}
 				double valB = mcSymTab_b.mcScalar.d_value;
 				double valC = mcSymTab_c.mcScalar.d_value;
-				double valBs = mcSymTab_bs.mcScalar.d_value;
+				double valBs = mcSymTab_bs.isRealScalar() ? mcSymTab_bs.mcScalar.d_value : double.NaN;
 				double valCs = mcSymTab_cs.mcScalar.d_value;
 
 				switch (mcPattern.mcBrIntNr)

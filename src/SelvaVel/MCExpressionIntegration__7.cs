@@ -128,7 +128,7 @@ namespace SelvaVel
                 if (!mcSymTabC.isRealScalar())
                     throw new Exception("Bei der Integration konnte das Zwischenergebnis 'c' nicht als reeller Skalar berechnet werden!");
                 MCSymTab mcSymTabBs = mcExpressionEval.eval(mcGrpSymbol4.mcFct.fctStr);
-                if (!mcSymTabBs.isRealScalar())
+                if (!mcSymTabBs.isRealScalar() && mcSymTabB.mcScalar.d_value >= 0.0)
                     throw new Exception("Bei der Integration konnte das Zwischenergebnis 'bs' nicht als reeller Skalar berechnet werden!");
                 MCSymTab mcSymTabCs = mcExpressionEval.eval(mcGrpSymbol5.mcFct.fctStr);
                 if (!mcSymTabCs.isRealScalar())
@@ -137,7 +137,7 @@ namespace SelvaVel
                 double dA = mcSymTabA.mcScalar.d_value;
                 double dB = mcSymTabB.mcScalar.d_value;
                 double dC = mcSymTabC.mcScalar.d_value;
-                double dBs = mcSymTabBs.mcScalar.d_value;
+                double dBs = mcSymTabBs.isRealScalar() ? mcSymTabBs.mcScalar.d_value : double.NaN;
                 double dCs = mcSymTabCs.mcScalar.d_value;
 
                 switch (mcPattern.mcBrIntNr)

@@ -73,6 +73,8 @@ namespace MVDgl.Tests
         [InlineData("a*pow(x,2)", "2*x*x*x/3")]
         [InlineData("sin(x)", "-cos(x)")]
         [InlineData("1/x", "ln(x)")]
+        [InlineData("1/(cos(x)-2)", "-2/sqrt(3)*atan(sqrt(3)*tan(x/2))")]
+        [InlineData("1/(sin(x)-2)", "-2/sqrt(3)*atan((2*tan(x/2)-1)/sqrt(3))")]
         public void Integral_MatchesHandAntiderivative(string f, string expected)
         {
             MCIntegration.MCIntegrationReturnCode rc = MCIntegration.doSymbolicUnbestimmteSkalareIntegration(out string F, new MCExpressionIntegration(EvalWithX()), f, "x");
