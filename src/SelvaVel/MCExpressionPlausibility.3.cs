@@ -1380,11 +1380,11 @@ namespace SelvaVel
                     }
 
                     // All three parts must be non-empty to count as a match.
-                    if (sumA.Length > 0 && factorSum.Length > 0 && sumC.Length > 0)
+                    if (refA.Length > 0 && factorSum.Length > 0 && refC.Length > 0)
                     {
-                        a = sumA;
+                        a = refA;
                         b = factorSum;
-                        c = sumC;
+                        c = refC;
                         if (termAB.negative)
                         {
                             doOperation(out a, MCExprSymbolicOp.MCOP_PRECEDING_MINUS, a);
