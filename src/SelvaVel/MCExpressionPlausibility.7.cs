@@ -22,7 +22,7 @@ namespace SelvaVel
         public class MCPlbSumOperand
             {
             /// <summary>Typ des SumOperanden</summary> 
-            public enum MCPlbSumOperandType { UNDEF, PLAIN, EXP, DETAIL = 2 }
+            public enum MCPlbSumOperandType { UNDEF, PLAIN, EXP, DETAIL }
 
             /// <summary>Teil-Produkt im Zähler</summary> 
             public string numerator;
@@ -182,7 +182,7 @@ namespace SelvaVel
                 }
             /// <summary>Liefert den SumOperanden-Typ des Objektes zurück</summary> 
             public override MCPlbSumOperandType getSumOpType()
-                { return MCPlbSumOperandType.EXP; }
+                { return MCPlbSumOperandType.DETAIL; }
             } // MCClass: MCPlbSumDetailOperand
 
 
