@@ -65,12 +65,12 @@ namespace SelvaVel
                     list.Add(item);
                 }
                 // Any record that is a number compares greater than the other record, so numbers
-                // end up after all symbolic summands. If both records are numbers, the comparer
-                // still returns 1 in both directions, so the order among numbers is not defined.
+                // end up after all symbolic summands. If both records are numbers, they are
+                // ordered by their rebuilt text.
                 list.Sort(delegate (MCPlausibilityTermSum.MCPlbSumSortInfo ax, MCPlausibilityTermSum.MCPlbSumSortInfo bx) {
                     if (ax.isNumber)
                     {
-                        return 1;
+                        return bx.isNumber ? string.Compare(ax.opStr, bx.opStr) : 1;
                     }
                     if (bx.isNumber)
                     {
