@@ -207,7 +207,14 @@ namespace SelvaVel
                         }
                         else
                         {
-                            power = p_pow;
+                            if (n != 1 && partStr[0] == '/')
+                            {
+                                MCExpression.doOperation(out power, MCExpression.MCExprSymbolicOp.MCOP_PRECEDING_MINUS, p_pow, null);
+                            }
+                            else
+                            {
+                                power = p_pow;
+                            }
                             arg_a = p_arg_a;
                         }
                     }
