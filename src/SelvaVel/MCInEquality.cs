@@ -119,8 +119,8 @@ namespace SelvaVel
         }
 
         /// <summary>
-        /// Compares left minus right against tolerance. The tolerance is one-sided for ordering:
-        /// with tolerance 0.1, SMALLER means delta &lt; 0.1.
+        /// Compares left minus right against tolerance: a delta within tolerance of zero counts as
+        /// zero. With tolerance 0.1, SMALLER means delta &lt; -0.1 and SMALLER_OR_EQUAL delta &lt;= 0.1.
         /// </summary>
         public static bool? isOk(MCScalar mcScLeft, MCScalar mcScRight, MCInEquOperand mcOp, double tolerance)
         {
@@ -154,10 +154,10 @@ namespace SelvaVel
 
             switch (mcOp)
             {
-                case MCInEquOperand.SMALLER: return (delta < tolerance);
+                case MCInEquOperand.SMALLER: return (delta < -tolerance);
                 case MCInEquOperand.SMALLER_OR_EQUAL: return (delta <= tolerance);
                 case MCInEquOperand.GREATER: return (delta > tolerance);
-                case MCInEquOperand.GREATER_OR_EQUAL: return (delta >= tolerance);
+                case MCInEquOperand.GREATER_OR_EQUAL: return (delta >= -tolerance);
                 case MCInEquOperand.EQUAL: return (Math.Abs(delta) <= tolerance);
                 case MCInEquOperand.UNEQUAL: return (Math.Abs(delta) > tolerance);
                 default: return null;
