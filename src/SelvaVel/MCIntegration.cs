@@ -321,10 +321,19 @@ namespace SelvaVel
                     double deltaTime = (mcIntPara.b.d_value - mcIntPara.a.d_value) / (double)mcIntPara.n;
                     for (int i = 0; i <= mcIntPara.n; i++)
                     {
+                        if (mcIntPara.method == MCIntegrationParameters.MCIntegrationMethod.Mittelpunkt && i == mcIntPara.n)
+                        {
+                            for (int zeile = 0; zeile < dataResultRow.GetLength(0/*rows*/); zeile++)
+                            {
+                                dataResultRow[zeile][i, Const_FunctionDataIndex - 1] = dataResultRow[zeile][i - 1, Const_FunctionDataIndex - 1];
+                                dataResultRow[zeile][i, Const_FunctionDataIndex] = dataResultRow[zeile][i - 1, Const_FunctionDataIndex];
+                            }
+                            continue;
+                        }
                         if (mcIntPara.method == MCIntegrationParameters.MCIntegrationMethod.Mittelpunkt)
                         {
-                            // Midpoint rule samples at cell centres; index n lands half a step
-                            // beyond b and is evaluated but not used by the midpoint sum.
+                            // Midpoint rule samples at cell centres; index n would lie half a step
+                            // beyond b, is not used by the midpoint sum and repeats the last point.
                             tempMCScalarValue.d_value = mcIntPara.a.d_value + ((double)i + (double)0.5) * deltaTime;
                         }
                         else
@@ -728,6 +737,7 @@ namespace SelvaVel
             mcIntPara.method = MCIntegrationParameters.MCIntegrationMethod.symbolisch;
 
             MCSymTab tSimTabRes = mcExpressionIntegration.symLook(t);
+            MCScalar tOriginalScalar = tSimTabRes?.mcScalar;
             if (tSimTabRes?.isScalar() == true)
             {
                 mcIntPara.variable = new MCScalar(t, MCScalar.MCScalarType.INTERMEDIATE, MCScalar.MCScalarValueType.REAL);
@@ -747,9 +757,8 @@ namespace SelvaVel
 
             try
             {
-                // From here mcIntPara.variable is the symbol table's own scalar, which the finally
+                // From here mcIntPara.variable is the intermediate scalar, which the finally
                 // block uses for restoring.
-                mcIntPara.variable = tSimTabRes.mcScalar;
                 MCSymTab simpli = new MCExpressionSimplify(mcExpressionIntegration).simplify(fctStr, 0);
                 if (!simpli.isScalar())
                 {
@@ -769,7 +778,7 @@ namespace SelvaVel
             {
                 if (tSimTabRes.isScalar())
                 {
-                    mcExpressionIntegration.exchangeScalars(mcIntPara.variable, tSimTabRes.mcScalar);
+                    mcExpressionIntegration.exchangeScalars(mcIntPara.variable, tOriginalScalar);
                 }
                 else if (tSimTabRes.id == MCSymTab.MCExprId.MCFctUser)
                 {
