@@ -2537,7 +2537,7 @@ namespace SelvaVel
 						{
 							rho = Math.Abs(hess[next, k]);
 							cosPhi = 0.0;
-							sinPhi = Math.Sign(hess[next, k]);
+							sinPhi = 0.0 - Math.Sign(hess[next, k]);
 						}
 						else
 						{
