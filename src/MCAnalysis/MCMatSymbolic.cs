@@ -299,7 +299,10 @@ namespace MCAnalysis
                                 k++;
                             }
                         }
-                        MCMatError rcAdj = determinant(mcExpressionSimplify, Adj, ref det, 0);
+                        MCExpressionSimplify p_mcExpressionSimplify = new MCExpressionSimplify();
+                        mcExpressionSimplify.copyLightTo(p_mcExpressionSimplify);
+                        MCExpressionPlausibility p_mcExpressionPlausibility = new MCExpressionPlausibility(p_mcExpressionSimplify, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
+                        MCMatError rcAdj = determinant(p_mcExpressionSimplify, Adj, ref det, 0);
 
                         if (rcAdj != MCMat.MCMatError.NOERROR)
                         {
@@ -313,13 +316,13 @@ namespace MCAnalysis
                             // it is stored.
                             MCExpression.doOperation(out det.str_value, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i, maxColumn].getStringValue(MCOptions.MCPrecision.HIGH), det.getStringValue(MCOptions.MCPrecision.HIGH));
 
-                            if ((int)MCScalar.simplifyScalar(mcExpressionSimplify, det, 0) != 0)
+                            if ((int)MCScalar.simplifyScalar(p_mcExpressionSimplify, det, 0) != 0)
                             {
                                 rc = MCMatError.ERROR_SIMPLIFIED_TYPE;
                                 loopstate.Stop();
                             }
 
-                            adjResultStr[i] = mcExpressionPlausibility.checkPlausibility(det.getStringValue(MCOptions.MCPrecision.HIGH));
+                            adjResultStr[i] = p_mcExpressionPlausibility.checkPlausibility(det.getStringValue(MCOptions.MCPrecision.HIGH));
                         }
                     }
                 }

@@ -229,7 +229,10 @@ namespace SelvaVel
                                 i_detMat++;
                             }
                         
-                        MCMatError det_rc = determinant(mcExpressionSimplify, Adj, ref tmpd, 0);
+                        MCExpressionSimplify p_mcExpressionSimplify = new MCExpressionSimplify();
+                        mcExpressionSimplify.copyLightTo(p_mcExpressionSimplify);
+                        MCExpressionPlausibility p_mcPlausibility = new MCExpressionPlausibility(p_mcExpressionSimplify, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
+                        MCMatError det_rc = determinant(p_mcExpressionSimplify, Adj, ref tmpd, 0);
                         if (det_rc != MCMatError.NOERROR)
                         {
                             rc = det_rc;
@@ -239,12 +242,12 @@ namespace SelvaVel
                         {
                             MCExpression.doOperation(out tmpd.str_value, MCExpression.MCExprSymbolicOp.MCOP_MUL, A.m[i, maxColumn].getStringValue(MCOptions.MCPrecision.HIGH), tmpd.getStringValue(MCOptions.MCPrecision.HIGH));
 
-                            if (MCScalar.simplifyScalar(mcExpressionSimplify, tmpd, 0) != MCScalarError.NOERROR)
+                            if (MCScalar.simplifyScalar(p_mcExpressionSimplify, tmpd, 0) != MCScalarError.NOERROR)
                             {
                                 rc = MCMatError.ERROR_SIMPLIFIED_TYPE;
                                 loopstate.Stop();
                             }
-                            adjResultStr[i] = mcPlausibility.checkPlausibility(tmpd.getStringValue(MCOptions.MCPrecision.HIGH));
+                            adjResultStr[i] = p_mcPlausibility.checkPlausibility(tmpd.getStringValue(MCOptions.MCPrecision.HIGH));
                         }
                     }
                 }
