@@ -91,8 +91,10 @@ namespace SelvaVel {
                 }
             }
 
-            // Relative difference; e.g. 1 and 3 give 2*2/4 = 1. Two zeros give 0/0 = NaN, which is
-            // mapped to the maximum below.
+            // Relative difference; e.g. 1 and 3 give 2*2/4 = 1. Two zeros count as equal.
+            if (x1 == 0.00d && x2 == 0.00d) {
+                return 0.00d;
+            }
             d = (2.00d * Math.Abs(x1 - x2)) / (Math.Abs(x1) + Math.Abs(x2));
 
             if (double.IsNaN(d) || double.IsInfinity(d)) {
@@ -109,6 +111,8 @@ namespace SelvaVel {
                 return MCVarious.deltaPrecision(x1.d_value, x2.d_value);
             } else if (x1.isInfinity() && x2.isInfinity()) {
                 // Two non-real infinite scalars count as equal.
+                return 0.00d;
+            } else if (MCScalar.abs(x1) == 0.00d && MCScalar.abs(x2) == 0.00d) {
                 return 0.00d;
             }
 
