@@ -217,6 +217,7 @@ namespace SelvaVel
             finally
             {
                 param.mcExpressionEval.exchangeScalars(param.t, t);
+                param.t = t;
                 mcOptCopy.copyTo(mcOpt);
             }
             return ret;
