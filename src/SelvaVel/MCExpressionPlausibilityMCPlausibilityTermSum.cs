@@ -217,60 +217,60 @@ namespace SelvaVel
                     {
                         for (int j = (i + 1); j < plbMultipliersList.Count; j++)
                         {
-                            MCPlbMultipliers pubertät = plbMultipliersList[j];
-                            if (!isSingleNumber(pubertät.str, out val))
+                            MCPlbMultipliers otherTerm = plbMultipliersList[j];
+                            if (!isSingleNumber(otherTerm.str, out val))
                             {
                                 // These are working copies, so plbM and the other term stay
                                 // unchanged unless a merge actually happens.
-                                MCPlbMultipliers pubertätCopy = (MCPlbMultipliers)plbM.getCopy();
-                                pubertätCopy.checkForCommonMultipliers(pubertät);
-                                pubertätCopy.reAssemble();
+                                MCPlbMultipliers commonPart = (MCPlbMultipliers)plbM.getCopy();
+                                commonPart.checkForCommonMultipliers(otherTerm);
+                                commonPart.reAssemble();
                                 // If the shared part is only a number, the two terms have no
                                 // symbolic factor in common and are left as they are.
-                                if (!isSingleNumber(pubertätCopy.str, out val))
+                                if (!isSingleNumber(commonPart.str, out val))
                                 {
-                                    MCPlbMultipliers aepfel = (MCPlbMultipliers)plbM.getCopy();
-                                    aepfel.reduceBy(pubertätCopy);
-                                    aepfel.reAssemble();
+                                    MCPlbMultipliers coeffThis = (MCPlbMultipliers)plbM.getCopy();
+                                    coeffThis.reduceBy(commonPart);
+                                    coeffThis.reAssemble();
                                     // A merge is only done when both terms reduce to a plain
                                     // number after the shared part is divided out. Otherwise they
                                     // differ by more than a coefficient.
-                                    if (isSingleNumber(aepfel.str, out double val1))
+                                    if (isSingleNumber(coeffThis.str, out double val1))
                                     {
-                                        MCPlbMultipliers birnen = (MCPlbMultipliers)pubertät.getCopy();
-                                        birnen.reduceBy(pubertätCopy);
-                                        birnen.reAssemble();
-                                        if (isSingleNumber(birnen.str, out double val2))
+                                        MCPlbMultipliers coeffOther = (MCPlbMultipliers)otherTerm.getCopy();
+                                        coeffOther.reduceBy(commonPart);
+                                        coeffOther.reAssemble();
+                                        if (isSingleNumber(coeffOther.str, out double val2))
                                         {
                                             // jetzt war es doch schlüssiger als gedacht ...
                                             str = "0";
                                             // The signs are kept in the negative flags, not in the
                                             // strings, so they are applied here as plus or minus
                                             // when the coefficients are added.
-                                            if (aepfel.negative)
+                                            if (coeffThis.negative)
                                             {
-                                                doOperation(out str, MCExprSymbolicOp.MCOP_MINUS, str, aepfel.str);
+                                                doOperation(out str, MCExprSymbolicOp.MCOP_MINUS, str, coeffThis.str);
                                             }
                                             else
                                             {
-                                                doOperation(out str, MCExprSymbolicOp.MCOP_PLUS, str, aepfel.str);
+                                                doOperation(out str, MCExprSymbolicOp.MCOP_PLUS, str, coeffThis.str);
                                             }
-                                            if (birnen.negative)
+                                            if (coeffOther.negative)
                                             {
-                                                doOperation(out str, MCExprSymbolicOp.MCOP_MINUS, str, birnen.str);
+                                                doOperation(out str, MCExprSymbolicOp.MCOP_MINUS, str, coeffOther.str);
                                             }
                                             else
                                             {
-                                                doOperation(out str, MCExprSymbolicOp.MCOP_PLUS, str, birnen.str);
+                                                doOperation(out str, MCExprSymbolicOp.MCOP_PLUS, str, coeffOther.str);
                                             }
                                             
-                                            doOperation(out string fuzz, MCExprSymbolicOp.MCOP_MUL, str, pubertätCopy.str);
+                                            doOperation(out string mergedStr, MCExprSymbolicOp.MCOP_MUL, str, commonPart.str);
                                             // The sign is pulled out of the product string into
                                             // the negative flag, because every term keeps its sign
                                             // in that flag.
-                                            bool neg = isNegative_extended(fuzz, out string valus);
+                                            bool neg = isNegative_extended(mergedStr, out string absMergedStr);
 
-                                            MCPlbMultipliers mcPlbMulti = new MCPlbMultipliers(T, new MCPlbResult(valus, neg));
+                                            MCPlbMultipliers mcPlbMulti = new MCPlbMultipliers(T, new MCPlbResult(absMergedStr, neg));
                                             mcPlbMulti.separateForSumExp();
 
                                             // The merged term replaces plbM in place. Entry j is
