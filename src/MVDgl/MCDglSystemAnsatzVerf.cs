@@ -170,12 +170,12 @@ namespace MVDgl
 				// It is evaluated numerically against compoundList.
 				MCExpression.doOperation(out eigenStr, MCExpression.MCExprSymbolicOp.MCOP_PLUS, mcSingleAnsatz.alpha, omegaStr);
 				MCScalar	ansatzEigenvalue	= new MCExpressionEval(compoundList, null, null).eval(eigenStr, 0).mcScalar;
-				for (int soup=0; soup<solutionsOfChPolynomForYh.Length; soup++)	{
-					MCScalar		ohne	= solutionsOfChPolynomForYh[soup].getCalcScalarTaken();
+				for (int iSol=0; iSol<solutionsOfChPolynomForYh.Length; iSol++)	{
+					MCScalar		systemEigenvalue	= solutionsOfChPolynomForYh[iSol].getCalcScalarTaken();
 					// iMulti counts eigenvalues of the homogeneous system that the tolerances here
 					// treat as equal to alpha + i*omega of the trial term.
-					if (((MCScalar.abs(ohne) > 0.02) && !MCVarious.deltaPrecision(ohne, ansatzEigenvalue, 0.0002)) ||
-						(MCScalar.abs(ohne - ansatzEigenvalue) < 1e-10))	{
+					if (((MCScalar.abs(systemEigenvalue) > 0.02) && !MCVarious.deltaPrecision(systemEigenvalue, ansatzEigenvalue, 0.0002)) ||
+						(MCScalar.abs(systemEigenvalue - ansatzEigenvalue) < 1e-10))	{
 						iMulti++;
 					}
 				}
@@ -520,14 +520,14 @@ namespace MVDgl
 							MCExpression.doOperation(out cosHomogenPart, MCExpression.MCExprSymbolicOp.MCOP_MUL,
 								cosHomogenPart, expStr);
 						}
-						string		sinWichtel	= string.Empty;
-						string		cosWichtel	= string.Empty;
-						MCExpression.doOperation(out sinWichtel, MCExpression.MCExprSymbolicOp.MCOP_MUL,
+						string		sinPart	= string.Empty;
+						string		cosPart	= string.Empty;
+						MCExpression.doOperation(out sinPart, MCExpression.MCExprSymbolicOp.MCOP_MUL,
 							sinHomogenPart, sinStr);
-						MCExpression.doOperation(out cosWichtel, MCExpression.MCExprSymbolicOp.MCOP_MUL,
+						MCExpression.doOperation(out cosPart, MCExpression.MCExprSymbolicOp.MCOP_MUL,
 							cosHomogenPart, cosStr);
 						MCExpression.doOperation(out gesParticular[i], MCExpression.MCExprSymbolicOp.MCOP_PLUS,
-							sinWichtel, cosWichtel);
+							sinPart, cosPart);
 					} else	{
 						for (int j=0; j<Cs.GetLength(1); j++)	{
 							if (MCScalar.abs(Cs[i, j]) != 0)	{
