@@ -42,11 +42,11 @@ namespace MVDgl {
             foreach (MVDglSysGew.MVDglSysFct mvFDgl in mvDgl.mvDglSysFctList) {
                 MCDglFct mcFDgl = new MCDglFct(mvFDgl.name, mvFDgl.nth_order, null);
                 // Auch bereits die Anfangsbedingungen kopieren
-                for (int staat = 0; staat < mvFDgl.nth_order; staat++) {
+                for (int state = 0; state < mvFDgl.nth_order; state++) {
                     // The initial values are copied per state, so y0 must hold at least nth_order
                     // entries. buildFullSolution later reads them as the right-hand sides of the
                     // constant fit.
-                    mcFDgl.y0[staat] = mvFDgl.y0[staat].getCopy();
+                    mcFDgl.y0[state] = mvFDgl.y0[state].getCopy();
                 }
                 mcDglFctList.Add(mcFDgl);
                 // The last state row of this function is its start row a plus nth_order - 1. Only
@@ -62,10 +62,10 @@ namespace MVDgl {
             // Angemeldete Variablen (MCScalar's) aufarbeiten zur Aufnahme in mcScalarList                                                                                                                            
             mcScalarList.Add(new MCScalar(t, x0, MCScalar.MCScalarType.INTERMEDIATE));
             foreach (MVDglSysGew.MVDglSysFct mvFDgl in mvDgl.mvDglSysFctList) {
-                for (int staat = 0; staat < mvFDgl.nth_order; staat++) {
+                for (int state = 0; state < mvFDgl.nth_order; state++) {
                     // Each state y, y', ... up to order-1 is listed with its initial value, so
                     // that expressions in A and rt referring to it can be evaluated.
-                    mcScalarList.Add(new MCScalar(mvFDgl.getDiff_N_name(staat), mvFDgl.y0[staat]));
+                    mcScalarList.Add(new MCScalar(mvFDgl.getDiff_N_name(state), mvFDgl.y0[state]));
                 }
                 // The nth derivative has no initial value. It is listed as 0 only so that names in
                 // A or rt that mention it still resolve.
@@ -681,8 +681,8 @@ namespace MVDgl {
             int iterIndex = 1;
             // One string per state row. Each row starts at "0" and grows by addition.
             string[] rcStrs = new string[A.rows];
-            for (int hei = 0; hei < rcStrs.Length; hei++) {
-                rcStrs[hei] = "0";
+            for (int row = 0; row < rcStrs.Length; row++) {
+                rcStrs[row] = "0";
             }
             Ci = new List<MCScalar>();
             errorText = string.Empty;
@@ -995,15 +995,15 @@ namespace MVDgl {
             foreach (MCAddDglFct mcFull in fullSols) {
                 int i = 0;
                 while (i < Ci.Count) {
-                    MCScalar bags = mcFull.mcScalarList.Find(x => string.Compare(x.name, Ci[i].name) == 0);
-                    if (bags == null) {
+                    MCScalar ciScalar = mcFull.mcScalarList.Find(x => string.Compare(x.name, Ci[i].name) == 0);
+                    if (ciScalar == null) {
                         throw new Exception("Fehler nach Koeffizientenvergleich beim Wiederauffinden der Konstanten [" + Ci[i].name + "] aufgetreten!");
                     }
                     // Near-integer values are snapped to integers; the meaning of argument 0
                     // depends on alterGanzzahlWithTolerance. Each constant must exist in every
                     // function's scalar list, which buildHomogeneousSolution guarantees by copying
                     // all constants into every solution.
-                    bags.getNumericValueFrom(C.m[i, 0].alterGanzzahlWithTolerance(0));
+                    ciScalar.getNumericValueFrom(C.m[i, 0].alterGanzzahlWithTolerance(0));
                     i++;
                 }
             }
