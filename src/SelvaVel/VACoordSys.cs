@@ -346,31 +346,31 @@ namespace SelvaVel
             // (0,0,2) with dr/dw (0,0,-1) gives a ratio of -0.5, which is left-handed.
             for (int i = 0; i < 3; i++)
             {
-                double dude = res[2].mcMat.m[i, 0].d_value;
+                double drdw_i = res[2].mcMat.m[i, 0].d_value;
                 double cross_uv = mcMat_cross_uv.m[i, 0].d_value;
 
                 if (Math.Abs(cross_uv) > Const_OrthogonalityAbsZeroTolerance)
                 {
-                    if (Math.Abs(dude) <= Const_OrthogonalityAbsZeroTolerance)
+                    if (Math.Abs(drdw_i) <= Const_OrthogonalityAbsZeroTolerance)
                     {
                         return VACoordSys_Orthogonal.NOT_ORTHOGONAL;
                     }
                     if (firstRelation)
                     {
-                        if (MCVarious.deltaPrecision(lastRelation, dude / cross_uv) > Const_OrthogonalityTolerancePercentage)
+                        if (MCVarious.deltaPrecision(lastRelation, drdw_i / cross_uv) > Const_OrthogonalityTolerancePercentage)
                         {
                             return VACoordSys_Orthogonal.NOT_ORTHOGONAL;
                         }
                     }
                     else
                     {
-                        lastRelation = dude / cross_uv;
+                        lastRelation = drdw_i / cross_uv;
                         firstRelation = true;
                     }
                 }
                 else
                 {
-                    if (Math.Abs(dude) > Const_OrthogonalityAbsZeroTolerance)
+                    if (Math.Abs(drdw_i) > Const_OrthogonalityAbsZeroTolerance)
                     {
                         return VACoordSys_Orthogonal.NOT_ORTHOGONAL;
                     }
