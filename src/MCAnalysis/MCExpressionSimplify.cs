@@ -127,27 +127,27 @@ namespace SelvaVel
                                 if (ts.isLogFunction())
                                 {
                                     MCExpressionPlausibility expPlau = new MCExpressionPlausibility(this, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
-                                    MCExpressionPlausibility.MCPlausibilityTerm ripe = expPlau.getTermTypeData(fct_str);
+                                    MCExpressionPlausibility.MCPlausibilityTerm argTerm = expPlau.getTermTypeData(fct_str);
                                     // Brings the argument to a single product or fraction form, so
                                     // that a/b is recognised as FRACTION even when it is written
                                     // in another shape.
-                                    ripe = expPlau.unifyProductOrFractionTerm(ripe);
-                                    if (ripe.getTermType() == MCExpressionPlausibility.MCPlausibilityTermType.FRACTION)
+                                    argTerm = expPlau.unifyProductOrFractionTerm(argTerm);
+                                    if (argTerm.getTermType() == MCExpressionPlausibility.MCPlausibilityTermType.FRACTION)
                                     {
                                         // Numerator and denominator are simplified on their own
                                         // and must both be scalars. Otherwise the division string
                                         // below could not be formed.
-                                        MCSymTab result_num = simplify(((MCExpressionPlausibility.MCPlausibilityTermFraction)ripe).num, level + 1);
-                                        MCSymTab result_den = simplify(((MCExpressionPlausibility.MCPlausibilityTermFraction)ripe).den, level + 1);
+                                        MCSymTab result_num = simplify(((MCExpressionPlausibility.MCPlausibilityTermFraction)argTerm).num, level + 1);
+                                        MCSymTab result_den = simplify(((MCExpressionPlausibility.MCPlausibilityTermFraction)argTerm).den, level + 1);
                                         if (!result_num.isScalar())
                                         {
                                             throw new Exception("Fehler bei Auswertung der Skalarfunktion " + match.Value + "(). Der Zähler [" +
-                                                limitedOnEPSL(((MCExpressionPlausibility.MCPlausibilityTermFraction)ripe).num, 64) + "] des Arguments ist kein Skalar!");
+                                                limitedOnEPSL(((MCExpressionPlausibility.MCPlausibilityTermFraction)argTerm).num, 64) + "] des Arguments ist kein Skalar!");
                                         }
                                         if (!result_den.isScalar())
                                         {
                                             throw new Exception("Fehler bei Auswertung der Skalarfunktion " + match.Value + "(). Der Nenner [" +
-                                                limitedOnEPSL(((MCExpressionPlausibility.MCPlausibilityTermFraction)ripe).den, 64) + "] des Arguments ist kein Skalar!");
+                                                limitedOnEPSL(((MCExpressionPlausibility.MCPlausibilityTermFraction)argTerm).den, 64) + "] des Arguments ist kein Skalar!");
                                         }
                                         // The ratio is rebuilt with the same division formatting
                                         // as ordinary symbolic division. Only this string reaches
@@ -2026,9 +2026,9 @@ namespace SelvaVel
         {
             // Addition is delegated to doOperation with PLUS, and the result string comes from its
             // out parameter.
-            string meaningOfWife;
-            doOperation(out meaningOfWife, MCExprSymbolicOp.MCOP_PLUS, str1, str2);
-            return meaningOfWife;
+            string sumStr;
+            doOperation(out sumStr, MCExprSymbolicOp.MCOP_PLUS, str1, str2);
+            return sumStr;
         }
         // Subtraktion zweier Formel-Strings (Addition des negierten zweiten Strings)
         private string minusBraces(string str1, string str2, int level)
