@@ -552,12 +552,12 @@ namespace SelvaVel
                 {
                     throw new Exception("Bei der Integration konnte das Zwischenergebnis 'n' nicht gefunden werden!");
                 }
-                MCSymTab mcSymTariable = mcExpressionEval.eval(mcInfo_n.mcFct.fctStr, 0);
-                if (mcSymTariable.isRealScalar() == false)
+                MCSymTab mcSymTab_n = mcExpressionEval.eval(mcInfo_n.mcFct.fctStr, 0);
+                if (mcSymTab_n.isRealScalar() == false)
                 {
                     throw new Exception("Bei der Integration konnte das Zwischenergebnis, der Exponent 'n', nicht als reeller Skalar berechnet werden!");
                 }
-                double n = mcSymTariable.mcScalar.d_value;
+                double n = mcSymTab_n.mcScalar.d_value;
                 // 421 needs an integer n greater than 3, so n = 4 passes and n = 3 or 4.5 fails.
                 // 424 accepts any integer except -1, which covers negative n such as -2. Any other
                 // pattern number reaching this check is a table configuration error and throws.
@@ -574,7 +574,7 @@ namespace SelvaVel
                 }
                 if (v == false)
                     errorText =
-                        $"Das Zwischenergebnis 'n' wurde zu n=[{mcSymTariable.mcScalar.getValueAsStringToShow(MCOptions.MCPrecision.DISPLAY, false)}] berechnet. Für diesen Wert ist das ermittelte Integral nicht gültig! Abhilfe schafft eine Wahl eines anderen Exponenten.\r\n\r\nIntegral: [{mcPattern.initialForm}]";
+                        $"Das Zwischenergebnis 'n' wurde zu n=[{mcSymTab_n.mcScalar.getValueAsStringToShow(MCOptions.MCPrecision.DISPLAY, false)}] berechnet. Für diesen Wert ist das ermittelte Integral nicht gültig! Abhilfe schafft eine Wahl eines anderen Exponenten.\r\n\r\nIntegral: [{mcPattern.initialForm}]";
                 return v;
             }
 
@@ -603,24 +603,24 @@ namespace SelvaVel
                     b = 0;
                 else
                 {
-                    MCSymTab mcSymTariable = mcExpressionEval.eval(mcInfo.mcFct.fctStr, 0);
-                    if (mcSymTariable.isRealScalar() == false)
+                    MCSymTab mcSymTab_b = mcExpressionEval.eval(mcInfo.mcFct.fctStr, 0);
+                    if (mcSymTab_b.isRealScalar() == false)
                     {
                         throw new Exception("Bei der Integration konnte das Zwischenergebnis 'bcs' nicht als reeller Skalar berechnet werden!");
                     }
-                    b = mcSymTariable.mcScalar.d_value;
+                    b = mcSymTab_b.mcScalar.d_value;
                 }
                 mcInfo = symbolList.Find((x) => string.Compare(x.mcFct.name, "csc") == 0);
                 if (mcInfo == null)
                     c = 0;
                 else
                 {
-                    MCSymTab mcSymTariable = mcExpressionEval.eval(mcInfo.mcFct.fctStr, 0);
-                    if (mcSymTariable.isRealScalar() == false)
+                    MCSymTab mcSymTab_c = mcExpressionEval.eval(mcInfo.mcFct.fctStr, 0);
+                    if (mcSymTab_c.isRealScalar() == false)
                     {
                         throw new Exception("Bei der Integration konnte das Zwischenergebnis 'c' nicht als reeller Skalar berechnet werden!");
                     }
-                    c = mcSymTariable.mcScalar.d_value;
+                    c = mcSymTab_c.mcScalar.d_value;
                 }
                 // Pattern 395 only fits a sine sum (ty 1) and pattern 397 only fits a cosine sum
                 // (ty 2). A mismatch returns false without setting errorText, so the next table
