@@ -2067,9 +2067,9 @@ namespace MVDgl
                     // Only a page for the now-current graphics is added instead of rebuilding all
                     // tabs. The flag keeps the selection handler quiet while the page is inserted.
                     tabBuildInProgress = true;
-                    TabPage inpitTabPage = tabControlAddGraphicsPage(mvModel.mvGraphics);
+                    TabPage addedTabPage = tabControlAddGraphicsPage(mvModel.mvGraphics);
                     tabBuildInProgress = false;
-                    tabControlMain.SelectedTab = inpitTabPage;
+                    tabControlMain.SelectedTab = addedTabPage;
                     
                     errorString = MVModel.getReadInfoStringAboutDroppedObjects(failCounter);
                     if (errorString.Length > 0)
