@@ -379,7 +379,7 @@ namespace SelvaVel
         List<MCEquSumOperand> plysMergedList;
 
         string independentStrings = "0", dependentStrings = "0", tmpBasicMultiplier = string.Empty;
-        bool? hmad_AFound;
+        bool? radicandFound;
 
         string infoTxt = "Auflösen der Gleichung mit verschiedenen Radikanden nicht möglich! - keine Lösung gefunden!";
         string da = "Meldung"; // detailAction...
@@ -389,17 +389,17 @@ namespace SelvaVel
             foreach (MCEquSumDetailOperand mcTmpSumDtlOps in ((MCEquTermSum)mcTmpEquTerm).sumList)
             {
               plysMergedList = mcTmpSumDtlOps.productOrFractionList;
-              hmad_AFound = analyseProductOrFractionList(mcEval, plysMergedList, ref tmpBasicMultiplier);
-              if (!hmad_AFound.HasValue)
+              radicandFound = analyseProductOrFractionList(mcEval, plysMergedList, ref tmpBasicMultiplier);
+              if (!radicandFound.HasValue)
               {
-                MCEquStep_ForInformation eSfIxyS = new MCEquStep_ForInformation(T, xn,
+                MCEquStep_ForInformation infoStep = new MCEquStep_ForInformation(T, xn,
                   da, MCEquStep_ForInformation.MCInfoCode.END_WITH_NO_SOLUTION);
-                return eSfIxyS.doInformationStep(fL, fR, infoTxt);
+                return infoStep.doInformationStep(fL, fR, infoTxt);
               }
 
               // Summands that hold the radicand go to one side, all other summands to the other
               // with their sign flipped, giving "rooted part = rest".
-              if (hmad_AFound.Value)
+              if (radicandFound.Value)
               {
                 // Zusammenbau des anteiligen Terms für a^2 * pX2 usw., um sie reinzuklemmen:
                 MCExpression.doOperation(out independentStrings, MCExprSymbolicOp.MCOP_PLUS, independentStrings, mcTmpSumDtlOps.reAssemble());
@@ -416,15 +416,15 @@ namespace SelvaVel
             plysMergedList = (mcTmpEquTerm.getTermType() == MCEquTermType.PRODUCT)
                                ? ((MCEquTermProduct)mcTmpEquTerm).productOrFractionList
                                : ((MCEquTermFraction)mcTmpEquTerm).productOrFractionList;
-            hmad_AFound = analyseProductOrFractionList(mcEval, plysMergedList, ref tmpBasicMultiplier);
-            if (!hmad_AFound.HasValue)
+            radicandFound = analyseProductOrFractionList(mcEval, plysMergedList, ref tmpBasicMultiplier);
+            if (!radicandFound.HasValue)
             {
-              MCEquStep_ForInformation eSfIxyS = new MCEquStep_ForInformation(T, xn,
+              MCEquStep_ForInformation infoStep = new MCEquStep_ForInformation(T, xn,
                   da, MCEquStep_ForInformation.MCInfoCode.END_WITH_NO_SOLUTION);
-              return eSfIxyS.doInformationStep(fL, fR, infoTxt);
+              return infoStep.doInformationStep(fL, fR, infoTxt);
             }
 
-            if (hmad_AFound.Value)
+            if (radicandFound.Value)
             {
               MCExpression.doOperation(out independentStrings, MCExprSymbolicOp.MCOP_PLUS, independentStrings, mcTmpEquTerm.reAssemble());
             }
