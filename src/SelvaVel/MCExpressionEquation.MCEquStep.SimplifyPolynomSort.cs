@@ -191,27 +191,27 @@ namespace SelvaVel
                         else
                         {
                             // multiply the single numerator part onto it
-                            string fctFirstLife = fctSumOp.numerator;
+                            string numeratorStr = fctSumOp.numerator;
                             // Same numerator and denominator combination as in
                             // treatProductOrFraction: x/b times c/d becomes (x*c)/(b*d).
                             if (mulOp.hasNumerator())
                             {
-                                doOperation(out fctFirstLife, MCExprSymbolicOp.MCOP_MUL, fctFirstLife, mulOp.numerator);
+                                doOperation(out numeratorStr, MCExprSymbolicOp.MCOP_MUL, numeratorStr, mulOp.numerator);
                             }
-                            string fctSecondLife = "1";
+                            string denominatorStr = "1";
                             if (fctSumOp.hasDenominator() && mulOp.hasDenominator())
                             {
-                                doOperation(out fctSecondLife, MCExprSymbolicOp.MCOP_MUL, fctSumOp.denominator, mulOp.denominator);
+                                doOperation(out denominatorStr, MCExprSymbolicOp.MCOP_MUL, fctSumOp.denominator, mulOp.denominator);
                             }
                             else if (fctSumOp.hasDenominator())
                             {
-                                fctSecondLife = fctSumOp.denominator;
+                                denominatorStr = fctSumOp.denominator;
                             }
                             else if (mulOp.hasDenominator())
                             {
-                                fctSecondLife = mulOp.denominator;
+                                denominatorStr = mulOp.denominator;
                             }
-                            doOperation(out retStr, MCExprSymbolicOp.MCOP_DIV, fctFirstLife, fctSecondLife);
+                            doOperation(out retStr, MCExprSymbolicOp.MCOP_DIV, numeratorStr, denominatorStr);
                             retStr = TPlb.checkPlausibility(retStr);
                             doOperation(out mcLRReturnInfo.fctStr, MCExprSymbolicOp.MCOP_PLUS, mcLRReturnInfo.fctStr, retStr);
                         }
