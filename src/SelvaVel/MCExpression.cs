@@ -2043,9 +2043,9 @@ namespace SelvaVel
         /// </summary>
         public static String getPowerFunctionString(String multiplier, double power, double tolerance = Const_ExponentGanzzahlToleranceForAlter)
         {
-            var scGlanzTest = new MCScalar(power);
-            scGlanzTest.alterGanzzahlWithTolerance(tolerance);
-            power = scGlanzTest.d_value;
+            var powerScalar = new MCScalar(power);
+            powerScalar.alterGanzzahlWithTolerance(tolerance);
+            power = powerScalar.d_value;
 
             if (power == 0.0 || string.Compare(multiplier, "1") == 0)
             {
