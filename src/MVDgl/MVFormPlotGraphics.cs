@@ -131,16 +131,16 @@ namespace MVDgl
             return true;
          }
          //--- testen - org \in new? ---------------------------------------------
-         foreach (string ortem in localCheckedGraphicsNamesList)
+         foreach (string graphicsName in localCheckedGraphicsNamesList)
          {
-            if (!pOrgCheckedGraphicsNamesList.Contains(ortem))
+            if (!pOrgCheckedGraphicsNamesList.Contains(graphicsName))
             {
                return true;
             }
          }
-         foreach (string ortem in pOrgCheckedGraphicsNamesList)
+         foreach (string graphicsName in pOrgCheckedGraphicsNamesList)
          {
-            if (!localCheckedGraphicsNamesList.Contains(ortem))
+            if (!localCheckedGraphicsNamesList.Contains(graphicsName))
             {
                return true;
             }
