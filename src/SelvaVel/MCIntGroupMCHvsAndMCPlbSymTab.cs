@@ -69,11 +69,11 @@ namespace SelvaVel
                     {
                         bool found = false;
 
-                        string opposand = operand.getOperand();
-                        string opposand_pos = opposand;
-                        string opposand_neg = opposand;
+                        string operandStr = operand.getOperand();
+                        string operandStr_pos = operandStr;
+                        string operandStr_neg = operandStr;
 
-                        MatchCollection args = rxSymbolOrNumber.Matches(opposand);
+                        MatchCollection args = rxSymbolOrNumber.Matches(operandStr);
                         // Matches are walked from the last to the first, but the method returns on
                         // the first Hvs it handles, so only the right-most Hvs in the operand is
                         // ever processed.
@@ -83,7 +83,7 @@ namespace SelvaVel
                             {
                                 // rest[0] repraesentiert den ersten Wert im Rest, also den ersten Parameter der MCise_Function
                                 string firstArgOfFunction =
-                                    getFirstAndSecondFctArg(mcHeavisideFunction, opposand.Substring(args[j].Index + args[j].Length), out string secondArgOfFunction, out string argOfFunction);
+                                    getFirstAndSecondFctArg(mcHeavisideFunction, operandStr.Substring(args[j].Index + args[j].Length), out string secondArgOfFunction, out string argOfFunction);
 
                                 // The offset parameter must not depend on the integration
                                 // variable; otherwise the split point would move with t and the
@@ -101,10 +101,10 @@ namespace SelvaVel
                                 if (!T.isReallyIndependentOf(secondArgOfFunction, t))
                                 {
                                     // first ersetze _3*Hvs(_1-_2) durch _3*Hvs(1)
-                                    opposand_pos = opposand_pos.Substring(0, args[j].Index) + "1" + opposand_pos.Substring(args[j].Index + args[j].Length + firstArgOfFunction.Length + 2); // + 2 == Länge der Hvs-Klammern
+                                    operandStr_pos = operandStr_pos.Substring(0, args[j].Index) + "1" + operandStr_pos.Substring(args[j].Index + args[j].Length + firstArgOfFunction.Length + 2); // + 2 == Länge der Hvs-Klammern
                                     // The negative variant substitutes "0" for the same Hvs(...)
                                     // span, so both variants differ only in the step factor.
-                                    opposand_neg = opposand_neg.Substring(0, args[j].Index) + "0" + opposand_neg.Substring(args[j].Index + args[j].Length + firstArgOfFunction.Length + 2);
+                                    operandStr_neg = operandStr_neg.Substring(0, args[j].Index) + "0" + operandStr_neg.Substring(args[j].Index + args[j].Length + firstArgOfFunction.Length + 2);
 
                                     MCExpressionPlausibility mcplb = new MCExpressionPlausibility(T, MCExpressionPlausibility.MCPlbPurpose.INTEGRATION);
 
@@ -259,11 +259,11 @@ namespace SelvaVel
 
                                                     if (operand.hasNumerator())
                                                     {
-                                                        operand.numerator = opposand_pos;
+                                                        operand.numerator = operandStr_pos;
                                                     }
                                                     else
                                                     {
-                                                        operand.denominator = opposand_pos;
+                                                        operand.denominator = operandStr_pos;
                                                     }
 
                                                     // The integration result is stored on mcIntPart and
@@ -285,11 +285,11 @@ namespace SelvaVel
 
                                                     if (operand.hasNumerator())
                                                     {
-                                                        operand.numerator = opposand_neg;
+                                                        operand.numerator = operandStr_neg;
                                                     }
                                                     else
                                                     {
-                                                        operand.denominator = opposand_neg;
+                                                        operand.denominator = operandStr_neg;
                                                     }
 
                                                     mcDefinedZeroPart.mcFct = new MCFct("Hvs0RekFct", mcplb.checkPlausibility(mcIntPart.reassemble_fx()));
@@ -328,11 +328,11 @@ namespace SelvaVel
 
                                                 if (operand.hasNumerator())
                                                 {
-                                                    operand.numerator = opposand_pos;
+                                                    operand.numerator = operandStr_pos;
                                                 }
                                                 else
                                                 {
-                                                    operand.denominator = opposand_pos;
+                                                    operand.denominator = operandStr_pos;
                                                 }
 
                                                 mcintPartIntegrationParams.mcFct = new MCFct("Hvs1RekFct", mcplb.checkPlausibility(mcIntPart.reassemble_fx()));
@@ -362,11 +362,11 @@ namespace SelvaVel
 
                                                 if (operand.hasNumerator())
                                                 {
-                                                    operand.numerator = opposand_neg;
+                                                    operand.numerator = operandStr_neg;
                                                 }
                                                 else
                                                 {
-                                                    operand.denominator = opposand_neg;
+                                                    operand.denominator = operandStr_neg;
                                                 }
 
                                                 mcintPartIntegrationParams.mcFct = new MCFct("Hvs0RekFct", mcplb.checkPlausibility(mcIntPart.reassemble_fx()));
