@@ -713,14 +713,14 @@ namespace MVDgl
                 MVCoordSys ps = mvCalcParams.cs;
 
                 // The log-scale check uses the left end of the x range widened to include x0.
-                double up_smax = Math.Min( this.x0, this.xmin );
+                double xStart = Math.Min( this.x0, this.xmin );
 
 
                 if( ps.xStyle == MVCoordSys.mvCSStyle.LOGARITHM )
                     {
-                    if( up_smax <= 0.0 )
+                    if( xStart <= 0.0 )
                         {
-                        rc_str = "Das Koordinatensystem ist mit logarithmischer x-Skala definiert, der Startwert [" + up_smax.ToString() + "] ist aber kleiner oder gleich Null!";
+                        rc_str = "Das Koordinatensystem ist mit logarithmischer x-Skala definiert, der Startwert [" + xStart.ToString() + "] ist aber kleiner oder gleich Null!";
                         return MVSinglePlotError.LOG_SCALE_BUT_NEGATIVE_DATA;
                         }
                     }
