@@ -115,8 +115,8 @@ namespace MVDgl
 
 			// Start with the solver method chosen in the options. If no known method matches, the
 			// list stays empty.
-			MVDglMethod Dgl_imeMethod = MVVarious.mvDglMethodList.Find(x => x.mvMethodType == mvOpt.mvDglNMethodType);
-			if (Dgl_imeMethod != null) mvMethodList.Add(Dgl_imeMethod.getCopy());
+			MVDglMethod tMethod = MVVarious.mvDglMethodList.Find(x => x.mvMethodType == mvOpt.mvDglNMethodType);
+			if (tMethod != null) mvMethodList.Add(tMethod.getCopy());
 
 			updateComboBoxName();
 
