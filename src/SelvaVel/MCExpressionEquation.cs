@@ -41,10 +41,10 @@ namespace SelvaVel
 
         private const double Const_SideValuesGanzzahl_k_Tolerance = 0.01; // Toleranzwert für das Ganzzahl-k bei Seitenwerten
 
-        private const double Const_TrigCheckAlphaMultiplier_Tolerance = (double) 1.0E-10; // Faktor zur Bestimmung der Toleranz bein Trig. Prüfung auf 90° usw.
+        private const double Const_TrigCheckAlphaMultiplier_Tolerance = 1.0E-10; // Faktor zur Bestimmung der Toleranz bein Trig. Prüfung auf 90° usw.
 
-        private const double Const_TrivialSolutionRatioThreshold = (double) 1.0E-08; // zweite Nullstellenprüfung [Verhältnisprüfung] (ab dieser Schwelle als Nullstelle ansehen)
-        private const double Const_TrivialSolutionMaxValueThreshold = (double) 1.0E-08; // zweite Nullstellenprüfung [einfache Max-Abweichung] (ab dieser Schwelle als Nullstelle ansehen)
+        private const double Const_TrivialSolutionRatioThreshold = 1.0E-08; // zweite Nullstellenprüfung [Verhältnisprüfung] (ab dieser Schwelle als Nullstelle ansehen)
+        private const double Const_TrivialSolutionMaxValueThreshold = 1.0E-08; // zweite Nullstellenprüfung [einfache Max-Abweichung] (ab dieser Schwelle als Nullstelle ansehen)
 
         /// <summary>
         /// Bounds the recursion depth so that a solving path that keeps calling itself ends.

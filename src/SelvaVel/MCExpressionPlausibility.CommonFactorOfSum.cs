@@ -14,7 +14,7 @@ namespace SelvaVel
         /// constant answers; a proposed constant is accepted if the two
         /// expressions evaluate to approximately the same number.
         /// </summary>
-        private const double Const_deltaEqualWithFactor_Tolerance = (double)1e-6;
+        private const double Const_deltaEqualWithFactor_Tolerance = 1e-6;
 
         /// <summary>
         /// Tries to pull a common multiplicative factor out of a sum by walking the operands of its

@@ -36,7 +36,7 @@ namespace SelvaVel
         {
             expression = String.Empty;
             dependencyStr = String.Empty;
-            gradeOfDerivative = (int)0;
+            gradeOfDerivative = 0;
             guideStr = String.Empty;
             active = true;
         }
@@ -45,7 +45,7 @@ namespace SelvaVel
         {
             expression = String.Empty;
             dependencyStr = depStr;
-            gradeOfDerivative = (int)0;
+            gradeOfDerivative = 0;
             guideStr = String.Empty;
             active = true;
         }

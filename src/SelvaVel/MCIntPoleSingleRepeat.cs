@@ -11,12 +11,12 @@ namespace SelvaVel
         public string m1Str;
         public string b1Str;
 
-        private const double Const_GanzzahlToleranceForN = (double)1e-5;
+        private const double Const_GanzzahlToleranceForN = 1e-5;
 
         public MCIntPoleSingleRepeat()
         {
-            m1 = (double)0;
-            b1 = (double)0;
+            m1 = 0.0;
+            b1 = 0.0;
             m1Str = string.Empty;
             b1Str = string.Empty;
         }
@@ -26,8 +26,8 @@ namespace SelvaVel
         /// </summary>
         public MCIntPoleSingleRepeat(string b, string m)
         {
-            m1 = (double)0;
-            b1 = (double)0;
+            m1 = 0.0;
+            b1 = 0.0;
             m1Str = m;
             b1Str = b;
         }
