@@ -615,29 +615,28 @@ namespace MVDgl
                 mcAddFct_yhp = new MCAddDglFct("yF");
                 mcAddFct_yhp.mcAddFctType = MCAddDglFct.MCAddFctType.COMPUTED_FULL_SOL;
                 mcAddFct_yhp.mcScalarList = new List<MCScalar>();
-                MCAddDglFct mcAFBlkb = mcAddFct_yhp;
                 string param;
                 int ni = 1;
                 string homRcStr = "0";
 
 
-                if (mcScN != null) mcAFBlkb.mcScalarList.Add(mcScN);
-                if (alpha != null) mcAFBlkb.mcScalarList.Add(alpha);
+                if (mcScN != null) mcAddFct_yhp.mcScalarList.Add(mcScN);
+                if (alpha != null) mcAddFct_yhp.mcScalarList.Add(alpha);
                 MCScalar Ci_Sc = new MCScalar("_C" + ni.ToString(), xSol.m[0, 0]);
                 param = Ci_Sc.name + "*" + bessel_1;
 
                 MCExpression.doOperation(out homRcStr, MCExpression.MCExprSymbolicOp.MCOP_PLUS, homRcStr, param);
-                mcAFBlkb.mcScalarList.Add(Ci_Sc);
+                mcAddFct_yhp.mcScalarList.Add(Ci_Sc);
                 Ci.Add(Ci_Sc);
                 ni++;
                 Ci_Sc = new MCScalar("_C" + ni.ToString(), xSol.m[1, 0]);
                 param =  Ci_Sc.name + "*" + bessel_2;
 
                 MCExpression.doOperation(out homRcStr, MCExpression.MCExprSymbolicOp.MCOP_PLUS, homRcStr, param);
-                mcAFBlkb.mcScalarList.Add(Ci_Sc);
+                mcAddFct_yhp.mcScalarList.Add(Ci_Sc);
                 Ci.Add(Ci_Sc);
                 ni++;
-                mcAFBlkb.mcFct.fctStr = homRcStr;
+                mcAddFct_yhp.mcFct.fctStr = homRcStr;
                 if (mcAddFct_yhp == null)
                 {
                     return MCSolutionError.UNSOLVED_COMPLETE_SOLUTION;

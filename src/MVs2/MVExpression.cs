@@ -101,9 +101,7 @@ namespace MVs2
 
         public static string getPreparedPlotNameString(string name)
 		{
-			string tmpStr = name.Trim();
-			
-			return tmpStr;
+			return name.Trim();
 		}
 
 		public static string prepareForProcessing(string str)

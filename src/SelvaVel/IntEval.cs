@@ -514,8 +514,7 @@ namespace SelvaVel
       {
          // There is no power to check here; the pattern is selected by the exact function string
          // alone.
-         bool b = string.Compare (fS, fctStr) == 0;
-         return b;
+         return string.Compare (fS, fctStr) == 0;
       }    // isHit ()
 
       // +++ virtuals, overrides:
