@@ -121,7 +121,7 @@ namespace MVDgl
         private void updateDataGridView()
         {
            // Keep name of current selected row
-           string currentRow = (string)this.dataGridView.CurrentRow?.Cells[0]?.Value ?? string.Empty;
+           string currentRow = (string)this.dataGridView.CurrentRow?.Cells[Const_ColumnScalarName]?.Value ?? string.Empty;
            int currentRowIndex = this.dataGridView.CurrentRow?.Index ?? -1;
 
            this.dataGridView.Rows.Clear();
@@ -135,7 +135,7 @@ namespace MVDgl
 
                if (String.Compare(scalarInternalSystemArray[i].name, currentRow) == 0)
                {
-                   this.dataGridView.CurrentCell = dataGridView.Rows[rowIdx].Cells[0];
+                   this.dataGridView.CurrentCell = dataGridView.Rows[rowIdx].Cells[Const_ColumnScalarName];
                    currentRowFound = true;
                }
 
@@ -183,14 +183,14 @@ namespace MVDgl
 
                if (String.Compare(mcSc.name, currentRow) == 0)
                {
-                   this.dataGridView.CurrentCell = dataGridView.Rows[newRowIndex].Cells[0];
+                   this.dataGridView.CurrentCell = dataGridView.Rows[newRowIndex].Cells[Const_ColumnScalarName];
                    currentRowFound = true;
                }
            }
 
            if (!currentRowFound && (currentRowIndex >= 0) && (currentRowIndex < this.dataGridView.Rows.Count))
            {
-                 this.dataGridView.CurrentCell = dataGridView.Rows[currentRowIndex].Cells[0];
+                 this.dataGridView.CurrentCell = dataGridView.Rows[currentRowIndex].Cells[Const_ColumnScalarName];
            }
         }
 
@@ -212,7 +212,7 @@ namespace MVDgl
             }
             else
             {
-                currVarName = (string)this.dataGridView.Rows[rowIndex].Cells[0].Value ?? string.Empty;
+                currVarName = (string)this.dataGridView.Rows[rowIndex].Cells[Const_ColumnScalarName].Value ?? string.Empty;
             }
 
             MVFormAddConstGlobal mvMForm = new MVFormAddConstGlobal(this, this.pOrgModel, this.localPlotList, this.localScalarList, currVarName);
@@ -240,7 +240,7 @@ namespace MVDgl
         {
             try
             {
-                if (e.ColumnIndex == 0)
+                if (e.ColumnIndex == Const_ColumnScalarName)
                 {
                     string newName = MVExpression.getPreparedNameString((string)this.dataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Value ?? string.Empty);
                     string subStrInfoText = string.Empty;
@@ -391,7 +391,7 @@ namespace MVDgl
                     return;
                 }
 
-                string scalarName = (string)this.dataGridView.Rows[e.RowIndex].Cells[0].Value;
+                string scalarName = (string)this.dataGridView.Rows[e.RowIndex].Cells[Const_ColumnScalarName].Value;
                 var entry = this.localScalarList.Find
                 (
                    delegate (MCScalar x)

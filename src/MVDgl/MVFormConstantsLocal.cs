@@ -143,7 +143,7 @@ public class MVFormConstantsLocal : Form
 		// The current name and row are read before Rows.Clear, so the selection can be restored
 		// after the rebuild. First by name, so a renamed or re-sorted entry is found again, then
 		// by the old row index.
-		string currentScalarName = this.dataGridView.CurrentRow?.Cells[0]?.Value as string ?? string.Empty;
+		string currentScalarName = this.dataGridView.CurrentRow?.Cells[Const_ColumnScalarName]?.Value as string ?? string.Empty;
 		int currentRowIndex      = this.dataGridView.CurrentRow?.Index ?? -1;
 		dataGridView.Rows.Clear();
 

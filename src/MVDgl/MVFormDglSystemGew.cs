@@ -381,8 +381,8 @@ namespace MVDgl {
             // In the first pass every row is checked, so all errors are reported together before
             // anything is built.
             foreach(DataGridViewRow r in this.dataGridViewOrdersN.Rows) {
-                string strName = (string)r.Cells[0].Value;
-                if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
+                string strName = (string)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctName].Value;
+                if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctOrderN].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR)
                     rc_Str += "- Ordnung von " + strName + ". \t- ErrorCode [" + rc1.ToString() + "]\r\n";
                 else {
                     // In this pass the check is made after truncation, so 10.9 counts as 10 and
@@ -398,8 +398,8 @@ namespace MVDgl {
                 // order cap of 200, not the single order cap.
                 int i = 0;
                 foreach(DataGridViewRow r in this.dataGridViewOrdersN.Rows) {
-                    MVDglSysGew.MVDglSysFct sysFct = new MVDglSysGew.MVDglSysFct((string)r.Cells[0].Value);
-                    if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[1].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) {
+                    MVDglSysGew.MVDglSysFct sysFct = new MVDglSysGew.MVDglSysFct((string)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctName].Value);
+                    if((rc1 = MVExpression.getDoubleFromStringWithErrorCode((string)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctOrderN].Value, out double result, this.mcExpressionEval)) != MVExpression.RCDouble.NO_ERROR) {
                         rc_Str += "- Ordnung von " + sysFct.name + ". \t- ErrorCode [" + rc1.ToString() + "]\r\n";
                         break;
                     }
@@ -423,7 +423,7 @@ namespace MVDgl {
                         }
                     }
                     // Checkbox value true shows the function (LEFT coordinate system), false hides it.
-                    sysFct.visibleInCoordSys = (bool)r.Cells[2].Value ? MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.LEFT : MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE;
+                    sysFct.visibleInCoordSys = (bool)r.Cells[MVFormDglSystemGew.Const_ColumnSysFctVisible].Value ? MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.LEFT : MVDglSysGew.MVDglSysFct.MVDglSysGewCoordSys.NONE;
                     // A function keeps its earlier pen. Otherwise it gets the first pen not used
                     // by the functions already added in this pass, so the pens depend on the row
                     // order.

@@ -105,7 +105,7 @@ namespace MVDgl
                 // Matching is case-sensitive, and a null or empty name selects no row.
                 if (grNameToSelect?.Length > 0 && string.Compare(grDef.name, grNameToSelect) == 0)
                 {
-                    dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newRowsIndex].Cells[0]; // set current cell at appropriate row
+                    dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newRowsIndex].Cells[Const_ColumnGraphicName]; // set current cell at appropriate row
                 }
             }
             // This is called explicitly so the plot checkboxes reflect the selected page even if
@@ -189,7 +189,7 @@ namespace MVDgl
                 // This must run before the new page is looked up. It stores the current checkbox
                 // state into the previously shown page's list before the field is re-pointed.
                 getPlotData();
-                string mvGrName = (string)(dataGridViewGraphics.CurrentRow?.Cells[0].Value ?? string.Empty);
+                string mvGrName = (string)(dataGridViewGraphics.CurrentRow?.Cells[Const_ColumnGraphicName].Value ?? string.Empty);
                 MVGraphics graphics = localGraphicsList.Find(x => string.Compare(x.name, mvGrName) == 0);
 
                 if (graphics != null)
@@ -232,7 +232,7 @@ namespace MVDgl
                 { // only for valid row entry:
                     return;
                 }
-                string mvGrName = (string)dataGridViewGraphics.Rows[e.RowIndex].Cells[0].Value;
+                string mvGrName = (string)dataGridViewGraphics.Rows[e.RowIndex].Cells[Const_ColumnGraphicName].Value;
                 MVGraphics graphics = localGraphicsList.Find(x => string.Compare(mvGrName, x.name) == 0);
                 if (graphics == null)
                 {
@@ -273,7 +273,7 @@ namespace MVDgl
                 { // only for valid row entry:
                     return;
                 }
-                string plotName = (string)dataGridViewPlots.Rows[e.RowIndex].Cells[1].Value;
+                string plotName = (string)dataGridViewPlots.Rows[e.RowIndex].Cells[Const_ColumnPlotName].Value;
                 MVSinglePlot plot = pOrgModel.mvSinglePlotList.Find(x => string.Compare(plotName, x.name) == 0);
                 if (plot == null)
                 {
@@ -431,7 +431,7 @@ namespace MVDgl
                 localGraphicsList.Insert(newIndex, graphics);
 
                 dialogDataChanged = true;
-                dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newIndex].Cells[0]; // set current cell at appropriate row
+                dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newIndex].Cells[Const_ColumnGraphicName]; // set current cell at appropriate row
                 // The call loads the new, empty page's plot ticks after the store for the previous
                 // page.
                 dataGridViewGraphics_SelectionChanged(null, null);
@@ -484,7 +484,7 @@ namespace MVDgl
                 dataGridViewGraphics.Rows.RemoveAt(currentGraphicsIndex);
                 dataGridViewGraphics.Rows.Insert(newIndex, new object[] { graphics.name });
 
-                dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newIndex].Cells[0]; // set current cell at appropriate row
+                dataGridViewGraphics.CurrentCell = dataGridViewGraphics.Rows[newIndex].Cells[Const_ColumnGraphicName]; // set current cell at appropriate row
                 // The call refreshes the plot ticks for the moved page, which is still the same
                 // page object.
                 dataGridViewGraphics_SelectionChanged(null, null);
