@@ -93,7 +93,7 @@ namespace MVDgl
                 // the page.
                 if ((mvPlotL = mvModel.mvSinglePlotList.Find(x => string.Compare(x.name, mvFctDef.name) == 0)) == null)
                 {
-                    if (mvModel.mvSinglePlotList.Count < 300)
+                    if (mvModel.mvSinglePlotList.Count < MVModel.Const_MaxPlotsCount)
                     {
                         mvModel.mvSinglePlotList.Add(mvFctDef);
                         mvGraphics.mvPlotNamesList.Add(mvFctDef.name);
@@ -131,7 +131,7 @@ namespace MVDgl
                 MVSinglePlot mvPlotL;
                 if ((mvPlotL = mvModel.mvSinglePlotList.Find(x => string.Compare(x.name, mvDatasetDef.name) == 0)) == null)
                 {
-                    if (mvModel.mvSinglePlotList.Count < 300)
+                    if (mvModel.mvSinglePlotList.Count < MVModel.Const_MaxPlotsCount)
                     {
                         mvModel.mvSinglePlotList.Add(mvDatasetDef);
                         mvGraphics.mvPlotNamesList.Add(mvDatasetDef.name);

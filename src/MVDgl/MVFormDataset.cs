@@ -302,9 +302,9 @@ namespace MVDgl
                         {
                             this.localPlotList.Remove(cSp);
                         }
-                        else if (this.localPlotList.Count >= 300)
+                        else if (this.localPlotList.Count >= MVModel.Const_MaxPlotsCount)
                         {
-                            MessageBox.Show("Die maximale Anzahl [" + 300.ToString() + "] von Plots ist bereits erreicht! Die Datenreihe kann nicht in die Liste aufgenommen werden!", "Hinweis", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning);
+                            MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount.ToString() + "] von Plots ist bereits erreicht! Die Datenreihe kann nicht in die Liste aufgenommen werden!", "Hinweis", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning);
                             return;
                         }
                         

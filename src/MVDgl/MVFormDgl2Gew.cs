@@ -284,9 +284,9 @@ namespace MVDgl
                 {
                     this.localPlotList.Remove(tmpPlot);
                 }
-                else if (this.localPlotList.Count >= 300)
+                else if (this.localPlotList.Count >= MVModel.Const_MaxPlotsCount)
                 {
-                    MessageBox.Show("Die maximale Anzahl [" + 300.ToString() + "] von Plots ist bereits erreicht! Die Differentialgleichung kann nicht in die Liste aufgenommen werden!", "Hinweis",
+                    MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount.ToString() + "] von Plots ist bereits erreicht! Die Differentialgleichung kann nicht in die Liste aufgenommen werden!", "Hinweis",
                         MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                     return false;
                 }

@@ -702,9 +702,9 @@ namespace MVDgl
 						// A plot of another kind with the same name is replaced. The limit of 300
 						// plots applies only when a new name is added.
 						if (findMacroPlot != null) localPlotList.Remove(findMacroPlot);
-						else if (this.localPlotList.Count >= 300)
+						else if (this.localPlotList.Count >= MVModel.Const_MaxPlotsCount)
 							{
-							MessageBox.Show("Die maximale Anzahl [" + 300.ToString() +
+							MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount.ToString() +
 								"] von Plots ist bereits erreicht! Die Differentialgleichung kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 							return;
 							}

@@ -925,8 +925,8 @@ namespace MVDgl {
                         // path skips the 300-plot limit, because the count does not grow.
                         if(localPlot != null)
                             this.localPlotList.Remove(localPlot);
-                        else if(this.localPlotList.Count >= 300) {
-                            System.Windows.Forms.MessageBox.Show("Die maximale Anzahl [" + 300.ToString() +
+                        else if(this.localPlotList.Count >= MVModel.Const_MaxPlotsCount) {
+                            System.Windows.Forms.MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount.ToString() +
                                 "] von Plots ist bereits erreicht! Die Differentialgleichung kann nicht in die Liste aufgenommen werden!", "Hinweis",
                                 System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning);
                             return;

@@ -398,9 +398,9 @@ namespace MVDgl
                         {
                             localPlotList.Remove(twpSP);
                         }
-                        else if (localPlotList.Count >= 300)
+                        else if (localPlotList.Count >= MVModel.Const_MaxPlotsCount)
                         {
-                            MessageBox.Show("Die maximale Anzahl [" + 300 + "] von Plots ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!",
+                            MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount + "] von Plots ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!",
                                 "Hinweis",
                                 MessageBoxButtons.OKCancel,
                                 MessageBoxIcon.Warning);

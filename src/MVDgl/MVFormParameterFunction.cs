@@ -318,8 +318,8 @@ namespace MVDgl {
 						if (foundSPL != null) {
 							localPlotList.Remove(foundSPL);
 						} else {
-							if (localPlotList.Count >= 300) {
-								MessageBox.Show("Die maximale Anzahl [" + 300.ToString() + "] von Plots ist bereits erreicht! Die Parameterfunktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+							if (localPlotList.Count >= MVModel.Const_MaxPlotsCount) {
+								MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxPlotsCount.ToString() + "] von Plots ist bereits erreicht! Die Parameterfunktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 								return;
 							}
 						}

@@ -1013,8 +1013,8 @@ namespace MVDgl
                 localPlotList[index2Highlight] = mvSP;
               }
               else // plot not found -> define new one by name
-              { if (localPlotList.Count >= 300) 
-                { MessageBox.Show("Die maximale Anzahl ["+ 300.ToString()
+              { if (localPlotList.Count >= MVModel.Const_MaxPlotsCount) 
+                { MessageBox.Show("Die maximale Anzahl ["+ MVModel.Const_MaxPlotsCount.ToString()
                                   + "] von Plots ist bereits erreicht! "
                                   + "Die Funktion "
                                   + "kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
