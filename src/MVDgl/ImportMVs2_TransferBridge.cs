@@ -167,7 +167,7 @@ namespace MVDgl
                 MCScalar mcScalarL;
                 if ((mcScalarL = mvModel.mcScalarList.Find(x => string.Compare(x.name, mvs2ConstDef.name) == 0)) == null)
                 {
-                    if (mvModel.mcScalarList.Count < 200)
+                    if (mvModel.mcScalarList.Count < MVModel.Const_MaxConstantsCount)
                     {
                         mvModel.mcScalarList.Add(mcScalar);
                     }

@@ -165,9 +165,9 @@ namespace MVDgl
                             {
                                 // The limit applies only when a constant is added, so editing
                                 // still works once the list is full.
-                                if (this.pOrgScalarList.Count >= 200)
+                                if (this.pOrgScalarList.Count >= MVModel.Const_MaxConstantsCount)
                                 {
-                                    MessageBox.Show("Die maximale Anzahl [" + 200.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                                    MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxConstantsCount.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                                     return;
                                 }
                                 else

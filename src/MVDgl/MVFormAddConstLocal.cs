@@ -196,9 +196,9 @@ namespace MVDgl
                     { // nein, einfach hinten im Scalaren-Vector anhängen!
                         // Example: with 200 constants stored, a new name is refused while an
                         // existing one can still be overwritten.
-                        if (pOrgScalarList.Count >= 200)
+                        if (pOrgScalarList.Count >= MVModel.Const_MaxConstantsCount)
                         {
-                            System.Windows.Forms.MessageBox.Show("Die maximale Anzahl [" + 200.ToString() + "]" +
+                            System.Windows.Forms.MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxConstantsCount.ToString() + "]" +
                                                                  " von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!",
                                                                  "Hinweis",
                                                                  System.Windows.Forms.MessageBoxButtons.OKCancel,

@@ -510,9 +510,9 @@ namespace MVDgl
                                 // Only new constants count against the limit of 200; overwriting
                                 // an existing name is always allowed, and reaching the limit stops
                                 // the rest of the drop.
-                                if (this.localScalarList.Count >= 200)
+                                if (this.localScalarList.Count >= MVModel.Const_MaxConstantsCount)
                                 {
-                                    MessageBox.Show("Die maximale Anzahl [" + 200.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                                    MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxConstantsCount.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                                     break;
                                 }
 

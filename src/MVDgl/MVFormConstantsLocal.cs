@@ -477,8 +477,8 @@ public class MVFormConstantsLocal : Form
 							// The list is capped at 200 local constants. Once the cap is reached,
 							// the remaining dropped constants are skipped as well, because the
 							// loop breaks.
-							if( this.localScalarList.Count >= 200 ) {
-								MessageBox.Show( "Die maximale Anzahl [" + 200.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!",
+							if( this.localScalarList.Count >= MVModel.Const_MaxConstantsCount ) {
+								MessageBox.Show( "Die maximale Anzahl [" + MVModel.Const_MaxConstantsCount.ToString() + "] von Konstanten ist bereits erreicht! Die Konstante kann nicht in die Liste aufgenommen werden!",
 										"Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning );
 								break;
 								}
