@@ -948,9 +948,9 @@ namespace MVDgl
                         }
                         else
                         {
-                            if (hostAddFctList.Count >= 200)
+                            if (hostAddFctList.Count >= MVModel.Const_MaxAddFctsCount)
                             {
-                                MessageBox.Show("Die maximale Anzahl [" + 200.ToString() + "] von Zusatzfunktionen ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                                MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxAddFctsCount.ToString() + "] von Zusatzfunktionen ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                                 return;
                             }
 
@@ -1215,9 +1215,9 @@ namespace MVDgl
                 }
                 else
                 {
-                    if (addFctList.Count >= 200)
+                    if (addFctList.Count >= MVModel.Const_MaxAddFctsCount)
                     {
-                        MessageBox.Show("Die maximale Anzahl [" + 200.ToString() + "] von Zusatzfunktionen ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                        MessageBox.Show("Die maximale Anzahl [" + MVModel.Const_MaxAddFctsCount.ToString() + "] von Zusatzfunktionen ist bereits erreicht! Die Funktion kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
                         return (!rc);
                     }
 

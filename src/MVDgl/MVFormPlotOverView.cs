@@ -1087,8 +1087,8 @@ namespace MVDgl
                 addFctList[index2Highlight] = (MVAddDglFct)mvSP;
               }
               else 
-              { if (addFctList.Count >= 200) 
-                { MessageBox.Show("Die maximale Anzahl ["+ 200.ToString()
+              { if (addFctList.Count >= MVModel.Const_MaxAddFctsCount) 
+                { MessageBox.Show("Die maximale Anzahl ["+ MVModel.Const_MaxAddFctsCount.ToString()
                                   + "] von Zusatzfunktionen ist bereits erreicht! "
                                   + "Die Funktion "
                                   + "kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
@@ -1316,8 +1316,8 @@ namespace MVDgl
             }
           }
           else // additional function not found -> define new one by name
-          { if (addFctList.Count >= 200) 
-            { MessageBox.Show("Die maximale Anzahl ["+ 200.ToString()
+          { if (addFctList.Count >= MVModel.Const_MaxAddFctsCount) 
+            { MessageBox.Show("Die maximale Anzahl ["+ MVModel.Const_MaxAddFctsCount.ToString()
                               + "] von Zusatzfunktionen ist bereits erreicht! "
                               + "Die Funktion "
                               + "kann nicht in die Liste aufgenommen werden!", "Hinweis", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
