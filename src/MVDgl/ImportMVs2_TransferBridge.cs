@@ -31,10 +31,10 @@ namespace MVDgl
 
             // The page limit is checked before anything is built, so a full model is left
             // untouched.
-            if (mvModel.mvGraphicsList.Count >= 200)
+            if (mvModel.mvGraphicsList.Count >= MVModel.Const_MaxGraphicsCount)
             {
                 droppedMaximumGraphicsCounter++;
-                rcStr = @"Die maximale Anzahl von [" + 200.ToString() + @"] Grafikseiten ist bereits erreicht!";
+                rcStr = @"Die maximale Anzahl von [" + MVModel.Const_MaxGraphicsCount.ToString() + @"] Grafikseiten ist bereits erreicht!";
 
                 return ImportMVs2Error.MAX_GRAPHICS_COUNT_REACHED;
             }
