@@ -264,7 +264,6 @@ namespace MCAnalysis
                 }
             }
             MCScalar a = new MCScalar((double)0);
-            MCExpressionPlausibility mcExpressionPlausibility = new MCExpressionPlausibility(mcExpressionSimplify, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
             string[] adjResultStr = new string[A.rows];
             Parallel.For(0, A.rows, (i, loopstate) =>
             {

@@ -199,7 +199,6 @@ namespace SelvaVel
             }
 
             MCScalar detAdj = new MCScalar(0.0);
-            MCExpressionPlausibility mcPlausibility = new MCExpressionPlausibility(mcExpressionSimplify, MCExpressionPlausibility.MCPlbPurpose.NOT_SPECIAL);
             string[] adjResultStr = new string[A.rows];
 
             System.Threading.Tasks.Parallel.For (0, A.rows, (i, loopstate)  => 
